@@ -1,0 +1,68 @@
+using UnityEngine;
+using CodeStage.AntiCheat.ObscuredTypes;
+
+public class KingSnail : Boss
+{
+    protected override void FixedUpdate()
+    {
+        base.FixedUpdate();
+    }
+
+    public override void Init(int _nBossCodeNum)
+    {
+        base.Init(_nBossCodeNum);
+        // Set after base.Init, because Init does not reset the spawn interval. Three minions take
+        // 1.8 seconds here.
+        m_fSpawnTime = 0.6f;
+        m_dustScale = new Vector2(2.4f, 2.4f);
+    }
+
+    /// <summary>
+    /// Same damage handling as AntLion. Keep the two in step.
+    /// </summary>
+    public override void SetDamage(double _fDmg, Damage.eType _eType, string _sMutant = "", bool _isCri = false, bool _isPlus = false, bool _isStun = false, float _fStunTime = 0f)
+    {
+        if (m_isDie)
+        {
+            return;
+        }
+        m_fHp -= _fDmg;
+        if (_sMutant != string.Empty)
+        {
+            GameManager.Instance.SetSpawnDamage(m_damageTr.position, (ulong)System.Math.Truncate(_fDmg), _eType, _sMutant, _isCri, true, _isPlus);
+        }
+        else if (_isCri)
+        {
+            GameManager.Instance.SetSpawnDamage(m_damageTr.position, (ulong)System.Math.Truncate(_fDmg), Damage.eType.E_CRITICAL, _sMutant, _isCri, false, _isPlus);
+        }
+        else
+        {
+            GameManager.Instance.SetSpawnDamage(m_damageTr.position, (ulong)System.Math.Truncate(_fDmg), _eType, string.Empty, false, false, false);
+        }
+
+        if (m_fHp <= 0)
+        {
+            m_isDie = true;
+            m_eState = eState.E_DIE;
+            GameManager.Instance.SetSpawnEnemySoul(transform.position);
+            QuestManager.Instance.Check_Repeat_Quest((int)Quest.Type.FightToBoss, 1);
+            QuestManager.Instance.Check_OnDayQuest((int)DailyQuest.Type.FightToBoss, 1);
+        }
+        else
+        {
+            if (!m_isDamage)
+            {
+                m_isDamage = true;
+                m_spriteRenderer.color = new Color32(255, 50, 50, 255);
+            }
+
+            // A new stun is ignored while one is running, so the first duration stands.
+            if (_isStun && !m_isStun)
+            {
+                m_isStun = true;
+                m_stunEffect = EffectManager.Instance.SpawnStun(m_damageTr.position, m_spriteRenderer.sortingLayerID, m_spriteRenderer.sortingOrder);
+                m_fContinueStunTime = _fStunTime;
+            }
+        }
+    }
+}
