@@ -44,8 +44,8 @@ public class AntLion : Boss
             m_isDie = true;
             m_eState = eState.E_DIE;
             GameManager.Instance.SetSpawnEnemySoul(transform.position);
-            QuestManager.Instance.Check_Repeat_Quest((int)Quest.Type.FightToBoss, 1);
-            QuestManager.Instance.Check_OnDayQuest((int)DailyQuest.Type.FightToBoss, 1);
+            QuestManager.Instance.Check_Repeat_Quest((int)QuestManager.eRepeatType.E_BOSS, 1);
+            QuestManager.Instance.Check_OnDayQuest((int)QuestManager.eOnDayType.E_BOSS, 1);
         }
         else
         {

@@ -222,7 +222,7 @@ public class AntQueen : MonoBehaviour
 
                         // Translating along -right moves the boss leftward, toward the defenders,
                         // at m_fMoveSpeed units per second.
-                        transform.Translate(transform.right * (ObscuredFloat)-m_fMoveSpeed * Time.fixedDeltaTime);
+                        transform.Translate(transform.right * (ObscuredFloat)(-m_fMoveSpeed) * Time.fixedDeltaTime);
                     }
                 }
                 break;

@@ -45,7 +45,7 @@ public class AntQueenAcid : MonoBehaviour
     {
         // This uses deltaTime inside FixedUpdate. Unity returns the fixed step there, so the speed
         // is 2 units per second, to the left.
-        transform.Translate(transform.right * (ObscuredFloat)-m_fMoveSpeed * Time.deltaTime);
+        transform.Translate(transform.right * (ObscuredFloat)(-m_fMoveSpeed) * Time.deltaTime);
     }
 
     private void Animation()

@@ -98,7 +98,7 @@ public class Beetle : Boss
 
             GameManager.Instance.SetSpawnEnemySoul(transform.position);
             QuestManager.Instance.Check_Repeat_Quest((int)QuestManager.eRepeatType.E_BOSS, 1);
-            QuestManager.Instance.Check_OnDayQuest((int)QuestManager.eOnDayType.E_BOSS);
+            QuestManager.Instance.Check_OnDayQuest((int)QuestManager.eOnDayType.E_BOSS, 1);
 
             return;
         }

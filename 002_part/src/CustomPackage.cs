@@ -26,8 +26,8 @@ public class CustomPackage : MonoBehaviour
         m_nPakageNum = _nNum;
         m_nameText.text = StoreManager.Instance.m_jd_TrainerCustom["rows"][_nNum]["PackageName"]["S"].ToString();
 
-        // The parts arrays are indexed by CustomParts.eParts, so each must hold at least five
-        // entries in enum order.
+        // The parts arrays are indexed by CustomParts.eParts, so each must hold at least six
+        // entries in enum order (slot 0, E_PACKAGE, is not used here).
         m_arrPartsImage[(int)CustomParts.eParts.E_HAT].sprite = AssetBundleManager.Instance.LoadSpriteAsset(string.Format("Hat_{0}_Thumbnail", _nNum.ToString("000")));
         m_arrPartsImage[(int)CustomParts.eParts.E_TOP].sprite = AssetBundleManager.Instance.LoadSpriteAsset(string.Format("Top_{0}_Thumbnail", _nNum.ToString("000")));
         m_arrPartsImage[(int)CustomParts.eParts.E_BOTTOM].sprite = AssetBundleManager.Instance.LoadSpriteAsset(string.Format("Bottom_{0}_Thumbnail", _nNum.ToString("000")));

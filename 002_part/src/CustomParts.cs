@@ -9,11 +9,13 @@ using UnityEngine.UI;
 public class CustomParts : MonoBehaviour
 {
     /// <summary>
-    /// Values double as array indexes in CustomPackage, so the order here must match the order of
-    /// its image and name arrays.
+    /// Values are the custom tab's content slots in StoreManager (the package list is slot 0) and
+    /// double as array indexes in CustomPackage, so the order here must match the order of its
+    /// image and name arrays.
     /// </summary>
     public enum eParts
     {
+        E_PACKAGE,
         E_HAT,
         E_TOP,
         E_BOTTOM,

@@ -4,7 +4,7 @@ public static class CustomUtile
 	/// <summary>
 	/// Returns the stored value for the key when one exists, otherwise the caller's default.
 	/// </summary>
-	public static T ES2_Load<T>(string _identifier, T Value)
+	public static T ES2_Load<T>(string _identifier, T Value = default(T))
 	{
 		if (ES2.Exists(_identifier))
 		{

@@ -14,6 +14,9 @@ public class GameManager : MonoBehaviour {
     public GameManager.voidvoid OnFinalEscape;
     public GameManager.voidvoid OnCurrEscape;
 
+    // The order of m_sIndateTabeName: BackEndManager.SubstitueIndate casts the list position to it.
+    public enum Indate { character, trainer, ant, product, skill, antTier_01, antTier_02, trainerField_01, quest, stage, remainTime, store, store_02, antMine, mercenary, antTunnel, attendance, dayOfWeekDungeon, antSample, pet, ranking }
+
     #region Data
     private JsonData[] m_arr_jd_Enemy_Status;       // 적 Status 정보
     private JsonData m_jd_Enemy_Num;                // 적 스폰 수
@@ -53,7 +56,7 @@ public class GameManager : MonoBehaviour {
 
     #region Accumulate
     public ObscuredInt m_nPalyTime;
-    public string[] m_sIndateTabeName;
+    public string[] m_sIndateTabeName = { "character", "trainer", "ant", "product", "skill", "antTier_01", "antTier_02", "trainerField_01", "quest", "stage", "remainTime", "store", "store_02", "antMine", "mercenary", "antTunnel", "attendance", "dayOfWeekDungeon", "antSample", "pet", "ranking" };
     public ObscuredInt m_nAccumulateAntCompose;
     public ObscuredInt m_nAccumulateEggSpawn;
     #endregion

@@ -263,7 +263,7 @@ public class HermitCrab : Boss
 
             GameManager.Instance.SetSpawnEnemySoul(transform.position);
             QuestManager.Instance.Check_Repeat_Quest((int)QuestManager.eRepeatType.E_BOSS, 1);
-            QuestManager.Instance.Check_OnDayQuest((int)QuestManager.eOnDayType.E_BOSS);
+            QuestManager.Instance.Check_OnDayQuest((int)QuestManager.eOnDayType.E_BOSS, 1);
             return;
         }
 

@@ -57,7 +57,7 @@ public class Longicorn : Boss
                 // Soul and quest credit fire only on the real death, never on the revive.
                 GameManager.Instance.SetSpawnEnemySoul(transform.position);
                 QuestManager.Instance.Check_Repeat_Quest((int)QuestManager.eRepeatType.E_BOSS, 1);
-                QuestManager.Instance.Check_OnDayQuest((int)QuestManager.eOnDayType.E_BOSS);
+                QuestManager.Instance.Check_OnDayQuest((int)QuestManager.eOnDayType.E_BOSS, 1);
                 return;
             }
         }

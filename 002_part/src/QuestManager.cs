@@ -14,6 +14,11 @@ public class QuestManager : MonoBehaviour
 {
     public static QuestManager Instance;
 
+    // Quest indexes a boss's death adds to: it counts as a monster kill, as it does for an Enemy.
+    // The boss win itself is counted by GameManager (repeat quest 4).
+    public enum eRepeatType { E_BOSS = 5 }
+    public enum eOnDayType { E_BOSS = 4 }
+
     public JsonData m_jd_OneDay, m_jd_General, m_jd_Repeat, m_jd_Present;
 
     public GameObject m_redJellyPrefab;
