@@ -19,5 +19,10 @@ namespace UnityEngine
 		{
 			Console.WriteLine("Error: " + message);
 		}
+
+		// Nothing is drawn.
+		public static void DrawRay(Vector3 s, Vector3 d, Color c)
+		{
+		}
 	}
 }

@@ -2,6 +2,7 @@
 // PlayerPrefs.json of the data folder, written on every change.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using LitJson;
@@ -66,6 +67,37 @@ namespace UnityEngine
 		public static void SetString(string key, string value)
 		{
 			Set(key, value);
+		}
+
+		public static int GetInt(string key, int defaultValue)
+		{
+			int value;
+			return int.TryParse(Get(key), NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
+		}
+
+		public static void SetInt(string key, int value)
+		{
+			Set(key, value.ToString(CultureInfo.InvariantCulture));
+		}
+
+		public static float GetFloat(string key, float defaultValue)
+		{
+			float value;
+			return float.TryParse(Get(key), NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
+		}
+
+		public static void SetFloat(string key, float value)
+		{
+			Set(key, value.ToString("R", CultureInfo.InvariantCulture));
+		}
+
+		// Host side (EngineLoop.Reset): the store is read again from the data folder.
+		internal static void Reset()
+		{
+			lock (s_lock)
+			{
+				s_values = null;
+			}
 		}
 	}
 }

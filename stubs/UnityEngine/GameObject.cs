@@ -1,0 +1,169 @@
+// Stand-in for UnityEngine.GameObject (Unity engine): a named node holding components, with
+// SetActive and Unity's active-in-hierarchy rule driving Awake/OnEnable/OnDisable.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public sealed class GameObject : Object
+	{
+		internal readonly List<Component> m_listComponent = new List<Component>();
+		internal bool m_isActiveSelf = true;
+		internal bool m_isAsset;
+		internal bool m_isKeptOnLoad;
+		private readonly Transform m_transform;
+
+		// Tags are set by the host, as a scene would (Camera.main looks for "MainCamera").
+		public string tag = "Untagged";
+
+		public GameObject(string name)
+		{
+			m_name = name;
+			m_transform = new Transform();
+			m_transform.m_gameObject = this;
+			m_listComponent.Add(m_transform);
+			EngineLoop.Register(this);
+		}
+
+		public GameObject gameObject
+		{
+			get { return this; }
+		}
+
+		public Transform transform
+		{
+			get { return m_transform; }
+		}
+
+		public bool activeSelf
+		{
+			get { return m_isActiveSelf; }
+		}
+
+		public bool activeInHierarchy
+		{
+			get
+			{
+				if (m_isDestroyed || !m_isActiveSelf)
+				{
+					return false;
+				}
+				Transform parent = m_transform.m_parent;
+				return (object)parent == null ? !m_isAsset : parent.m_gameObject.activeInHierarchy;
+			}
+		}
+
+		public T AddComponent<T>() where T : Component
+		{
+			Component component = AddComponentQuiet(typeof(T));
+			MonoBehaviour behaviour = component as MonoBehaviour;
+			if (behaviour != null && activeInHierarchy)
+			{
+				behaviour.RefreshActive(true);
+			}
+			return (T)component;
+		}
+
+		public T GetComponent<T>()
+		{
+			foreach (Component component in m_listComponent)
+			{
+				if (component is T)
+				{
+					return (T)(object)component;
+				}
+			}
+			return default(T);
+		}
+
+		public void SetActive(bool value)
+		{
+			if (m_isActiveSelf != value)
+			{
+				m_isActiveSelf = value;
+				RefreshActive();
+			}
+		}
+
+		internal Component AddComponentQuiet(Type type)
+		{
+			Component component = (Component)Activator.CreateInstance(type, true);
+			component.m_gameObject = this;
+			m_listComponent.Add(component);
+			if (component is MonoBehaviour)
+			{
+				EngineLoop.Register((MonoBehaviour)component);
+			}
+			return component;
+		}
+
+		// Sends Awake/OnEnable or OnDisable to the behaviours below whose state changed.
+		internal void RefreshActive()
+		{
+			bool isActive = activeInHierarchy;
+			foreach (Component component in m_listComponent.ToArray())
+			{
+				MonoBehaviour behaviour = component as MonoBehaviour;
+				if (behaviour != null && !behaviour.m_isDestroyed)
+				{
+					behaviour.RefreshActive(isActive);
+				}
+			}
+			foreach (Transform child in m_transform.m_listChild.ToArray())
+			{
+				child.m_gameObject.RefreshActive();
+			}
+		}
+
+		internal void DestroyTree()
+		{
+			if (m_isDestroyed)
+			{
+				return;
+			}
+			m_isActiveSelf = false;
+			RefreshActive();
+			SendDestroy();
+			m_transform.SetParentQuiet(null, false);
+		}
+
+		private void SendDestroy()
+		{
+			foreach (Transform child in m_transform.m_listChild.ToArray())
+			{
+				child.m_gameObject.SendDestroy();
+			}
+			foreach (Component component in m_listComponent.ToArray())
+			{
+				MonoBehaviour behaviour = component as MonoBehaviour;
+				if (behaviour != null && behaviour.m_isAwoken)
+				{
+					EngineLoop.Send(behaviour, "OnDestroy");
+				}
+				component.m_isDestroyed = true;
+			}
+			m_isDestroyed = true;
+			EngineLoop.Unregister(this);
+		}
+
+		internal void DestroyComponent(Component component)
+		{
+			if (component is Transform)
+			{
+				Debug.LogError("Can't destroy Transform component.");
+				return;
+			}
+			MonoBehaviour behaviour = component as MonoBehaviour;
+			if (behaviour != null)
+			{
+				behaviour.RefreshActive(false);
+				if (behaviour.m_isAwoken)
+				{
+					EngineLoop.Send(behaviour, "OnDestroy");
+				}
+			}
+			component.m_isDestroyed = true;
+			m_listComponent.Remove(component);
+		}
+	}
+}
