@@ -12,6 +12,7 @@
 //   - read what the game asked for: `Scenes` / `LastScene` (SceneManager loads), `QuitRequested`,
 //     `OpenedUrls`; set `internetReachability`; send `Pause(bool)` (OnApplicationPause);
 //   - read `Errors`: exceptions thrown by messages and coroutines (logged as Unity does, and kept);
+//   - `FillBlanks(behaviour, arrayLength)`: the references a scene would set get blank objects;
 //   - `Reset()` between tests: drops every object without messages, and clears the clock, the recorded
 //     requests, the errors and the stand-ins' statics (sign-in, screen, PlayerPrefs cache).
 using System;
@@ -367,6 +368,65 @@ namespace UnityEngine
 				s_isQuitSent = true;
 				SendAll("OnApplicationQuit", false);
 			}
+		}
+
+		// Gives each serialized reference of the behaviour that is still empty a blank object, as the
+		// scene would have set it: a child GameObject, a child holding the engine component asked for, or
+		// a blank asset (sprite, sound, ...); an empty array of those gets arrayLength blank entries.
+		// References to the game's own components stay empty: the host places those.
+		public static void FillBlanks(MonoBehaviour behaviour, int arrayLength)
+		{
+			for (Type type = behaviour.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+			{
+				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!field.IsPublic && !field.IsDefined(typeof(SerializeField), false))
+					{
+						continue;
+					}
+					object value = field.GetValue(behaviour);
+					if (field.FieldType.IsArray && IsBlankable(field.FieldType.GetElementType()) && (value == null || ((Array)value).Length == 0))
+					{
+						Array array = Array.CreateInstance(field.FieldType.GetElementType(), arrayLength);
+						for (int i = 0; i < arrayLength; i++)
+						{
+							array.SetValue(Blank(field.FieldType.GetElementType(), field.Name + i, behaviour), i);
+						}
+						field.SetValue(behaviour, array);
+					}
+					else if (IsBlankable(field.FieldType) && (value == null || !(Object)value))
+					{
+						field.SetValue(behaviour, Blank(field.FieldType, field.Name, behaviour));
+					}
+				}
+			}
+		}
+
+		private static bool IsBlankable(Type type)
+		{
+			return typeof(Object).IsAssignableFrom(type) && type.Assembly == typeof(Object).Assembly && !type.IsAbstract;
+		}
+
+		private static Object Blank(Type type, string name, MonoBehaviour owner)
+		{
+			if (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type))
+			{
+				Object asset = (Object)Activator.CreateInstance(type, true);
+				asset.m_name = name;
+				return asset;
+			}
+			GameObject go = new GameObject(name);
+			go.transform.SetParent(owner.transform);
+			if (type == typeof(GameObject) || type == typeof(Transform))
+			{
+				return type == typeof(GameObject) ? (Object)go : go.transform;
+			}
+			Component component = go.AddComponentQuiet(type);
+			if (component is MonoBehaviour)
+			{
+				((MonoBehaviour)component).RefreshActive(go.activeInHierarchy);
+			}
+			return component;
 		}
 
 		private static void LogException(Exception e)
