@@ -4,9 +4,7 @@ using UnityEngine;
 using BackEnd.Util;
 
 using BackEnd.Value;
-using BackEnd.Protocol;
 using LitJson;
-using BackEnd.Stat;
 
 namespace BackEnd.Game
 {
