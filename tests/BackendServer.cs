@@ -29,7 +29,7 @@ public static class BackendServer
 		get { Start(); return s_backend; }
 	}
 
-	public static string ChartFolder
+	private static string RepoRoot
 	{
 		get
 		{
@@ -38,7 +38,7 @@ public static class BackendServer
 			{
 				dir = dir.Parent;
 			}
-			return Path.Combine(dir.FullName, "002_part", "charts");
+			return dir.FullName;
 		}
 	}
 
@@ -54,7 +54,8 @@ public static class BackendServer
 			Directory.CreateDirectory(dataPath);
 			Environment.SetEnvironmentVariable("UNITY_DATA_PATH", dataPath);
 
-			s_server = new GameServer(ClientAppId, SignatureKey, ChartFolder);
+			s_server = new GameServer(ClientAppId, SignatureKey, Path.Combine(RepoRoot, "002_part", "charts"),
+				Path.Combine(RepoRoot, "stubs", "GameServer", "ServerData.json"));
 			Environment.SetEnvironmentVariable("BACKEND_BASE_URL", s_server.Start());
 			s_backend = Backend.Initialize(ClientAppId, SignatureKey, "BACKEND_HASH_KEY", false);
 		}
@@ -67,6 +68,27 @@ public static class BackendServer
 		BackendReturnObject bro = Backend.BMember.CustomSignUp(id, "pw");
 		Assert.True(bro.IsSuccess(), bro.ToString());
 		return id;
+	}
+
+	/// <summary>A new player with a nickname; Id logs in again with As.</summary>
+	public class Player
+	{
+		public string Id;
+		public string Nickname;
+		public string InDate;
+	}
+
+	public static Player NewNamedPlayer()
+	{
+		Player player = new Player { Id = NewPlayer(), Nickname = "ant" + Guid.NewGuid().ToString("N").Substring(0, 10) };
+		Assert.True(Backend.BMember.CreateNickname(true, player.Nickname).IsSuccess());
+		player.InDate = Backend.BMember.GetUserInfo().GetReturnValuetoJSON()["row"]["inDate"].ToString();
+		return player;
+	}
+
+	public static void As(Player player)
+	{
+		Assert.True(Backend.BMember.CustomLogin(player.Id, "pw").IsSuccess());
 	}
 
 	/// <summary>Runs a callback form of the SDK and waits for its result.</summary>
