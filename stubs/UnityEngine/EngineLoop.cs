@@ -12,6 +12,7 @@
 //   - read what the game asked for: `Scenes` / `LastScene` (SceneManager loads), `QuitRequested`,
 //     `OpenedUrls`; set `internetReachability`; send `Pause(bool)` (OnApplicationPause);
 //   - read `Errors`: exceptions thrown by messages and coroutines (logged as Unity does, and kept);
+//   - `BundleAsset`: what a loaded asset bundle holds, by asset name (null: a blank placeholder);
 //   - `FillBlanks(behaviour, arrayLength)`: the references a scene would set get blank objects;
 //   - `Reset()` between tests: drops every object without messages, and clears the clock, the recorded
 //     requests, the errors and the stand-ins' statics (sign-in, screen, PlayerPrefs cache).
@@ -41,6 +42,7 @@ namespace UnityEngine
 		public static readonly List<string> OpenedUrls = new List<string>();
 		public static readonly List<Exception> Errors = new List<Exception>();
 		public static bool QuitRequested { get; internal set; }
+		public static Func<string, Object> BundleAsset;
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 
 		public static string LastScene
@@ -372,7 +374,7 @@ namespace UnityEngine
 
 		// Gives each serialized reference of the behaviour that is still empty a blank object, as the
 		// scene would have set it: a child GameObject, a child holding the engine component asked for, or
-		// a blank asset (sprite, sound, ...); an empty array of those gets arrayLength blank entries.
+		// a blank asset (sprite, sound, ...); an empty array of those gets arrayLength blank entries, and a sized one blanks where it is empty.
 		// References to the game's own components stay empty: the host places those.
 		public static void FillBlanks(MonoBehaviour behaviour, int arrayLength)
 		{
@@ -385,12 +387,15 @@ namespace UnityEngine
 						continue;
 					}
 					object value = field.GetValue(behaviour);
-					if (field.FieldType.IsArray && IsBlankable(field.FieldType.GetElementType()) && (value == null || ((Array)value).Length == 0))
+					if (field.FieldType.IsArray && IsBlankable(field.FieldType.GetElementType()))
 					{
-						Array array = Array.CreateInstance(field.FieldType.GetElementType(), arrayLength);
-						for (int i = 0; i < arrayLength; i++)
+						Array array = value == null || ((Array)value).Length == 0 ? Array.CreateInstance(field.FieldType.GetElementType(), arrayLength) : (Array)value;
+						for (int i = 0; i < array.Length; i++)
 						{
-							array.SetValue(Blank(field.FieldType.GetElementType(), field.Name + i, behaviour), i);
+							if (array.GetValue(i) == null)
+							{
+								array.SetValue(Blank(field.FieldType.GetElementType(), field.Name + i, behaviour), i);
+							}
 						}
 						field.SetValue(behaviour, array);
 					}
@@ -416,6 +421,7 @@ namespace UnityEngine
 				return asset;
 			}
 			GameObject go = new GameObject(name);
+			go.m_isBlank = true;
 			go.transform.SetParent(owner.transform);
 			if (type == typeof(GameObject) || type == typeof(Transform))
 			{

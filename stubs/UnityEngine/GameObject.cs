@@ -2,6 +2,7 @@
 // SetActive and Unity's active-in-hierarchy rule driving Awake/OnEnable/OnDisable.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -11,6 +12,7 @@ namespace UnityEngine
 		internal bool m_isActiveSelf = true;
 		internal bool m_isAsset;
 		internal bool m_isKeptOnLoad;
+		internal bool m_isBlank;
 		private readonly Transform m_transform;
 
 		// Tags are set by the host, as a scene would (Camera.main looks for "MainCamera").
@@ -73,6 +75,12 @@ namespace UnityEngine
 					return (T)(object)component;
 				}
 			}
+			// A blank object that stands for one the scene would have set holds whatever engine
+			// component is asked of it.
+			if (m_isBlank && typeof(Component).IsAssignableFrom(typeof(T)) && typeof(T).Assembly == typeof(Component).Assembly && !typeof(T).IsAbstract)
+			{
+				return (T)(object)AddComponentQuiet(typeof(T));
+			}
 			return default(T);
 		}
 
@@ -89,6 +97,29 @@ namespace UnityEngine
 		{
 			Component component = (Component)Activator.CreateInstance(type, true);
 			component.m_gameObject = this;
+			// Unity's serializer never leaves a serialized list, array or string empty.
+			for (Type t = type; t != null && t != typeof(Component); t = t.BaseType)
+			{
+				foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if ((field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && !field.IsNotSerialized && !field.IsInitOnly && field.GetValue(component) == null)
+					{
+						Type fieldType = field.FieldType;
+						if (fieldType == typeof(string))
+						{
+							field.SetValue(component, "");
+						}
+						else if (fieldType.IsArray && !typeof(Object).IsAssignableFrom(fieldType.GetElementType()))
+						{
+							field.SetValue(component, Array.CreateInstance(fieldType.GetElementType(), 0));
+						}
+						else if (fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>))
+						{
+							field.SetValue(component, Activator.CreateInstance(fieldType));
+						}
+					}
+				}
+			}
 			m_listComponent.Add(component);
 			if (component is MonoBehaviour)
 			{

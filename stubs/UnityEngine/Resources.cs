@@ -58,7 +58,7 @@ namespace UnityEngine
 
 		public T LoadAsset<T>(string n) where T : Object
 		{
-			T asset = Resources.Placeholder<T>(n);
+			T asset = (EngineLoop.BundleAsset == null ? null : EngineLoop.BundleAsset(n) as T) ?? Resources.Placeholder<T>(n);
 			m_listAsset.Add(asset);
 			return asset;
 		}
