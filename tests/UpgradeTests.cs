@@ -72,4 +72,63 @@ public class UpgradeTests
 		Assert.Equal("[Lv.MAX]", trainer.m_RJ_SplashLevelText.text);
 		Assert.False(trainer.m_RJ_SplashUpgradeBtn.enabled);
 	}
+
+	private static OpenAntUpgrade AntPanel(int antCodeNum)
+	{
+		return GameScene.Get<UpgradeAnt>().GetComponent<ReuseScroll>().m_arrReuseContent.Select(c => c.GetComponent<OpenAntUpgrade>()).Single(p => p.m_nAntCodeNum == antCodeNum);
+	}
+
+	[Fact]
+	public void AntUpgrades_RedJelly_GeneModification_AndEachAntsGoldLevel()
+	{
+		Load(2000000, 100, 0, () => ES2.Save(14, "BiggerAntCodeNum"));
+		UpgradeUI ui = GameScene.Get<UpgradeUI>();
+		ui.OnClickOpenUpgradePanel();
+		ui.OnClickOpenScrollView(1);
+		Assert.True(ui.m_scrollView[1].activeSelf);
+		Assert.False(ui.m_scrollView[0].activeSelf);
+
+		UpgradeAnt upgradeAnt = GameScene.Get<UpgradeAnt>();
+		// Ant_RJ_Upgrade row 0: price 10, 1% a level; row 5 (level copy): price 50, 1 + 0.1 a level.
+		upgradeAnt.OnClick_RJ_HpUpgrade();
+		upgradeAnt.OnClick_RJ_LevelCopyUpgrade();
+		Assert.Equal(40, (int)Trainer.Instance.m_nRedJelly);
+		Assert.Equal(1f, (float)AntSpriteManager.Instance.m_fAntRJHp);
+		Assert.Equal(1.1f, ES2.Load<float>("Ant_RJ_LvCopy"), 3);
+
+		// Gene modification unlocks at the 15th ant: 1,000,000 gold (GeneModification row 0).
+		Assert.False(upgradeAnt.m_geneModifiLockPanel.activeSelf);
+		upgradeAnt.OnClick_G_GeneModifiUpgrade();
+		Assert.Equal(1000000d, (double)Trainer.Instance.m_dGold);
+		Assert.Equal(1, ES2.Load<int>("GeneModifi_Lv"));
+
+		// A panel for each ant up to the biggest; ant 2 (AntInfo row 2): 300 + 60 * level, Hp 128 + 6 * level.
+		Assert.Equal(15, upgradeAnt.GetComponent<ReuseScroll>().m_arrReuseContent.Count);
+		OpenAntUpgrade panel = AntPanel(2);
+		panel.OnClickUpgarde();
+		panel.OnClickUpgarde();
+		Assert.Equal(1000000d - 300 - 360, (double)Trainer.Instance.m_dGold);
+		Assert.Equal(2, ES2.Load<int>("Ant_002UpgradeLevel"));
+		Assert.Equal(140f, AntSpriteManager.Instance.GetAntBaseHp(2));
+		Assert.Equal("[Lv.2]", panel.m_LevelText.text);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void AntGoldLevel_StopsAtMaxLv_AndRefusesWithoutGold()
+	{
+		Load(150, 0, 0, () => ES2.Save(19, "Ant_000UpgradeLevel"));
+		// AntInfo row 0: MaxLv 20, price 100 + 20 * 19 = 480.
+		OpenAntUpgrade panel = AntPanel(0);
+		panel.OnClickUpgarde();
+		Assert.Equal(150d, (double)Trainer.Instance.m_dGold);
+		Assert.Equal(19, ES2.Load<int>("Ant_000UpgradeLevel"));
+
+		Trainer.Instance.m_dGold = 480;
+		panel.OnClickUpgarde();
+		Assert.Equal(0d, (double)Trainer.Instance.m_dGold);
+		Assert.Equal(20, ES2.Load<int>("Ant_000UpgradeLevel"));
+		Assert.False(panel.m_upgradeButton.enabled);
+		Assert.Equal("강화 불가능", panel.m_priceText.text);
+	}
 }
