@@ -131,4 +131,42 @@ public class UpgradeTests
 		Assert.False(panel.m_upgradeButton.enabled);
 		Assert.Equal("강화 불가능", panel.m_priceText.text);
 	}
+
+	[Fact]
+	public void ProductUpgrades_PushNewValuesIntoGameManagerAndAntSprites()
+	{
+		Load(1000, 1000, 100);
+		UpgradeProduct product = GameScene.Get<UpgradeProduct>();
+		GameManager game = GameScene.Get<GameManager>();
+		Assert.Equal(10f, (float)game.m_fSpawnTime);
+		Assert.Equal(5, (int)game.m_nMaxSpawnEgg);
+
+		// Prod_ForGold_Upgrade: price Money_Increase at level 0; spawn time 10 - 0.2 a level, eggs 5 + 1.
+		product.OnClick_G_SpawnTimeUpgrade();
+		product.OnClick_G_SpawnNumUpgrade();
+		Assert.Equal(800d, (double)Trainer.Instance.m_dGold);
+		Assert.Equal(9.8f, (float)game.m_fSpawnTime, 3);
+		Assert.Equal(6, (int)game.m_nMaxSpawnEgg);
+
+		// Prod_ForRJ_Upgrade row 0: 10 red jelly, 0.5% a level for the 2nd step; the 3rd step opens at level 10 of it.
+		product.OnClick_RJ_02_StepSpawnUpgrade();
+		Assert.Equal(990, (int)Trainer.Instance.m_nRedJelly);
+		Assert.Equal(0.5f, AntSpriteManager.Instance.Get_N_StepSpawnProb(2));
+		Assert.True(product.m_RJ_03_StepSpawnLockPanel.activeSelf);
+		for (int i = 0; i < 9; i++)
+		{
+			product.OnClick_RJ_02_StepSpawnUpgrade();
+		}
+		Assert.False(product.m_RJ_03_StepSpawnLockPanel.activeSelf);
+
+		// Prod_ForRBJ_Upgrade row 0: 50 rainbow jelly, auto compose 60 - 1 s a level.
+		product.OnClick_RBJ_AutoComposeUpgrade();
+		Assert.Equal(50, (int)Trainer.Instance.m_nRainbowJelly);
+		Assert.Equal(59f, (float)game.m_fAutoComposeTime);
+		// The next costs 60: refused.
+		product.OnClick_RBJ_AutoComposeUpgrade();
+		Assert.Equal(50, (int)Trainer.Instance.m_nRainbowJelly);
+		Assert.Equal(1, ES2.Load<int>("Prod_RBJ_AutoCompose_Lv"));
+		Assert.Empty(EngineLoop.Errors);
+	}
 }
