@@ -169,4 +169,52 @@ public class UpgradeTests
 		Assert.Equal(1, ES2.Load<int>("Prod_RBJ_AutoCompose_Lv"));
 		Assert.Empty(EngineLoop.Errors);
 	}
+
+	[Fact]
+	public void Mutation_RollsWithRainbowJelly_AndAReRollIsKeptOnlyOnOk()
+	{
+		// The scene holds the check panel hidden.
+		Load(0, 0, 100, () => GameScene.Get<UpgradeUI>().m_mutantCheckPanel.SetActive(false));
+		OpenAntMutant mutant = GameScene.Get<UpgradeMutant>().GetComponent<ReuseScroll>().m_arrReuseContent[0].GetComponent<OpenAntMutant>();
+		UpgradeUI ui = GameScene.Get<UpgradeUI>();
+
+		// No mutation yet: Mutant_ForRBJ_Upgrade row 0's price, kept at once.
+		mutant.OnClickMutant();
+		Assert.Equal(90, (int)Trainer.Instance.m_nRainbowJelly);
+		int code = ES2.Load<int>("Ant_000_MutantNum");
+		Assert.InRange(code, 1, 7);
+		Assert.InRange(ES2.Load<int>("Ant_000_MutantProb"), 3, 15);
+		Assert.Equal(code, AntSpriteManager.Instance.GetAntMutantCodeNum(0));
+		Assert.Equal(ES2.Load<int>("Ant_000_MutantProb"), AntSpriteManager.Instance.GetAntMutantActivityProb(0));
+		Assert.Equal(ES2.Load<float>("Ant_000_MutantAbilityProb"), AntSpriteManager.Instance.GetAntMutantAbilityProb(0));
+		Assert.False(ui.m_mutantCheckPanel.activeSelf);
+
+		// A re-roll costs the current mutation's price and asks first; Cancel keeps the old one.
+		int price = (code + 1) * 5;
+		Assert.Equal(price, mutant.m_nPrice);
+		mutant.OnClickMutant();
+		Assert.Equal(90 - price, (int)Trainer.Instance.m_nRainbowJelly);
+		Assert.True(ui.m_mutantCheckPanel.activeSelf);
+		ui.OnClick_CheckMuant_Cancel();
+		Assert.False(ui.m_mutantCheckPanel.activeSelf);
+		Assert.Equal(code, ES2.Load<int>("Ant_000_MutantNum"));
+
+		// OK keeps the new roll, as the panel showed it.
+		mutant.OnClickMutant();
+		string after = ui.m_afterMutantNameText.text;
+		string activity = ui.m_afterMutantActivityText.text;
+		ui.OnClick_CheckMutant_Ok();
+		int newCode = ES2.Load<int>("Ant_000_MutantNum");
+		Assert.Equal(after, mutant.m_jd["rows"][newCode - 1]["Kor_Name"]["S"].ToString());
+		Assert.Equal(activity, string.Format("발동 확률 : {0}%", AntSpriteManager.Instance.GetAntMutantActivityProb(0)));
+		Assert.Equal(newCode, AntSpriteManager.Instance.GetAntMutantCodeNum(0));
+		Assert.Equal("돌연변이 : " + after, mutant.m_mutantNameText.text);
+		Assert.False(ui.m_mutantCheckPanel.activeSelf);
+
+		// Without enough rainbow jelly nothing is rolled.
+		Trainer.Instance.m_nRainbowJelly = 0;
+		mutant.OnClickMutant();
+		Assert.False(ui.m_mutantCheckPanel.activeSelf);
+		Assert.Empty(EngineLoop.Errors);
+	}
 }
