@@ -217,4 +217,65 @@ public class UpgradeTests
 		Assert.False(ui.m_mutantCheckPanel.activeSelf);
 		Assert.Empty(EngineLoop.Errors);
 	}
+
+	[Fact]
+	public void TrainerField_RoomUpgradeSpendsRainbowJelly_AndItsEffectReachesTheGame()
+	{
+		Load(0, 0, 100, () =>
+		{
+			// The scene holds the field closed, its dust effects on images.
+			GameScene.Get<TrainerFieldUI>().gameObject.SetActive(false);
+			foreach (SingleUIAnimation dust in GameScene.Get<TrainerFieldUI>().m_arrDust)
+			{
+				dust.gameObject.AddComponent<UnityEngine.UI.Image>();
+			}
+		});
+		TrainerFieldUI field = GameScene.Get<TrainerFieldUI>();
+		field.OnClickOpenTrainerField();
+		Assert.True(field.gameObject.activeSelf);
+		field.OnClick_Tab(1);
+		Assert.True(field.m_arrFieldScrollView[1].activeSelf);
+		Assert.False(field.m_arrFieldScrollView[0].activeSelf);
+
+		// The shelter (row 6): 40 rainbow jelly, +0.5% to every ant's HP; the door opens.
+		field.OnClickOpenDetailPanel(6);
+		field.SetAntShelter();
+		Assert.True(field.m_detailPanel.activeSelf);
+		Assert.Equal("[Lv.0]", field.m_detailLevelText.text);
+		field.OnClickUpgrade();
+		Assert.Equal(60, (int)Trainer.Instance.m_nRainbowJelly);
+		Assert.Equal(1, ES2.Load<int>("TrainerField_06_Lv"));
+		Assert.Equal(0.5f, AntSpriteManager.Instance.GetAntPersentHp(0));
+		Assert.Equal("[Lv.1]", field.m_detailLevelText.text);
+		Assert.False(field.m_arrTrainerNameText[6].enabled);
+
+		// The ripening room (row 0): 10 rainbow jelly, eggs come 0.05 s sooner.
+		field.OnClickOpenDetailPanel(0);
+		field.SetSunLightRoom();
+		field.OnClickUpgrade();
+		Assert.Equal(50, (int)Trainer.Instance.m_nRainbowJelly);
+		Assert.Equal(0.05f, (float)GameScene.Get<GameManager>().m_fSunLightRoomTime, 3);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void TrainerField_RefusesWithoutRainbowJelly_AndStopsAtMaxLevel()
+	{
+		// The egg room (row 10, max 10) at level 9: the last level costs 60 + 15 * 9.
+		Load(0, 0, 194, () => ES2.Save(9, "TrainerField_10_Lv"));
+		TrainerFieldUI field = GameScene.Get<TrainerFieldUI>();
+		GameManager game = GameScene.Get<GameManager>();
+		int eggs = game.m_nMaxSpawnEgg;
+		field.SetEggRoom();
+		field.OnClickUpgrade();
+		Assert.Equal(194, (int)Trainer.Instance.m_nRainbowJelly);
+		Assert.Equal(9, ES2.Load<int>("TrainerField_10_Lv"));
+
+		Trainer.Instance.m_nRainbowJelly = 195;
+		field.OnClickUpgrade();
+		Assert.Equal(0, (int)Trainer.Instance.m_nRainbowJelly);
+		Assert.Equal(eggs + 1, (int)game.m_nMaxSpawnEgg);
+		Assert.Equal("[Lv.MAX]", field.m_detailLevelText.text);
+		Assert.False(field.m_detailUpgradeBtn.enabled);
+	}
 }
