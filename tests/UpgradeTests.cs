@@ -278,4 +278,72 @@ public class UpgradeTests
 		Assert.Equal("[Lv.MAX]", field.m_detailLevelText.text);
 		Assert.False(field.m_detailUpgradeBtn.enabled);
 	}
+
+	[Fact]
+	public void Skills_OpenAndLevelWithRedJelly_UseThemAndStartTheirCooldowns()
+	{
+		Load(0, 1000, 0, () =>
+		{
+			// The scene's rage flag and bull are sprites, the flag falling under gravity.
+			SkillManager scene = GameScene.Get<SkillManager>();
+			scene.m_rageFlag.gameObject.AddComponent<SpriteRenderer>();
+			scene.m_rageFlag.gameObject.AddComponent<Rigidbody2D>();
+			scene.m_cow.gameObject.AddComponent<SpriteRenderer>();
+			GameScene.Get<EffectManager>().m_dustPrefab.AddComponent<SpriteRenderer>();
+		});
+		// The tutorial is over (the lightning waits for it).
+		TutorialManager.Instance.m_isTutorial = false;
+		UpgradeSkill upgrade = GameScene.Get<UpgradeSkill>();
+		SkillManager skills = GameScene.Get<SkillManager>();
+
+		// Skill_ForRJ_Upgrade row 0: 100 red jelly, one more bolt (1 + 1 a level).
+		upgrade.OnClick_RJ_DarkCloudUpgrade();
+		Assert.Equal(900, (int)Trainer.Instance.m_nRedJelly);
+		// Rage and bull open for their Open_Price (300, 500), then level from Money_Base.
+		Assert.False(skills.m_isRage);
+		upgrade.OnClick_RJ_RageUpgrade();
+		Assert.Equal(600, (int)Trainer.Instance.m_nRedJelly);
+		Assert.True(skills.m_isRage);
+		Assert.Equal("[Lv.0]", upgrade.m_RJ_RageLevelText.text);
+		upgrade.OnClick_RJ_RageUpgrade();
+		Assert.Equal(500, (int)Trainer.Instance.m_nRedJelly);
+		upgrade.OnClick_RJ_BullUpgrade();
+		Assert.Equal(0, (int)Trainer.Instance.m_nRedJelly);
+		Assert.True(skills.m_isCow);
+
+		// Each use takes the upgraded ability and starts the 390 s cooldown.
+		skills.OnClick_Skill_Lightning();
+		Assert.Equal(2, (int)skills.m_nLightningNum);
+		skills.OnClick_Skill_Rage();
+		Assert.Equal(12f, (float)skills.m_fRageAbility);
+		skills.OnClick_Skill_Cow();
+		Assert.True(skills.m_cow.gameObject.activeSelf);
+		Assert.False(skills.m_isLightning || skills.m_isRage || skills.m_isCow);
+		// The bull charges after 2 s and leaves the field.
+		EngineLoop.StepFor(4f);
+		Assert.False(skills.m_cow.gameObject.activeSelf);
+		Assert.InRange((float)skills.m_fRageRemainTime, 3f, 4.1f);
+		// A second use waits for the cooldown.
+		skills.OnClick_Skill_Rage();
+		Assert.Equal("재사용 대기시간 386초 남았습니다.", GameScene.Get<GameManager>().m_noticeText.text);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void SkillCooldowns_RunOnWhileAway()
+	{
+		Load(0, 0, 0, () =>
+		{
+			// Saved 100 s ago: lightning 50 s into its cooldown, rage 300 s (open), bull not opened.
+			ES2.Save(DateTime.Parse(BackEndManager.Instance.m_sServerTime).AddSeconds(-100).ToString(), "LastSaveTime");
+			ES2.Save(50f, "LightningRemainTime");
+			ES2.Save(0, "Skill_RJ_Rage_Lv");
+			ES2.Save(300f, "RageRemainTime");
+		});
+		SkillManager skills = GameScene.Get<SkillManager>();
+		Assert.False(skills.m_isLightning);
+		Assert.InRange((float)skills.m_fLightningRemainTime, 149f, 152f);
+		Assert.True(skills.m_isRage);
+		Assert.False(skills.m_isCow);
+	}
 }
