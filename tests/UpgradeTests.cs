@@ -346,4 +346,37 @@ public class UpgradeTests
 		Assert.True(skills.m_isRage);
 		Assert.False(skills.m_isCow);
 	}
+
+	[Fact]
+	public void AntSamples_SpendSamplesAndRedJellyForTheNextLevel()
+	{
+		Load(0, 2, 0, () =>
+		{
+			GameScene.Get<AntSampleController>().m_antSamplePanel.SetActive(false);
+			Trainer.Instance.m_nArrAntSample[5] = 9;
+		});
+		AntSampleController samples = GameScene.Get<AntSampleController>();
+		samples.OnClick_OpenAntSamplePanel();
+		Assert.True(samples.m_antSamplePanel.activeSelf);
+		samples.OnClick_SampleTab(1);
+		Assert.True(samples.m_arrSamplePanel[1].activeSelf);
+		Assert.False(samples.m_arrSamplePanel[0].activeSelf);
+
+		// AntSample row 5: 5 samples a level (times the next level), 1 + 1 red jelly a level, 1% a level.
+		samples.OnClick_Upgrade(5);
+		Assert.Equal(4, (int)Trainer.Instance.m_nArrAntSample[5]);
+		Assert.Equal(1, (int)Trainer.Instance.m_nRedJelly);
+		Assert.Equal(1, (int)samples.m_nArrAntSampleLevel[5]);
+		Assert.Equal(1f, AntSpriteManager.Instance.GetAntSampleAbility(5));
+		Assert.Equal("4 / 10", samples.m_arrSampleNumText[5].text);
+
+		// Level 2 needs 10 samples, then 2 red jelly: each refusal takes nothing.
+		samples.OnClick_Upgrade(5);
+		Trainer.Instance.m_nArrAntSample[5] = 10;
+		samples.OnClick_Upgrade(5);
+		Assert.Equal(10, (int)Trainer.Instance.m_nArrAntSample[5]);
+		Assert.Equal(1, (int)Trainer.Instance.m_nRedJelly);
+		Assert.Equal(1, (int)samples.m_nArrAntSampleLevel[5]);
+		Assert.Empty(EngineLoop.Errors);
+	}
 }
