@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -377,6 +378,73 @@ public class UpgradeTests
 		Assert.Equal(10, (int)Trainer.Instance.m_nArrAntSample[5]);
 		Assert.Equal(1, (int)Trainer.Instance.m_nRedJelly);
 		Assert.Equal(1, (int)samples.m_nArrAntSampleLevel[5]);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	private static DictionaryContent Entry(int antCodeNum)
+	{
+		return DictionaryManager.Instance.m_dicDictionaryContent[antCodeNum];
+	}
+
+	[Fact]
+	public void Dictionary_SkillExperience_DetailPanels_AndLockingAnAntKeepsItFromMerging()
+	{
+		Load(0, 0, 0, () =>
+		{
+			// Three ants on the field (1, 1, 0); the dictionary's panels open and close through ScaleLerpUI.
+			ES2.Save(2, "BiggerAntCodeNum");
+			ES2.Save("1,1,0,", "SwipeContentCodeNum");
+			GameScene.Get<GameManager>().m_swipeContentPrefab.AddComponent<UnityEngine.UI.Image>();
+			DictionaryManager scene = GameScene.Get<DictionaryManager>();
+			foreach (GameObject panel in new[] { scene.m_DictionaryPanel, scene.m_skillExplanationPanel, scene.m_antLockPanel })
+			{
+				panel.SetActive(false);
+				GameScene.Fill(panel.AddComponent<ScaleLerpUI>());
+			}
+		});
+		DictionaryManager dictionary = GameScene.Get<DictionaryManager>();
+		dictionary.OnClick_OpenDictionary();
+		Assert.True(dictionary.m_DictionaryPanel.activeSelf);
+		Assert.Equal(3, dictionary.m_dicDictionaryContent.Count);
+
+		// Ant 0 (AntInfo row 0: BaseExp 50) levels its skill after 50 experience; the open detail follows.
+		Entry(0).OnClick_OpenDetail();
+		Assert.True(dictionary.m_detailPanelScaleLerpUI.gameObject.activeSelf);
+		for (int i = 0; i < 50; i++)
+		{
+			dictionary.SetAntSkillExp(0);
+		}
+		Assert.Equal(1, dictionary.GetSkillLevel(0));
+		Assert.Equal("[Lv.1]", dictionary.m_detailSkillLevelText.text);
+		Assert.Equal("숙련도 경험치 : 0 / 55", dictionary.m_detailSkillInfoText.text);
+		dictionary.OnClick_SkillDetailPanel();
+		Assert.True(dictionary.m_skillExplanationPanel.activeSelf);
+		dictionary.OnClick_SkillDetailPanel();
+		Assert.False(dictionary.m_skillExplanationPanel.activeSelf);
+		dictionary.OnClick_CloseDetailPanel();
+		Assert.False(dictionary.m_detailPanelScaleLerpUI.gameObject.activeSelf);
+
+		// A new biggest ant inherits the last one's experience: (60 + 6 + 9934) / 100 * level copy 1 = 100,
+		// which takes ant 3 (BaseExp 80, IncreaseExp 8) to level 1 with 20 left.
+		ES2.Save(2, "Ant_001_Skill_Lv");
+		ES2.Save(9934, "Ant_001_SkillExp");
+		dictionary.m_dicDictionaryContent[1].Init(1);
+		dictionary.CalcNextAntExp(1, 3);
+		Assert.Equal(1, ES2.Load<int>("Ant_003_Skill_Lv"));
+		Assert.Equal(20, ES2.Load<int>("Ant_003_SkillExp"));
+
+		// Locking ant 1 asks first; No leaves it, Yes locks both of its ants on the field.
+		Entry(1).OnClickLock();
+		Assert.True(dictionary.m_antLockPanel.activeSelf);
+		dictionary.OnClick_AntLockPanelNo();
+		Assert.False((bool)Entry(1).m_isLock);
+		Entry(1).OnClickLock();
+		dictionary.OnClick_AntLockPanelYes();
+		Assert.True((bool)Entry(1).m_isLock);
+		Assert.Equal(1, ES2.Load<int>("Ant_001_Lock"));
+		List<SwipeContent> field = GameScene.Get<GameManager>().m_listSwipeContent;
+		Assert.Equal(new[] { true, true }, field.Where(c => c.m_nAntCodeNum == 1).Select(c => (bool)c.m_isLock));
+		Assert.False((bool)field.Single(c => c.m_nAntCodeNum == 0).m_isLock);
 		Assert.Empty(EngineLoop.Errors);
 	}
 }
