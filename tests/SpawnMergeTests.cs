@@ -50,6 +50,7 @@ public class SpawnMergeTests
 			Live.Objects.Clear();
 			GameScene.Get<GameManager>().m_newAntPanelPrefab.AddComponent<Live>();
 			GameScene.Get<InCase>().m_antInCasePrefab.AddComponent<Live>();
+			GameScene.Get<DictionaryManager>().m_dictionaryContentPrefab.AddComponent<Live>();
 			if (saved != null)
 			{
 				saved();
@@ -89,7 +90,7 @@ public class SpawnMergeTests
 		Assert.Equal(1, (int)gm.m_nCurrSpawnEgg);
 
 		gm.OnClickEggSpawn();
-		EngineLoop.StepFor(1f);
+		EngineLoop.StepFor(2f);
 
 		SwipeContent token = Assert.Single(Tokens(gm));
 		Assert.Equal(0, token.m_nAntCodeNum);
@@ -98,7 +99,7 @@ public class SpawnMergeTests
 		Assert.Equal("1 / 10", gm.m_antProssText.text);
 
 		// The bar gives the next egg after the spawn time (10 s at level 0).
-		EngineLoop.StepFor(9.5f);
+		EngineLoop.StepFor(8.5f);
 		Assert.Equal(1, (int)gm.m_nCurrSpawnEgg);
 		Assert.Empty(EngineLoop.Errors);
 	}
@@ -138,30 +139,30 @@ public class SpawnMergeTests
 		GameManager gm = Load(() =>
 		{
 			ES2.Save(1, "CurrSpawnEgg");
+			ES2.Save(1, "isAutoCompose");
 			ES2.Save(59.5f, "AutoSpawnRemainTime");
 			ES2.Save(59.5f, "AutoComposeRemainTime");
 			SaveSwipeZone(0, 0);
 		});
+		// Auto compose was left on, auto spawn off.
+		Assert.False(gm.m_autoComposeOffPanel.activeSelf);
 		Assert.True(gm.m_autoSpawnOffPanel.activeSelf);
 
-		// Off: the full bars wait.
-		EngineLoop.StepFor(1f);
-		Assert.Equal(2, Tokens(gm).Length);
+		// Off: the full bar waits. On: the two saved ants merge into one of the next tier.
+		EngineLoop.StepFor(2f);
 		Assert.Equal(1, (int)gm.m_nCurrSpawnEgg);
+		Assert.Equal(new[] { 1 }, Tokens(gm).Select(t => t.m_nAntCodeNum).ToArray());
 
 		gm.OnClickAutoSpawnOnOff(null);
-		gm.OnClickAutoComposeOnOff(null);
 		Assert.False(gm.m_autoSpawnOffPanel.activeSelf);
 		Assert.Equal(1, ES2.Load<int>("isAutoSpawn"));
-		Assert.Equal(1, ES2.Load<int>("isAutoCompose"));
-		EngineLoop.StepFor(2f);
-
-		// The egg became an ant, and the two saved ones merged into one of the next tier.
+		EngineLoop.StepFor(1f);
 		Assert.Equal(0, (int)gm.m_nCurrSpawnEgg);
-		Assert.Equal(new[] { 1, 0 }, Tokens(gm).Select(t => t.m_nAntCodeNum).OrderByDescending(c => c).ToArray());
+		Assert.Equal(new[] { 1, 0 }, Tokens(gm).Select(t => t.m_nAntCodeNum).ToArray());
 
-		gm.OnClickAutoSpawnOnOff(null);
-		Assert.Equal(0, ES2.Load<int>("isAutoSpawn"));
+		gm.OnClickAutoComposeOnOff(null);
+		Assert.True(gm.m_autoComposeOffPanel.activeSelf);
+		Assert.Equal(0, ES2.Load<int>("isAutoCompose"));
 		Assert.Empty(EngineLoop.Errors);
 	}
 
@@ -180,6 +181,9 @@ public class SpawnMergeTests
 		Assert.Equal(1, (int)gm.m_nCurrAntProssNum);
 		NewAntUI panel = Live.Objects.Select(o => o.GetComponent<NewAntUI>()).Single(p => p != null);
 		Assert.Equal(AntSpriteManager.Instance.GetAntName(1), panel.m_antNameText.text);
+		// The dictionary gains the new tier's entry and the general quest counts two tiers.
+		Assert.Equal(2, Live.Objects.Count(o => o.GetComponent<DictionaryContent>() != null));
+		Assert.StartsWith("2 / ", GameScene.Get<QuestManager>().m_arr_General_ObjectiveText[1].text);
 
 		panel.OnClick_Ok();
 		EngineLoop.Step(Time.fixedDeltaTime);
@@ -269,6 +273,35 @@ public class SpawnMergeTests
 		Assert.True(SwipeManager.Instance.m_isSwipe);
 		Assert.All(Tokens(gm).Where(t => t.m_nAntCodeNum == 0), t => Assert.Equal(new Vector3(1f, -2f, 0f), t.transform.position));
 		Assert.NotEqual(new Vector3(1f, -2f, 0f), Tokens(gm).Single(t => t.m_nAntCodeNum == 2).transform.position);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void Compose_GeneLevelBarsHighTiers_LastTierStays_DoubleJumpOnlyToKnownTiers()
+	{
+		GameManager gm = Load(() =>
+		{
+			ES2.Save(26, "BiggerAntCodeNum");
+			SaveSwipeZone(26, 26, 14, 14, 0, 0);
+		});
+		Func<int, SwipeContent[]> tier = code => Tokens(gm).Where(t => t.m_nAntCodeNum == code).ToArray();
+
+		gm.ComposeAnt(14, Vector2.zero, tier(14)[0], tier(14)[1]);
+		Assert.Equal(2, tier(14).Length);
+		Assert.StartsWith("유전자 변이가 필요합니다", gm.m_noticeText.text);
+
+		ES2.Save(1, "GeneModifi_Lv");
+		gm.ComposeAnt(14, Vector2.zero, tier(14)[0], tier(14)[1]);
+		Assert.Single(tier(15));
+		gm.ComposeAnt(26, Vector2.zero, tier(26)[0], tier(26)[1]);
+		Assert.Equal(2, tier(26).Length);
+		Assert.Equal("현재 마지막 단계의 개미입니다.", gm.m_noticeText.text);
+
+		// A sure chance of the tier after next.
+		AntSpriteManager.Instance.m_nComposeNextAntProb = 101;
+		gm.ComposeAnt(0, Vector2.zero, tier(0)[0], tier(0)[1]);
+		Assert.Single(tier(2));
+		Assert.Equal(4, (int)gm.m_nCurrAntProssNum);
 		Assert.Empty(EngineLoop.Errors);
 	}
 }
