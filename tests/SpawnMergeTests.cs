@@ -199,25 +199,26 @@ public class SpawnMergeTests
 			ES2.Save(3, "BiggerAntCodeNum");
 			SaveSwipeZone(3, 1, 1);
 		});
-		Assert.Equal(new[] { 3, 1, 1 }, Tokens(gm).Select(t => t.m_nAntCodeNum).ToArray());
-		Tokens(gm)[0].Sort(0.5f, -1f);
+		SwipeContent[] ones = Tokens(gm).Where(t => t.m_nAntCodeNum == 1).ToArray();
+		gm.ComposeAnt(1, ones[1].transform.position, ones[0], ones[1]);
+		Tokens(gm).Single(t => t.m_nAntCodeNum == 2).Sort(0.5f, -1f);
 
 		EngineLoop.Pause(true);
 		string codes = ES2.Load<string>("SwipeContentCodeNum");
-		Vector2 pos = ES2.Load<Vector2>("SwipeContent_0_Pos");
-		Assert.Equal("3,1,1,", codes);
+		Vector2 pos = ES2.Load<Vector2>("SwipeContent_1_Pos");
+		Assert.Equal("3,2,", codes);
 
 		int bigger = ES2.Load<int>("BiggerAntCodeNum");
 		gm = Load(() =>
 		{
 			ES2.Save(bigger, "BiggerAntCodeNum");
 			ES2.Save(codes, "SwipeContentCodeNum");
-			ES2.Save(pos, "SwipeContent_0_Pos");
+			ES2.Save(pos, "SwipeContent_1_Pos");
 		});
 		SwipeContent[] tokens = Tokens(gm);
-		Assert.Equal(new[] { 3, 1, 1 }, tokens.Select(t => t.m_nAntCodeNum).ToArray());
-		Assert.Equal(new Vector3(0.5f, -1f, 0f), tokens[0].transform.position);
-		Assert.Equal(3, (int)gm.m_nCurrAntProssNum);
+		Assert.Equal(new[] { 3, 2 }, tokens.Select(t => t.m_nAntCodeNum).ToArray());
+		Assert.Equal(new Vector3(0.5f, -1f, 0f), tokens[1].transform.position);
+		Assert.Equal(2, (int)gm.m_nCurrAntProssNum);
 		Assert.Empty(EngineLoop.Errors);
 	}
 
