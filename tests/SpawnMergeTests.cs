@@ -29,7 +29,7 @@ public class SpawnMergeTests
 		GameScene.Load(() =>
 		{
 			ES2.Save(1, "Begin_Tutorial");
-			// The swipe token prefab shows its ant on an Image; the ant case slot likewise.
+			// The swipe token prefab shows its ant on an Image.
 			GameScene.Get<GameManager>().m_swipeContentPrefab.AddComponent<Image>();
 			// The swipe zone's bounds.
 			SwipeManager swipe = GameScene.Get<SwipeManager>();
