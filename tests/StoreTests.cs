@@ -1,0 +1,89 @@
+using System;
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
+using Xunit;
+
+public class StoreTests
+{
+	// Loads the game scene with the wallet and the scene values these panels need.
+	private static void Load(double gold = 0, int redJelly = 0, int rainbowJelly = 0, Action arrange = null)
+	{
+		GameScene.Load(() =>
+		{
+			Trainer.Instance.m_dGold = gold;
+			Trainer.Instance.m_nRedJelly = redJelly;
+			Trainer.Instance.m_nRainbowJelly = rainbowJelly;
+			AntMineManager mine = GameScene.Get<AntMineManager>();
+			mine.m_nMineOpenPrice = new ObscuredInt[] { 1000, 2000, 3000 };
+			foreach (SingleUIAnimation dust in mine.m_arrMineOpenDust)
+			{
+				dust.gameObject.AddComponent<UnityEngine.UI.Image>();
+			}
+			// The quest manager's gold is a flying jelly.
+			GameScene.Get<QuestManager>().m_goldPrefab = GameScene.Prefab(typeof(Jelly)).gameObject;
+			if (arrange != null)
+			{
+				arrange();
+			}
+		});
+		EngineLoop.Step(0.02f);
+	}
+
+	private static string SecondsBeforeServerTime(double seconds)
+	{
+		return DateTime.Parse(BackEndManager.Instance.m_sServerTime).AddSeconds(-seconds).ToString();
+	}
+
+	[Fact]
+	public void Mine_OpenLevelFillCollect()
+	{
+		Load(gold: 10000);
+		AntMineManager mine = GameScene.Get<AntMineManager>();
+		mine.OnClick_OpenMinePanel();
+		Assert.True(mine.m_MinePanel.activeSelf);
+		mine.OnClick_Mine(0);
+		mine.OnClick_OpenMine(0);
+		mine.OnClick_GoldMine(0);
+		Assert.Equal(10000 - 1000 - 100, (double)Trainer.Instance.m_dGold);
+		Assert.Equal(1, ES2.Load<int>("AntGoldMine_00_Lv"));
+
+		// Level 1 mines every 598 s; the mine is near its next drop of trainer attack (10) x 1.
+		mine.m_fGoldMiningTime = 597.8f;
+		EngineLoop.StepFor(0.5f);
+		Assert.Equal(10, (int)mine.m_nArrCurrMiningNum[0]);
+		mine.OnClick_GetGold();
+		EngineLoop.StepFor(2f);
+		Assert.Equal(10000 - 1100 + 10, (double)Trainer.Instance.m_dGold);
+		Assert.Equal(0, ES2.Load<int>("CurrGoldMineNum"));
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void Mine_FillsWhileAway_UpToCap_AndRefusesWithoutMoney()
+	{
+		Load(gold: 500, arrange: () =>
+		{
+			ES2.Save(1, "OpenMine_0");
+			ES2.Save(1, "OpenMine_1");
+			ES2.Save(1, "OpenMine_2");
+			ES2.Save(SecondsBeforeServerTime(10000), "LastSaveTime");
+		});
+		AntMineManager mine = GameScene.Get<AntMineManager>();
+		// 10000 s away: gold 16 drops of 10 every 600 s (cap 100 hp x 10); the jelly mines stop at their cap of 5.
+		Assert.Equal(160, (int)mine.m_nArrCurrMiningNum[0]);
+		Assert.Equal(5, (int)mine.m_nArrCurrMiningNum[1]);
+		Assert.Equal(5, (int)mine.m_nArrCurrMiningNum[2]);
+
+		mine.OnClick_GetRedJelly();
+		EngineLoop.StepFor(2f);
+		Assert.Equal(5, (int)Trainer.Instance.m_nRedJelly);
+		// An empty mine gives nothing; a level costs its price in its own money.
+		mine.OnClick_GetRedJelly();
+		mine.OnClick_RedJellyMine(1);
+		Assert.False(ES2.Exists("AntRJMine_01_Lv"));
+		mine.OnClick_OpenMine(1);
+		Assert.Equal(500, (double)Trainer.Instance.m_dGold);
+		EngineLoop.StepFor(2f);
+		Assert.Equal(5, (int)Trainer.Instance.m_nRedJelly);
+	}
+}
