@@ -1,15 +1,48 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
 public class StoreTests
 {
+	// Rides on a prefab to list the objects the game makes from it.
+	private class Probe : MonoBehaviour
+	{
+		public static readonly List<GameObject> Made = new List<GameObject>();
+
+		private void Awake()
+		{
+			Made.Add(gameObject);
+		}
+	}
+
+	private static T[] MadeWith<T>()
+	{
+		return Probe.Made.Select(go => go.GetComponent<T>()).Where(c => c != null).ToArray();
+	}
+
 	// Loads the game scene with the wallet and the scene values these panels need.
 	private static void Load(double gold = 0, int redJelly = 0, int rainbowJelly = 0, Action arrange = null)
 	{
+		Probe.Made.Clear();
 		GameScene.Load(() =>
 		{
+			// The bundle's units are drawn by a sprite renderer.
+			Func<string, UnityEngine.Object> bundle = EngineLoop.BundleAsset;
+			EngineLoop.BundleAsset = name =>
+			{
+				GameObject go = bundle(name) as GameObject;
+				if (go != null && go.GetComponent<SpriteRenderer>() == null)
+				{
+					go.AddComponent<SpriteRenderer>();
+				}
+				return go;
+			};
+			// A player past the tutorial.
+			ES2.Save(1, "Begin_Tutorial");
+			GameScene.Get<MercenaryController>().m_mercenaryPanelPrefab.AddComponent<Probe>();
 			Trainer.Instance.m_dGold = gold;
 			Trainer.Instance.m_nRedJelly = redJelly;
 			Trainer.Instance.m_nRainbowJelly = rainbowJelly;
@@ -39,6 +72,7 @@ public class StoreTests
 	{
 		Load(gold: 10000);
 		AntMineManager mine = GameScene.Get<AntMineManager>();
+		mine.m_MinePanel.SetActive(false);
 		mine.OnClick_OpenMinePanel();
 		Assert.True(mine.m_MinePanel.activeSelf);
 		mine.OnClick_Mine(0);
@@ -85,5 +119,39 @@ public class StoreTests
 		Assert.Equal(500, (double)Trainer.Instance.m_dGold);
 		EngineLoop.StepFor(2f);
 		Assert.Equal(5, (int)Trainer.Instance.m_nRedJelly);
+	}
+
+	[Fact]
+	public void Mercenary_UnlockScoutDischarge_ScoutedJoinBattle()
+	{
+		Load(arrange: () => Trainer.Instance.m_nJellyPeiece = 1500);
+		MercenaryController controller = GameManager.Instance.m_mercenaryController;
+		controller.m_mercenaryPanel.SetActive(false);
+		controller.OnClick_OpenMercenaryPanel();
+		Assert.True(controller.m_mercenaryPanel.activeSelf);
+		// Stage 1 lists codes 0 to 3.
+		MercenaryPanel[] panels = MadeWith<MercenaryPanel>();
+		Assert.Equal(4, panels.Length);
+
+		panels[0].OnClick_RemovalRock();
+		controller.m_mercenaryRemovalLock.OnClick_RemovalLock_Ok();
+		Assert.Equal(500, (int)Trainer.Instance.m_nJellyPeiece);
+		Assert.Equal(1, (int)controller.m_nArrProssMercenary[0]);
+		Assert.False(panels[0].m_lockPanel.activeSelf);
+
+		panels[0].OnClick_ScoutAndDischarge();
+		controller.m_mercenaryScoutDisCharge.OnClick_ScoutAndDischarge_Yes();
+		Assert.Equal(2, (int)controller.m_nArrProssMercenary[0]);
+		Assert.True(panels[0].m_scoutImageObj.activeSelf);
+
+		// The next stage sends the scouted one into battle.
+		GameManager.Instance.SetSpawnMercenary();
+		EngineLoop.StepFor(1f);
+		Assert.Contains(GameManager.Instance.m_dicMercenary[0], m => m.activeSelf && !m.GetComponent<Mercenary>().m_isDie);
+
+		panels[0].OnClick_ScoutAndDischarge();
+		controller.m_mercenaryScoutDisCharge.OnClick_ScoutAndDischarge_Yes();
+		Assert.Equal(1, (int)controller.m_nArrProssMercenary[0]);
+		Assert.Empty(EngineLoop.Errors);
 	}
 }
