@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using Xunit;
 
 public class StoreTests
@@ -40,6 +41,9 @@ public class StoreTests
 				}
 				return go;
 			};
+			StoreManager store = GameScene.Get<StoreManager>();
+			store.m_purchaseCheckPanel.AddComponent<ScaleLerpUI>();
+			GameScene.Get<GameManager>().m_tipPanel.AddComponent<ScaleLerpUI>();
 			// A player past the tutorial.
 			ES2.Save(1, "Begin_Tutorial");
 			GameScene.Get<MercenaryController>().m_mercenaryPanelPrefab.AddComponent<Probe>();
@@ -152,6 +156,71 @@ public class StoreTests
 		panels[0].OnClick_ScoutAndDischarge();
 		controller.m_mercenaryScoutDisCharge.OnClick_ScoutAndDischarge_Yes();
 		Assert.Equal(1, (int)controller.m_nArrProssMercenary[0]);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	// The store's purchase path from a package's buy button: the offer, the return policy, the store.
+	private static void BuyPackage(StoreManager store, int package)
+	{
+		store.OnClick_Purchase_Package(package);
+		store.OnClick_Purchase_Package_Ok();
+		store.OnClick_ReturnPolicy_Ok();
+	}
+
+	private static bool Logged(string logType, string productId)
+	{
+		return BackendServer.Server.Logs.Exists(l => l["logType"].ToString() == logType && l["gamerInDate"].ToString() == GameScene.Player.InDate
+			&& l["param"]["Purchase Product ID"]["S"].ToString() == productId);
+	}
+
+	[Fact]
+	public void Store_PaidPurchase_AcceptedReceipt_GivesPackageAndLogsIt()
+	{
+		Load();
+		StoreManager store = GameScene.Get<StoreManager>();
+		store.m_storePanel.SetActive(false);
+		store.OnClick_OpenStorePanel();
+		Assert.True(store.m_storePanel.activeSelf);
+		store.OnClick_Tab(0);
+
+		UnityPurchasing.approveNextPurchase = true;
+		BackendServer.Server.SetReceiptsAccepted(true);
+		try
+		{
+			BuyPackage(store, 0);
+			Assert.True(EngineLoop.StepUntil(() => CustomUtile.ES2_Load("Removal_Ads_Package", 0) == 1, 10f));
+		}
+		finally
+		{
+			BackendServer.Server.SetReceiptsAccepted(false);
+		}
+		// The first ad-removal package: no ads, 150 red jelly, 1089 mileage.
+		Assert.Equal(150, (int)Trainer.Instance.m_nRedJelly);
+		Assert.Equal(1089, (int)Trainer.Instance.m_nMileage);
+		Assert.True(Logged("Purchase Package", IAPManager.product_RemovalAds_Package_01));
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void Store_UnpaidOrRefusedReceipt_GivesNothing()
+	{
+		Load();
+		StoreManager store = GameScene.Get<StoreManager>();
+		// Unpaid: the billing stand-in declines, nothing reaches the server.
+		BuyPackage(store, 0);
+		EngineLoop.StepFor(2f);
+		Assert.Equal(0, CustomUtile.ES2_Load("Removal_Ads_Package", 0));
+
+		// Paid, but the server refuses the receipt: the fail panel tells its status, the failure is logged.
+		UnityPurchasing.approveNextPurchase = true;
+		BuyPackage(store, 0);
+		Assert.True(EngineLoop.StepUntil(() => store.m_validateFailText.text == "400", 10f));
+		Assert.True(EngineLoop.StepUntil(() => Logged("Fail_Validate_Android", IAPManager.product_RemovalAds_Package_01), 10f));
+		EngineLoop.StepFor(2f);
+		Assert.Equal(0, (int)Trainer.Instance.m_nRedJelly);
+		Assert.Equal(0, (int)Trainer.Instance.m_nMileage);
+		Assert.Equal(0, CustomUtile.ES2_Load("Removal_Ads_Package", 0));
+		Assert.False(Logged("Purchase Package", IAPManager.product_RemovalAds_Package_01));
 		Assert.Empty(EngineLoop.Errors);
 	}
 }

@@ -671,7 +671,7 @@ public class BackEndManager : MonoBehaviour
         {
             JsonData json = JsonMapper.ToObject(callback.GetReturnValue());
             param.Add("Time", DateTime.Parse(json["utcTime"].ToString()).ToString());
-            InsertLog("Fail_Validate_Android", param);
+            AsyncInsertLog("Fail_Validate_Android", param);
         });
     }
 
