@@ -44,6 +44,15 @@ public class StoreTests
 			StoreManager store = GameScene.Get<StoreManager>();
 			store.m_purchaseCheckPanel.AddComponent<ScaleLerpUI>();
 			GameScene.Get<GameManager>().m_tipPanel.AddComponent<ScaleLerpUI>();
+			GameScene.Get<GameManager>().m_noticePanel.AddComponent<ScaleLerpUI>();
+			store.m_petContentPrefab.AddComponent<Probe>();
+			PetManager pets = GameScene.Get<PetManager>();
+			pets.m_petAI.gameObject.AddComponent<SpriteRenderer>();
+			foreach (GameObject missile in pets.m_arrMissilePrefab)
+			{
+				missile.AddComponent<SpriteRenderer>();
+				missile.AddComponent<Probe>();
+			}
 			// A player past the tutorial.
 			ES2.Save(1, "Begin_Tutorial");
 			GameScene.Get<MercenaryController>().m_mercenaryPanelPrefab.AddComponent<Probe>();
@@ -221,6 +230,44 @@ public class StoreTests
 		Assert.Equal(0, (int)Trainer.Instance.m_nMileage);
 		Assert.Equal(0, CustomUtile.ES2_Load("Removal_Ads_Package", 0));
 		Assert.False(Logged("Purchase Package", IAPManager.product_RemovalAds_Package_01));
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void Pet_BuyWithRainbowJelly_Equip_AttacksInBattle()
+	{
+		Load(rainbowJelly: 5000);
+		StoreManager store = GameScene.Get<StoreManager>();
+		PetContent[] contents = MadeWith<PetContent>();
+		Assert.Equal(PetManager.Instance.m_jd_Pet["rows"].Count, contents.Length);
+
+		// Firefly 1500, bee 3000; a bought pet is worn at once.
+		contents[0].OnClick_Purchase();
+		store.OnClick_PurchasePet_Ok();
+		contents[1].OnClick_Purchase();
+		store.OnClick_PurchasePet_Ok();
+		Assert.Equal(500, (int)Trainer.Instance.m_nRainbowJelly);
+		Assert.True(PetManager.Instance.IsPross(0) && PetManager.Instance.IsPross(1));
+		Assert.Equal(2, PetManager.Instance.m_nCurrPet);
+		contents[0].OnClick_EquipPet();
+		Assert.Equal(1, PetManager.Instance.m_nCurrPet);
+		// A third pet costs more than is left.
+		contents[2].OnClick_Purchase();
+		store.OnClick_PurchasePet_Ok();
+		Assert.False(PetManager.Instance.IsPross(2));
+
+		// The next stage sets the worn pet beside the trainer; its missile (what its attack fires) hurts an enemy it hits.
+		GameManager.Instance.m_trainerAI.Init();
+		Assert.True(PetManager.Instance.m_petAI.gameObject.activeSelf);
+		Assert.True(EngineLoop.StepUntil(() => GameManager.Instance.m_dicEnemy.Values.Any(list => list.Any(e => e.activeSelf)), 10f));
+		Enemy enemy = GameManager.Instance.m_dicEnemy.Values.SelectMany(list => list).First(e => e.activeSelf).GetComponent<Enemy>();
+		enemy.gameObject.tag = "Enemy";
+		double hp = enemy.m_fHP;
+		PetManager.Instance.FireMissile(0, 3, 0, 0, Vector2.zero);
+		PetMissile missile = MadeWith<PetMissile>().Single();
+		typeof(PetMissile).GetMethod("OnTriggerEnter2D", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+			.Invoke(missile, new object[] { enemy.gameObject.AddComponent<BoxCollider2D>() });
+		Assert.Equal(hp - 3, (double)enemy.m_fHP);
 		Assert.Empty(EngineLoop.Errors);
 	}
 }
