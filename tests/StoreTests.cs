@@ -53,6 +53,12 @@ public class StoreTests
 				missile.AddComponent<SpriteRenderer>();
 				missile.AddComponent<Probe>();
 			}
+			for (int i = 0; i < store.m_arrCustomPartsPrefab.Length; i++)
+			{
+				store.m_arrCustomPartsPrefab[i].GetComponent<CustomParts>().m_eParts = (CustomParts.eParts)(i + 1);
+				store.m_arrCustomPartsPrefab[i].AddComponent<Probe>();
+			}
+			store.m_customPackagePrefab.AddComponent<Probe>();
 			// A player past the tutorial.
 			ES2.Save(1, "Begin_Tutorial");
 			GameScene.Get<MercenaryController>().m_mercenaryPanelPrefab.AddComponent<Probe>();
@@ -268,6 +274,51 @@ public class StoreTests
 		typeof(PetMissile).GetMethod("OnTriggerEnter2D", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
 			.Invoke(missile, new object[] { enemy.gameObject.AddComponent<BoxCollider2D>() });
 		Assert.Equal(hp - 3, (double)enemy.m_fHP);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void Custom_BuyPartWithRainbowJelly_Equip_PackageThroughStore_AbilitiesOfWornParts()
+	{
+		Load(rainbowJelly: 1000);
+		StoreManager store = GameScene.Get<StoreManager>();
+		AntSpriteManager sprites = AntSpriteManager.Instance;
+		store.m_DressRoomPanel.SetActive(false);
+		store.OnClick_OpenCustum();
+		Assert.True(store.m_DressRoomPanel.activeSelf);
+		// One hat a row of Trainer_Custom; row 1 (cook) costs 300 and adds 5%.
+		CustomParts[] hats = MadeWith<CustomParts>().Where(p => p.m_eParts == CustomParts.eParts.E_HAT).ToArray();
+		hats[1].OnClick_Purchase();
+		store.OnClick_PurchaseParts_Ok();
+		Assert.Equal(700, (int)Trainer.Instance.m_nRainbowJelly);
+		Assert.True(sprites.IsProssHat(1));
+		Assert.Equal("0,1", ES2.Load<string>("ProssHat"));
+		Assert.Equal(5f, sprites.GetHatAbility());
+		Assert.Contains(store.m_dressRoomAnim.m_hatRenderer.sprite, sprites.GetTrainerHatStandAnim(1));
+
+		hats[0].OnClick_Equip();
+		Assert.Equal(0, (int)sprites.m_nTariner_Curr_Hat);
+		hats[1].OnClick_Equip();
+		Assert.Equal(1, (int)sprites.m_nTariner_Curr_Hat);
+
+		// The baseball package (row 2) is bought through the store; it gives all five parts.
+		CustomPackage baseball = MadeWith<CustomPackage>()[1];
+		UnityPurchasing.approveNextPurchase = true;
+		BackendServer.Server.SetReceiptsAccepted(true);
+		try
+		{
+			baseball.OnClick_Purchase_CustomPackage();
+			store.OnClick_CustomPackagePurchase_Ok();
+			store.OnClick_ReturnPolicy_Ok();
+			Assert.True(EngineLoop.StepUntil(() => sprites.IsProssCustomPackage(2), 10f));
+		}
+		finally
+		{
+			BackendServer.Server.SetReceiptsAccepted(false);
+		}
+		Assert.Equal(15f, sprites.GetHatAbility());
+		Assert.Equal(10f, sprites.GetCaseAbility());
+		Assert.True(Logged("Purchase Custom", IAPManager.product_Custom_BaseballPlayer));
 		Assert.Empty(EngineLoop.Errors);
 	}
 }
