@@ -25,7 +25,7 @@ public class StoreTests
 	}
 
 	// Loads the game scene with the wallet and the scene values these panels need.
-	private static void Load(double gold = 0, int redJelly = 0, int rainbowJelly = 0, Action arrange = null)
+	private static void Load(double gold = 0, int redJelly = 0, int rainbowJelly = 0, int mileage = 0, Action arrange = null)
 	{
 		Probe.Made.Clear();
 		GameScene.Load(() =>
@@ -65,6 +65,7 @@ public class StoreTests
 			Trainer.Instance.m_dGold = gold;
 			Trainer.Instance.m_nRedJelly = redJelly;
 			Trainer.Instance.m_nRainbowJelly = rainbowJelly;
+			Trainer.Instance.m_nMileage = mileage;
 			AntMineManager mine = GameScene.Get<AntMineManager>();
 			mine.m_nMineOpenPrice = new ObscuredInt[] { 1000, 2000, 3000 };
 			foreach (SingleUIAnimation dust in mine.m_arrMineOpenDust)
@@ -319,6 +320,29 @@ public class StoreTests
 		Assert.Equal(15f, sprites.GetHatAbility());
 		Assert.Equal(10f, sprites.GetCaseAbility());
 		Assert.True(Logged("Purchase Custom", IAPManager.product_Custom_BaseballPlayer));
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void Mileage_SpendsMileageForProducts_RefusesShortBalance()
+	{
+		Load(mileage: 9000);
+		StoreManager store = GameScene.Get<StoreManager>();
+		store.OnClick_Tab_ChargeAndMileage(1);
+		// Red jelly 500 for 3000, then a box of 10 samples for 5000.
+		store.OnClick_PurchaseMileage(0);
+		store.OnClick_PurchaseMileage_Ok();
+		store.OnClick_PurchaseMileage(3);
+		store.OnClick_PurchaseMileage_Ok();
+		Assert.Equal(1000, (int)Trainer.Instance.m_nMileage);
+		Assert.Equal(1000, ES2.Load<int>("Mileage"));
+		Assert.Equal(500, (int)Trainer.Instance.m_nRedJelly);
+		Assert.Equal(10, Trainer.Instance.m_nArrAntSample.Sum(n => (int)n));
+		// Short of mileage: nothing given.
+		store.OnClick_PurchaseMileage(1);
+		store.OnClick_PurchaseMileage_Ok();
+		Assert.Equal(1000, (int)Trainer.Instance.m_nMileage);
+		Assert.Equal(0, (int)Trainer.Instance.m_nRainbowJelly);
 		Assert.Empty(EngineLoop.Errors);
 	}
 }
