@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
+using GoogleMobileAds.Api;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using UnityEngine.Purchasing;
 using Xunit;
 
@@ -28,6 +30,14 @@ public class StoreTests
 	private static void Load(double gold = 0, int redJelly = 0, int rainbowJelly = 0, int mileage = 0, Action arrange = null)
 	{
 		Probe.Made.Clear();
+		// The ad service outlives a scene: drop the listeners of the scenes of earlier tests.
+		foreach (System.Reflection.FieldInfo field in typeof(RewardBasedVideoAd).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
+		{
+			if (typeof(Delegate).IsAssignableFrom(field.FieldType))
+			{
+				field.SetValue(RewardBasedVideoAd.Instance, null);
+			}
+		}
 		GameScene.Load(() =>
 		{
 			// The bundle's units are drawn by a sprite renderer.
@@ -343,6 +353,75 @@ public class StoreTests
 		store.OnClick_PurchaseMileage_Ok();
 		Assert.Equal(1000, (int)Trainer.Instance.m_nMileage);
 		Assert.Equal(0, (int)Trainer.Instance.m_nRainbowJelly);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void Ads_RewardThroughAdmob_ThenCooldown_FreeReward()
+	{
+		Load();
+		StoreManager store = GameScene.Get<StoreManager>();
+		Assert.True(store.m_ads_RJ_RemainTimeButton.enabled);
+		store.OnClick_ShowAds(1);
+		EngineLoop.StepFor(2.5f);
+		// 5 to 10 red jelly, one AdMob view counted, the button waits out its 20 minutes.
+		Assert.InRange((int)Trainer.Instance.m_nRedJelly, 5, 10);
+		Assert.Equal(1, (int)store.m_nAdmobCount);
+		Assert.False(store.m_ads_RJ_RemainTimeButton.enabled);
+		Assert.Equal("19 : 59", store.m_ads_RJ_RemainTimeText.text);
+
+		int redJelly = Trainer.Instance.m_nRedJelly;
+		store.OnClick_Receive_Free(0);
+		EngineLoop.StepFor(2f);
+		Assert.Equal(redJelly + 1, (int)Trainer.Instance.m_nRedJelly);
+		Assert.False(store.m_free_RJ_RemainTimeButton.enabled);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void Ads_FailedAdGivesNothing_UnityAdsAfterAdmobLimit_DailyLimit_RemovalPackageSkipsAd()
+	{
+		Load(arrange: () => RewardBasedVideoAd.failToLoad = true);
+		StoreManager store = GameScene.Get<StoreManager>();
+		try
+		{
+			// AdMob has no ad loaded: nothing shown, nothing given.
+			store.OnClick_ShowAds(2);
+			EngineLoop.StepFor(2f);
+			Assert.Equal(0, (int)Trainer.Instance.m_nRainbowJelly);
+			Assert.Equal(0, (int)store.m_nAdmobCount);
+			RewardBasedVideoAd.failToLoad = false;
+
+			// Past 25 AdMob views the Unity ad plays; a failed one gives nothing, a finished one rewards and counts.
+			store.m_nAdmobCount = 26;
+			Advertisement.showResult = ShowResult.Failed;
+			store.OnClick_ShowAds(2);
+			EngineLoop.StepFor(2f);
+			Assert.Equal(0, (int)store.m_nAdsCount);
+			Advertisement.showResult = ShowResult.Finished;
+			store.OnClick_ShowAds(0);
+			EngineLoop.StepFor(2f);
+			Assert.True(Trainer.Instance.m_dGold > 0);
+			Assert.Equal(1, (int)store.m_nAdsCount);
+
+			// Past 25 of both, the day's ads are used up.
+			store.m_nAdsCount = 26;
+			double gold = Trainer.Instance.m_dGold;
+			store.OnClick_ShowAds(0);
+			EngineLoop.StepFor(2f);
+			Assert.Equal(gold, (double)Trainer.Instance.m_dGold);
+
+			// The ad-removal package gives the reward without an ad.
+			ES2.Save(1, "Removal_Ads_Package");
+			store.OnClick_ShowAds(1);
+			EngineLoop.StepFor(2f);
+			Assert.InRange((int)Trainer.Instance.m_nRedJelly, 5, 10);
+		}
+		finally
+		{
+			RewardBasedVideoAd.failToLoad = false;
+			Advertisement.showResult = ShowResult.Finished;
+		}
 		Assert.Empty(EngineLoop.Errors);
 	}
 }
