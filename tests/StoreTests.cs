@@ -69,6 +69,11 @@ public class StoreTests
 				store.m_arrCustomPartsPrefab[i].AddComponent<Probe>();
 			}
 			store.m_customPackagePrefab.AddComponent<Probe>();
+			// The reward ant waits hidden for its timer.
+			GameScene.Get<RewardAnt>().gameObject.AddComponent<UnityEngine.UI.Image>();
+			GameScene.Get<RewardAnt>().gameObject.SetActive(false);
+			GameScene.Get<RewardAnt>().m_startTr.position = new Vector3(5f, 0f, 0f);
+			GameScene.Get<RewardAnt>().m_endTr.position = new Vector3(-5f, 0f, 0f);
 			// A player past the tutorial.
 			ES2.Save(1, "Begin_Tutorial");
 			GameScene.Get<MercenaryController>().m_mercenaryPanelPrefab.AddComponent<Probe>();
@@ -422,6 +427,73 @@ public class StoreTests
 			RewardBasedVideoAd.failToLoad = false;
 			Advertisement.showResult = ShowResult.Finished;
 		}
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	private static double Wallet()
+	{
+		return Trainer.Instance.m_dGold + Trainer.Instance.m_nRedJelly + Trainer.Instance.m_nRainbowJelly;
+	}
+
+	// Catches the reward ant and gives what it brings by the button; returns the reward it showed and what was given.
+	private static KeyValuePair<int, double> CatchRewardAnt(RewardAnt ant, Action receive)
+	{
+		ant.OnClick_RewardAnt();
+		Assert.True(ant.m_rewardAntPanel.activeSelf);
+		Assert.False(ant.gameObject.activeSelf);
+		int shown = int.Parse(ant.m_rewardNumText.text.TrimStart('+'));
+		double before = Wallet();
+		receive();
+		EngineLoop.StepFor(2f);
+		Assert.False(ant.m_rewardAntPanel.activeSelf);
+		return new KeyValuePair<int, double>(shown, Wallet() - before);
+	}
+
+	[Fact]
+	public void RewardAnt_AppearsOnTimer_NormalOrThreeTimesWithAd()
+	{
+		Load();
+		RewardAnt ant = GameManager.Instance.m_rewardAnt;
+		Assert.False(ant.gameObject.activeSelf);
+		EngineLoop.StepFor(300.5f);
+		Assert.True(ant.gameObject.activeSelf);
+
+		KeyValuePair<int, double> normal = CatchRewardAnt(ant, ant.OnClick_Receive_Normal);
+		Assert.Equal(normal.Key, normal.Value);
+		ant.Init();
+		KeyValuePair<int, double> withAd = CatchRewardAnt(ant, ant.OnClick_Receive_ShowAds);
+		Assert.Equal(withAd.Key * 3, withAd.Value);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void RewardAnt_AdNotLoadedGivesNormal_RemovalPackageGivesThreeTimesWithoutPanel()
+	{
+		Load(arrange: () => RewardBasedVideoAd.failToLoad = true);
+		RewardAnt ant = GameManager.Instance.m_rewardAnt;
+		try
+		{
+			ant.Init();
+			KeyValuePair<int, double> noAd = CatchRewardAnt(ant, ant.OnClick_Receive_ShowAds);
+			Assert.Equal(noAd.Key, noAd.Value);
+		}
+		finally
+		{
+			RewardBasedVideoAd.failToLoad = false;
+		}
+
+		ES2.Save(1, "Removal_Ads_Package");
+		ant.Init();
+		ant.m_rewardAntPanel.SetActive(false);
+		double before = Wallet();
+		ant.OnClick_RewardAnt();
+		EngineLoop.StepFor(2f);
+		Assert.False(ant.m_rewardAntPanel.activeSelf);
+		// Gold is 50 times the gold gain, or 1 jelly; three times either.
+		double given = Wallet() - before;
+		float gold = AntSpriteManager.Instance.GetTrainerBaseGoldGain();
+		gold = (gold + gold / 100f * AntSpriteManager.Instance.GetTrainerPersentGoldGain()) * 50f;
+		Assert.True(given == 3 || given == (int)(gold * 3), given.ToString());
 		Assert.Empty(EngineLoop.Errors);
 	}
 }

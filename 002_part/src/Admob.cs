@@ -106,9 +106,9 @@ public class Admob : MonoBehaviour
 
     public void HandleRewardBasedVideoClosed(object sender, EventArgs args)
     {
-        // A close also fires after a rewarded video, so SuccessShowAds(false) runs after
-        // SuccessShowAds(true) for the same ad.
-        if (m_eAdsType == UnityAds.eAdsType.E_REWARD_ANT)
+        // A close also fires after a rewarded video; the rewarded handler has cleared m_isAds by
+        // then, so only an ad closed before its reward gives the normal reward.
+        if (m_eAdsType == UnityAds.eAdsType.E_REWARD_ANT && m_isAds)
         {
             m_rewardAnt.SuccessShowAds(false);
         }
