@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using LitJson;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The game scene's shell: save and load, attendance, quests, ranking, notices, coupons, options, tutorial, friends, back key.</summary>
+public class GameShellTests
+{
+	// Loads the game scene for a player past the tutorial (or a new one).
+	private static void Load(bool isTutorialDone = true, Action arrange = null)
+	{
+		GameScene.Load(() =>
+		{
+			// Scene panels that open and close with ScaleLerpUI.
+			foreach (GameObject panel in new[] { GameScene.Get<GameManager>().m_tipPanel, GameScene.Get<GameManager>().m_noticePanel,
+				GameScene.Get<GameOption>().m_saveAndLoadPanel, GameScene.Get<TopUI>().m_myInfoPanel })
+			{
+				panel.AddComponent<ScaleLerpUI>();
+			}
+			// The login scene's last reply (the charts) stays with the backend manager.
+			typeof(BackEndManager).GetField("m_bro", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(BackEndManager.Instance, new BackEnd.BackendReturnObject());
+			// The battle's enemies (another issue) stay out of these tests: their prefab is inactive, so the first spawn stops.
+			Func<string, UnityEngine.Object> bundle = EngineLoop.BundleAsset;
+			EngineLoop.BundleAsset = name =>
+			{
+				GameObject asset = bundle(name) as GameObject;
+				if (name.StartsWith("Enemy_"))
+				{
+					asset.SetActive(false);
+				}
+				return asset;
+			};
+			if (isTutorialDone)
+			{
+				ES2.Save(1, "Begin_Tutorial");
+			}
+			if (arrange != null)
+			{
+				arrange();
+			}
+		});
+	}
+
+	private static void Until(Func<bool> condition)
+	{
+		Assert.True(EngineLoop.StepUntil(condition, 10f), "the game stopped waiting" + string.Join("\n", EngineLoop.Errors.Where(e => !e.StackTrace.Contains("Enemy.")).Select(e => e.ToString()).Take(3)));
+	}
+
+	// Errors of the game's own paths; the battle's enemies (another issue) are left out.
+	private static void NoErrors()
+	{
+		Assert.Empty(EngineLoop.Errors.Where(e => !e.StackTrace.Contains("Enemy.")));
+	}
+
+	private static JsonData Es2()
+	{
+		return JsonMapper.ToObject(File.ReadAllText(Path.Combine(Application.persistentDataPath, "ES2.json")));
+	}
+
+	[Fact]
+	public void SaveToServer_ThenLoadOnFreshInstall_GivesSameValues()
+	{
+		Load();
+		BackendServer.Player player = GameScene.Player;
+		GameOption option = GameScene.Get<GameOption>();
+		Trainer.Instance.AddGold(12345);
+		Trainer.Instance.AddRedJelly(77);
+		option.m_saveSuccessPanel.SetActive(false);
+		option.OnClick_Save_Ok();
+		Until(() => !option.m_isSave);
+		Assert.True(option.m_saveSuccessPanel.activeSelf);
+		NoErrors();
+		JsonData saved = Es2();
+
+		Load();
+		BackendServer.As(player);
+		option = GameScene.Get<GameOption>();
+		option.OnClick_Load_Ok();
+		Until(() => EngineLoop.LastScene == "scLoading");
+		NoErrors();
+		JsonData loaded = Es2();
+		foreach (string key in new[] { "Gold_d", "RedJelly", "Begin_Tutorial", "PlayTime" })
+		{
+			Assert.Equal(saved[key].ToString(), loaded[key].ToString());
+		}
+	}
+
+	[Fact]
+	public void Save_AfterExpiredToken_LogsInAgain_SecondSaveUpdatesRows()
+	{
+		Load();
+		GameOption option = GameScene.Get<GameOption>();
+		for (int i = 0; i < 2; i++)
+		{
+			// The first save meets a 401 on its first lookup; the second finds every row's inDate.
+			BackEnd.Value.Token.accessToken = i == 0 ? "expired" : BackEnd.Value.Token.accessToken;
+			option.m_saveSuccessPanel.SetActive(false);
+			option.OnClick_Save_Ok();
+			Until(() => !option.m_isSave);
+			Assert.True(option.m_saveSuccessPanel.activeSelf);
+		}
+		foreach (string table in GameScene.Get<GameManager>().m_sIndateTabeName)
+		{
+			Assert.Equal(1, BackendServer.Backend.GameInfo.FindList(table).GetReturnValuetoJSON()["rows"].Count);
+		}
+		Assert.NotEqual("", CustomUtile.ES2_Load<string>("LastServerSaveTime", ""));
+		NoErrors();
+	}
+}
