@@ -110,4 +110,56 @@ public class GameShellTests
 		Assert.NotEqual("", CustomUtile.ES2_Load<string>("LastServerSaveTime", ""));
 		NoErrors();
 	}
+
+	[Fact]
+	public void Attendance_OpensOnStart_GivesTheDaysItemsOnce_WritesTheLog()
+	{
+		Load(arrange: () => GameScene.Get<AttendanceController>().m_attendancePanel.SetActive(false));
+		AttendanceController attendance = GameScene.Get<AttendanceController>();
+		Assert.True(attendance.m_attendancePanel.activeSelf);
+		int redJelly = Trainer.Instance.m_nRedJelly;
+		int jellyPiece = Trainer.Instance.m_nJellyPeiece;
+		attendance.OnClick_ReceiveItem();
+		attendance.OnClick_ReceiveItem();
+		// Day 1: RJ 50 and JP 30.
+		Assert.Equal(redJelly + 50, (int)Trainer.Instance.m_nRedJelly);
+		Assert.Equal(jellyPiece + 30, (int)Trainer.Instance.m_nJellyPeiece);
+		Assert.False(attendance.m_attendancePanel.activeSelf);
+		Assert.Equal(0, CustomUtile.ES2_Load("CheckAttendanceNum", -1));
+		Assert.True(EngineLoop.StepUntil(() => BackendServer.Server.Logs.Exists(l => l["logType"].ToString() == "AttendanceReward"
+			&& l["gamerInDate"].ToString() == GameScene.Player.InDate && l["param"]["Day"]["N"].ToString() == "1"
+			&& l["param"]["DoubleReward"]["S"].ToString() == "false"), 10f));
+		NoErrors();
+	}
+
+	[Fact]
+	public void Attendance_NextDayAdvances_PackageDoubles_Day15StartsTheCycleAgain()
+	{
+		string yesterday = DateTime.Parse(BackEndManager.Instance.GetReturnServerTime()).AddDays(-1).ToString();
+		// Day 2 after day 1 was claimed yesterday, with the attendance package: RJ 60 and RBJ 25, twice over.
+		Load(arrange: () =>
+		{
+			ES2.Save(yesterday, "LastSaveTime");
+			ES2.Save(0, "AttendanceNum");
+			ES2.Save(0, "CheckAttendanceNum");
+			ES2.Save(1, "Attendance_Package");
+		});
+		AttendanceController attendance = GameScene.Get<AttendanceController>();
+		Assert.Equal(1, (int)attendance.m_nAttendanceNum);
+		int rainbowJelly = Trainer.Instance.m_nRainbowJelly;
+		attendance.OnClick_ReceiveItem();
+		Assert.Equal(rainbowJelly + 50, (int)Trainer.Instance.m_nRainbowJelly);
+
+		// Day 15 claimed yesterday: the cycle starts again at day 1.
+		Load(arrange: () =>
+		{
+			ES2.Save(yesterday, "LastSaveTime");
+			ES2.Save(14, "AttendanceNum");
+			ES2.Save(14, "CheckAttendanceNum");
+		});
+		attendance = GameScene.Get<AttendanceController>();
+		Assert.Equal(0, (int)attendance.m_nAttendanceNum);
+		Assert.Equal(-1, (int)attendance.m_nCheckAttendanceNum);
+		NoErrors();
+	}
 }
