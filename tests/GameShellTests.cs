@@ -10,9 +10,31 @@ using Xunit;
 /// <summary>The game scene's shell: save and load, attendance, quests, ranking, notices, coupons, options, tutorial, friends, back key.</summary>
 public class GameShellTests
 {
+	// Rides on a prefab to list the objects the game instantiates from it.
+	private class Probe : MonoBehaviour
+	{
+		public static readonly List<GameObject> Made = new List<GameObject>();
+
+		private void Awake()
+		{
+			Made.Add(gameObject);
+		}
+	}
+
+	private static void Watch(GameObject prefab)
+	{
+		prefab.AddComponent<Probe>();
+	}
+
+	private static List<T> Made<T>() where T : Component
+	{
+		return Probe.Made.Select(go => go.GetComponent<T>()).Where(c => c != null).ToList();
+	}
+
 	// Loads the game scene for a player past the tutorial (or a new one).
 	private static void Load(bool isTutorialDone = true, Action arrange = null)
 	{
+		Probe.Made.Clear();
 		GameScene.Load(() =>
 		{
 			// Scene panels that open and close with ScaleLerpUI.
@@ -21,6 +43,8 @@ public class GameShellTests
 			{
 				panel.AddComponent<ScaleLerpUI>();
 			}
+			// The ant token prefab draws with an Image.
+			GameScene.Get<GameManager>().m_swipeContentPrefab.AddComponent<UnityEngine.UI.Image>();
 			// The login scene's last reply (the charts) stays with the backend manager.
 			typeof(BackEndManager).GetField("m_bro", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(BackEndManager.Instance, new BackEnd.BackendReturnObject());
 			// The battle's enemies (another issue) stay out of these tests: their prefab is inactive, so the first spawn stops.
@@ -160,6 +184,78 @@ public class GameShellTests
 		attendance = GameScene.Get<AttendanceController>();
 		Assert.Equal(0, (int)attendance.m_nAttendanceNum);
 		Assert.Equal(-1, (int)attendance.m_nCheckAttendanceNum);
+		NoErrors();
+	}
+
+	[Fact]
+	public void Quests_CountGameEvents_PayDailyRepeatGeneralAndPresentRewards()
+	{
+		Load(arrange: () =>
+		{
+			ES2.Save(1, "BiggerBossCodeNum");
+			ES2.Save(5, "CurrSpawnEgg");
+			Watch(GameScene.Get<QuestManager>().m_presentPanelPrefab);
+		});
+		GameManager game = GameScene.Get<GameManager>();
+		QuestManager quest = GameScene.Get<QuestManager>();
+		game.m_nMaxAntProssNum = 50;
+		int rainbowJelly = Trainer.Instance.m_nRainbowJelly;
+		// Five auto spawns: daily quest 6 (3 auto spawns) and repeat quest 7 (5) are ready.
+		for (int i = 0; i < 5; i++)
+		{
+			Assert.True(game.AutoSpawn());
+		}
+		Assert.Equal("받 기", quest.m_arr_OneDay_ObjectiveText[6].text);
+		quest.OnClick_OneDay_ReceiveReward(6);
+		quest.OnClick_Quest_Repeat(7);
+		// General quest 2: the first boss beaten.
+		Assert.True(quest.m_arr_General_Button[2].enabled);
+		quest.OnClick_Quest_General(2);
+		Made<PresentPanel>()[0].OnClick_Receive();
+		// 20 + 5 + 30 + 100 rainbow jellies fly to the counter.
+		Until(() => Trainer.Instance.m_nRainbowJelly == rainbowJelly + 155);
+		Assert.Equal(1, CustomUtile.ES2_Load("Quest_OneDay_06_Complete", 0));
+		Assert.Equal(1, CustomUtile.ES2_Load("Quest_General_02_Lv", 0));
+		Assert.Equal(1, CustomUtile.ES2_Load("Present_00", 0));
+		Assert.Equal(0, (int)quest.m_nRepeatAccumulate[7]);
+		NoErrors();
+	}
+
+	[Fact]
+	public void Quests_AllClearAfterFour_RepeatPaysEveryFullRound_NewDayResetsDailies()
+	{
+		Load(arrange: () =>
+		{
+			ES2.Save(BackEndManager.Instance.m_sServerTime, "LastSaveTime");
+			for (int i = 1; i <= 4; i++)
+			{
+				ES2.Save(1000, "Quest_OneDay_0" + i);
+			}
+			ES2.Save(12, "Quest_Repeat_Accumulate_07");
+		});
+		QuestManager quest = GameScene.Get<QuestManager>();
+		Assert.True(quest.m_OneDay_AllClearButton.enabled);
+		int redJelly = Trainer.Instance.m_nRedJelly;
+		int rainbowJelly = Trainer.Instance.m_nRainbowJelly;
+		quest.OnClick_OneDay_AllClearReceiveReward();
+		// 12 of 5: two rounds paid, 2 kept.
+		quest.OnClick_Quest_Repeat(7);
+		Until(() => Trainer.Instance.m_nRedJelly == redJelly + 10 && Trainer.Instance.m_nRainbowJelly == rainbowJelly + 10);
+		Assert.Equal(2, (int)quest.m_nRepeatAccumulate[7]);
+		Assert.Equal(1, CustomUtile.ES2_Load("Quest_OneDay_AllClear_Complete", 0));
+
+		string yesterday = DateTime.Parse(BackEndManager.Instance.m_sServerTime).AddDays(-1).ToString();
+		Load(arrange: () =>
+		{
+			ES2.Save(yesterday, "LastSaveTime");
+			ES2.Save(1, "Quest_OneDay_06_Complete");
+			ES2.Save(1, "Quest_OneDay_AllClear_Complete");
+			ES2.Save(3, "Quest_OneDay_06");
+		});
+		quest = GameScene.Get<QuestManager>();
+		Assert.Equal(0, CustomUtile.ES2_Load("Quest_OneDay_06_Complete", 1));
+		Assert.Equal(0, CustomUtile.ES2_Load("Quest_OneDay_AllClear_Complete", 1));
+		Assert.Equal("0 / 3", quest.m_arr_OneDay_ObjectiveText[6].text);
 		NoErrors();
 	}
 }
