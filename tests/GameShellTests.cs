@@ -258,4 +258,38 @@ public class GameShellTests
 		Assert.Equal("0 / 3", quest.m_arr_OneDay_ObjectiveText[6].text);
 		NoErrors();
 	}
+
+	[Fact]
+	public void Ranking_ShowsTheSevenBoardsAndMyRank_FromTheSavedRows()
+	{
+		Load(arrange: () => ES2.Save(4, "BossWin"));
+		BackendServer.Player player = GameScene.Player;
+		GameOption option = GameScene.Get<GameOption>();
+		option.OnClick_Save_Ok();
+		Until(() => !option.m_isSave);
+
+		// The next launch asks for the boards as the game option wakes.
+		Load(arrange: () =>
+		{
+			BackendServer.As(player);
+			Watch(GameScene.Get<GameOption>().m_rankPanelPrafab);
+		});
+		option = GameScene.Get<GameOption>();
+		Until(() => BackEndManager.Instance.m_dicMyRank == null);
+		List<RankPanel> mine = Made<RankPanel>().Where(p => p.m_nickNameText.text == player.Nickname).ToList();
+		Assert.Equal(7, mine.Count);
+		Assert.Contains(mine, p => p.m_scoreText.text == "4");
+		for (int i = 0; i < 7; i++)
+		{
+			Assert.Matches("^내 순위 : [1-9][0-9]*$", option.m_arrMyRankText[i].text);
+		}
+		option.OnClickOpenGameOption();
+		option.OnClick_OpenAllRanking();
+		option.OnClick_OpenRankingContent(3);
+		Assert.True(option.m_allRankPanel.activeSelf && option.m_arrRankPanel[3].activeSelf);
+		GameScene.Get<GameManager>().OnCurrEscape();
+		GameScene.Get<GameManager>().OnCurrEscape();
+		Assert.False(option.m_allRankPanel.activeSelf);
+		NoErrors();
+	}
 }
