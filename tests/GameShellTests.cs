@@ -292,4 +292,46 @@ public class GameShellTests
 		Assert.False(option.m_allRankPanel.activeSelf);
 		NoErrors();
 	}
+
+	[Fact]
+	public void Notices_ListedFromServer_OpenOne_NoShowHidesThePopUpForTheDay()
+	{
+		Action arrange = () =>
+		{
+			NoticeAntEventManager scene = GameScene.Get<NoticeAntEventManager>();
+			scene.m_noticeAndEventAlphaPanel.SetActive(false);
+			scene.m_detailPanel.SetActive(false);
+			Watch(scene.m_noticeAntEventPrefab);
+		};
+		Load(arrange: arrange);
+		NoticeAntEventManager notice = GameScene.Get<NoticeAntEventManager>();
+		GameManager game = GameScene.Get<GameManager>();
+		Assert.True(notice.m_noticeAndEventAlphaPanel.activeSelf);
+		Assert.Equal(new[] { "서버 점검 안내", "업데이트 안내", "출석 이벤트" }, Made<NoticeAndEvent>().Select(n => n.m_titleText.text));
+		Made<NoticeAndEvent>()[0].OnClick_Detail();
+		Assert.True(notice.m_detailPanel.activeSelf);
+		Assert.Equal("정기 점검이 예정되어 있습니다.", notice.m_detailContentText.text);
+		game.OnCurrEscape();
+		Assert.False(notice.m_detailPanel.activeSelf);
+		notice.m_toggle.isOn = true;
+		notice.OnChange_NoShow(notice.m_toggle);
+		game.OnCurrEscape();
+		Assert.False(notice.m_noticeAndEventAlphaPanel.activeSelf);
+		Assert.True(game.OnCurrEscape == game.OnFinalEscape);
+
+		// Later the same day the pop-up stays closed; the next day it shows again.
+		string today = BackEndManager.Instance.m_sServerTime;
+		int noShow = CustomUtile.ES2_Load("NoticeAndEventEnable", 1);
+		foreach (string lastSave in new[] { today, DateTime.Parse(today).AddDays(-1).ToString() })
+		{
+			Load(arrange: () =>
+			{
+				ES2.Save(noShow, "NoticeAndEventEnable");
+				ES2.Save(lastSave, "LastSaveTime");
+				arrange();
+			});
+			Assert.Equal(lastSave != today, GameScene.Get<NoticeAntEventManager>().m_noticeAndEventAlphaPanel.activeSelf);
+		}
+		NoErrors();
+	}
 }
