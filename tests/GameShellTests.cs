@@ -334,4 +334,35 @@ public class GameShellTests
 		}
 		NoErrors();
 	}
+
+	[Fact]
+	public void Coupon_PaysItsItemsOnce_UsedOrUnknownShowsFailure()
+	{
+		Load();
+		GameOption option = GameScene.Get<GameOption>();
+		int redJelly = Trainer.Instance.m_nRedJelly;
+		int rainbowJelly = Trainer.Instance.m_nRainbowJelly;
+		option.OnClickOpenGameOption();
+		option.OnClick_OpenCoupon();
+		option.m_couponCodeText.text = "ANTJELLY2019";
+		option.OnClick_CouponOk();
+		Assert.Equal(redJelly + 50, (int)Trainer.Instance.m_nRedJelly);
+		Assert.Equal(rainbowJelly + 5, (int)Trainer.Instance.m_nRainbowJelly);
+		Assert.True(option.m_couponRewardPanel.gameObject.activeSelf);
+		Assert.Equal("+50", option.m_arrCouponRewardItemNumText[0].text);
+		Assert.False(option.m_arrCouponRewardItem[2].activeSelf);
+		Assert.True(EngineLoop.StepUntil(() => BackendServer.Server.Logs.Exists(l => l["logType"].ToString() == "UseCoupon"
+			&& l["gamerInDate"].ToString() == GameScene.Player.InDate && l["param"]["CouponCode"]["S"].ToString() == "ANTJELLY2019"), 10f));
+		GameScene.Get<GameManager>().OnCurrEscape();
+
+		option.OnClick_OpenCoupon();
+		foreach (string[] code in new[] { new[] { "ANTJELLY2019", "이미 사용한 쿠폰입니다." }, new[] { "NOPE", "존재하지 않는 쿠폰입니다." } })
+		{
+			option.m_couponCodeText.text = code[0];
+			option.OnClick_CouponOk();
+			Assert.Equal(code[1], option.m_couponNoticeText.text);
+		}
+		Assert.Equal(redJelly + 50, (int)Trainer.Instance.m_nRedJelly);
+		NoErrors();
+	}
 }
