@@ -365,4 +365,63 @@ public class GameShellTests
 		Assert.Equal(redJelly + 50, (int)Trainer.Instance.m_nRedJelly);
 		NoErrors();
 	}
+
+	[Fact]
+	public void Options_KeptInPlayerPrefs_Applied_AndShownOnTheNextStart()
+	{
+		Load();
+		GameOption option = GameScene.Get<GameOption>();
+		option.m_bgmToggle.isOn = true;
+		option.OnChanged_BGMToggle(option.m_bgmToggle);
+		option.m_effectToggle.isOn = false;
+		option.OnChanged_EffctToggle(option.m_effectToggle);
+		option.m_hpBarToggle.isOn = true;
+		option.OnChanged_HpBarToggle(option.m_hpBarToggle);
+		option.m_neverSleepScreenToggle.isOn = false;
+		option.OnChanged_NeverSleepScreenToggle(option.m_neverSleepScreenToggle);
+		option.m_vibeToggle.isOn = false;
+		option.OnChanged_VibeToggle(option.m_vibeToggle);
+		option.m_lowSpecToggle.isOn = true;
+		option.OnChanged_LowSpec(option.m_lowSpecToggle);
+		Assert.Equal(0f, OptionManager.Instance.GetComponent<AudioSource>().volume);
+		Assert.Equal(SleepTimeout.SystemSetting, Screen.sleepTimeout);
+		Assert.True(option.m_isEnableHpBar);
+
+		float bgm = PlayerPrefs.GetFloat("BGM_Volume", -1f), effect = PlayerPrefs.GetFloat("Effect_Volume", -1f);
+		string[] keys = { "Enable_HpBar", "Screen_Never_Sleep", "Vibe", "LowSpec" };
+		string[] values = keys.Select(k => PlayerPrefs.GetString(k, "")).ToArray();
+		Load(arrange: () =>
+		{
+			PlayerPrefs.SetFloat("BGM_Volume", bgm);
+			PlayerPrefs.SetFloat("Effect_Volume", effect);
+			for (int i = 0; i < keys.Length; i++)
+			{
+				PlayerPrefs.SetString(keys[i], values[i]);
+			}
+		});
+		option = GameScene.Get<GameOption>();
+		Assert.Equal(new[] { true, false, true, false, false, true }, new[] { option.m_bgmToggle, option.m_effectToggle, option.m_hpBarToggle,
+			option.m_neverSleepScreenToggle, option.m_vibeToggle, option.m_lowSpecToggle }.Select(t => t.isOn));
+		NoErrors();
+	}
+
+	[Fact]
+	public void MyInfo_ShowsThePlayersFigures_MoneyWithThousandsCommas()
+	{
+		Load(arrange: () => ES2.Save(7, "AccumulateKillEnemy"));
+		GameOption option = GameScene.Get<GameOption>();
+		TopUI top = GameScene.Get<TopUI>();
+		Trainer.Instance.AddGold(1234567.9 - Trainer.Instance.m_dGold);
+		Assert.Equal("1,234,567", top.m_goldText.text);
+		Trainer.Instance.AddRedJelly(1000 - Trainer.Instance.m_nRedJelly);
+		Assert.Equal("1,000", top.m_redJellyText.text);
+		option.OnClickOpenGameOption();
+		option.OnClick_OpenMyInfo();
+		Assert.True(option.m_myInfoPanel.gameObject.activeSelf);
+		Assert.StartsWith("●닉네임 : " + GameScene.Player.Nickname + "\n", top.m_myInfoLeftText.text);
+		Assert.Contains("●적 처치 횟수 : 7회", top.m_myInfoRightText.text);
+		GameScene.Get<GameManager>().OnCurrEscape();
+		Assert.False(option.m_myInfoPanel.gameObject.activeSelf);
+		NoErrors();
+	}
 }
