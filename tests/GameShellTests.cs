@@ -43,8 +43,13 @@ public class GameShellTests
 			{
 				panel.AddComponent<ScaleLerpUI>();
 			}
-			// The ant token prefab draws with an Image.
+			// The ant token prefab draws with an Image, the merge effects with a SpriteRenderer.
 			GameScene.Get<GameManager>().m_swipeContentPrefab.AddComponent<UnityEngine.UI.Image>();
+			EffectManager effect = GameScene.Get<EffectManager>();
+			foreach (GameObject prefab in new[] { effect.m_boombHeartPrefab, effect.m_boombStarPrefab, effect.m_dustPrefab })
+			{
+				prefab.AddComponent<SpriteRenderer>();
+			}
 			// The login scene's last reply (the charts) stays with the backend manager.
 			typeof(BackEndManager).GetField("m_bro", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(BackEndManager.Instance, new BackEnd.BackendReturnObject());
 			// The battle's enemies (another issue) stay out of these tests: their prefab is inactive, so the first spawn stops.
@@ -422,6 +427,50 @@ public class GameShellTests
 		Assert.Contains("●적 처치 횟수 : 7회", top.m_myInfoRightText.text);
 		GameScene.Get<GameManager>().OnCurrEscape();
 		Assert.False(option.m_myInfoPanel.gameObject.activeSelf);
+		NoErrors();
+	}
+
+	[Fact]
+	public void Tutorial_LeadsANewPlayerThroughSpawnMergeAndUpgrade_ThenSavesAndStartsTheGame()
+	{
+		Load(false, () =>
+		{
+			GameScene.Get<AttendanceController>().m_attendancePanel.SetActive(false);
+			Watch(GameScene.Get<GameManager>().m_newAntPanelPrefab);
+			Watch(GameScene.Get<UpgradeAnt>().m_openAntUpgradePanel);
+		});
+		TutorialManager tutorial = GameScene.Get<TutorialManager>();
+		GameManager game = GameScene.Get<GameManager>();
+		UpgradeUI upgrade = GameScene.Get<UpgradeUI>();
+		Assert.True(tutorial.m_isTutorial && tutorial.m_tutorialPanel.activeSelf);
+		// Each step waits for its messages (the Tutorial chart), then the player does what they ask.
+		Action[] steps =
+		{
+			() => { for (int i = 0; i < 4; i++) game.OnClickEggSpawn(); },
+			() => game.ComposeAnt(0, Vector2.zero, game.m_listSwipeContent[0], game.m_listSwipeContent[1]),
+			() => Made<NewAntUI>()[0].OnClick_Ok(),
+			() => game.ComposeAnt(0, Vector2.zero, game.m_listSwipeContent.First(c => !c.m_isPool && c.m_nAntCodeNum == 0),
+				game.m_listSwipeContent.Last(c => !c.m_isPool && c.m_nAntCodeNum == 0)),
+			() => upgrade.OnClickOpenUpgradePanel(),
+			() => upgrade.OnClickOpenScrollView(1),
+			() => Made<OpenAntUpgrade>().First(u => u.m_nAntCodeNum == 1).OnClickUpgarde()
+		};
+		int[] lastMessage = { 2, 4, 6, 7, 9, 10, 12 };
+		for (int step = 0; step < steps.Length; step++)
+		{
+			Until(() => tutorial.m_nMessageIdx == lastMessage[step]);
+			Assert.Equal(step, tutorial.m_nTutorialNum);
+			steps[step]();
+			Assert.Equal(step + 1, tutorial.m_nTutorialNum);
+		}
+		// Steps 7 to 10 only show their messages.
+		Until(() => !tutorial.m_isTutorial);
+		Assert.Equal(1, CustomUtile.ES2_Load("Begin_Tutorial", 0));
+		Assert.Equal(1, CustomUtile.ES2_Load("Ant_001UpgradeLevel", 0));
+		Assert.False(tutorial.m_tutorialPanel.activeSelf);
+		Assert.True(GameScene.Get<AttendanceController>().m_attendancePanel.activeSelf);
+		// The two merged ants are kept.
+		Assert.Equal("1,1,", CustomUtile.ES2_Load("SwipeContentCodeNum", ""));
 		NoErrors();
 	}
 }
