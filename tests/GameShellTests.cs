@@ -28,7 +28,7 @@ public class GameShellTests
 
 	private static List<T> Made<T>() where T : Component
 	{
-		return Probe.Made.Select(go => go.GetComponent<T>()).Where(c => c != null).ToList();
+		return Probe.Made.Where(go => go != null).Select(go => go.GetComponent<T>()).Where(c => c != null).ToList();
 	}
 
 	// Loads the game scene for a player past the tutorial (or a new one).
@@ -471,6 +471,95 @@ public class GameShellTests
 		Assert.True(GameScene.Get<AttendanceController>().m_attendancePanel.activeSelf);
 		// The two merged ants are kept.
 		Assert.Equal("1,1,", CustomUtile.ES2_Load("SwipeContentCodeNum", ""));
+		NoErrors();
+	}
+
+	// Loads the scene for a new player with the social screen's prefabs watched; other players act through the SDK as themselves.
+	private static SocialManager LoadSocial()
+	{
+		Load(arrange: () =>
+		{
+			SocialManager scene = GameScene.Get<SocialManager>();
+			foreach (GameObject prefab in new[] { scene.m_friendListContentPrefab, scene.m_requestFriendListContentPrefab, scene.m_sendMessageContentPrefab, scene.m_receiveMessageContentPrefab })
+			{
+				Watch(prefab);
+			}
+		});
+		return GameScene.Get<SocialManager>();
+	}
+
+	private static void AsOther(BackendServer.Player other, Action act)
+	{
+		BackendServer.As(other);
+		act();
+		BackendServer.As(GameScene.Player);
+	}
+
+	[Fact]
+	public void Friends_SearchRequestAcceptRemove_MessagesWriteViewRemove_EachListFromTheServer()
+	{
+		BackendServer.Player friend = BackendServer.NewNamedPlayer();
+		BackendServer.Player asker = BackendServer.NewNamedPlayer();
+		SocialManager social = LoadSocial();
+		social.Onclick_OpenFriendPanel();
+		social.m_searchInputField.text = friend.Nickname;
+		social.OnClick_FriendSearch();
+		Until(() => social.m_searchFriendPanel.activeSelf);
+		Assert.Equal(friend.Nickname, social.m_searchFriendNameText.text);
+		social.OnClick_RequestFriend();
+		Until(() => social.m_searchFrindRequestText.text == "요청\n보냄");
+
+		// The asker's request shows once the list is fetched; accepting moves them to the friend list.
+		AsOther(asker, () => Assert.True(BackendServer.Backend.Social.Friend.RequestFrined(GameScene.Player.InDate).IsSuccess()));
+		social.RefreshRequstFriendList();
+		Until(() => Made<RequestFriendListContent>().Count == 1);
+		Assert.Equal(asker.Nickname, Made<RequestFriendListContent>()[0].m_nameText.text);
+		Made<RequestFriendListContent>()[0].OnClick_Acceptance();
+		Until(() => Made<RequestFriendListContent>().Count == 0 && Made<FriendListContent>().Count == 1);
+		FriendListContent row = Made<FriendListContent>()[0];
+		Assert.Equal(asker.Nickname, row.m_nicknameText.text);
+
+		row.OnClick_WriteMessage();
+		social.m_writeMessageInputField.text = "hello ant";
+		social.OnClick_WriteMessage_Send();
+		Until(() => Made<FriendMessage>().Count == 1);
+		Assert.Equal("To. " + asker.Nickname, Made<FriendMessage>()[0].m_nameText.text);
+		AsOther(asker, () => Assert.True(BackendServer.Backend.Social.Message.SendMessage(GameScene.Player.InDate, "hi back").IsSuccess()));
+		social.RefreshReceiveMessage();
+		Until(() => Made<FriendMessage>().Count == 2);
+		FriendMessage received = Made<FriendMessage>()[1];
+		received.OnClick_ViewReceiveMessage();
+		Assert.True(social.m_messageViewPanel.activeSelf);
+		Assert.Equal("From. " + asker.Nickname, social.m_messageViewNameText.text);
+		Assert.Equal("hi back", social.m_messageViewContentText.text);
+		GameScene.Get<GameManager>().OnCurrEscape();
+		received.OnClick_RemoveReceiveMessage();
+		Made<FriendMessage>()[0].OnClick_RemoveSendMessage();
+		Until(() => Made<FriendMessage>().Count == 0);
+
+		row.OnClick_RemoveFriend();
+		social.OnClick_RemoveFriend_Ok();
+		Until(() => Made<FriendListContent>().Count == 0);
+		Assert.Equal(0, BackendServer.Backend.Social.Friend.GetFriendList().GetReturnValuetoJSON()["rows"].Count);
+		NoErrors();
+	}
+
+	[Fact]
+	public void Friends_RefuseDropsTheRequest_401LogsInAgain()
+	{
+		BackendServer.Player asker = BackendServer.NewNamedPlayer();
+		SocialManager social = LoadSocial();
+		AsOther(asker, () => Assert.True(BackendServer.Backend.Social.Friend.RequestFrined(GameScene.Player.InDate).IsSuccess()));
+		BackEnd.Value.Token.accessToken = "expired";
+		social.RefreshRequstFriendList();
+		// The 401 logs in again; the next fetch lists the request.
+		Until(() => BackEnd.Value.Token.accessToken != "expired");
+		social.RefreshRequstFriendList();
+		Until(() => Made<RequestFriendListContent>().Count == 1);
+		Made<RequestFriendListContent>()[0].OnClick_Refuse();
+		Until(() => Made<RequestFriendListContent>().Count == 0);
+		Assert.Equal(0, BackendServer.Backend.Social.Friend.GetRequestedFrinedList().GetReturnValuetoJSON()["rows"].Count);
+		Assert.Equal(0, BackendServer.Backend.Social.Friend.GetFriendList().GetReturnValuetoJSON()["rows"].Count);
 		NoErrors();
 	}
 }
