@@ -562,4 +562,94 @@ public class GameShellTests
 		Assert.Equal(0, BackendServer.Backend.Social.Friend.GetFriendList().GetReturnValuetoJSON()["rows"].Count);
 		NoErrors();
 	}
+
+	[Fact]
+	public void BackKey_WalksThePanelChainToTheExitPanel_ExitSaveNoYes()
+	{
+		Load(arrange: () => GameScene.Get<GameManager>().m_GameExitPanel.SetActive(false));
+		GameManager game = GameScene.Get<GameManager>();
+		GameOption option = GameScene.Get<GameOption>();
+		option.OnClickOpenGameOption();
+		option.OnClick_OpenCoupon();
+		game.OnCurrEscape();
+		Assert.True(option.m_gameOptionScaleLerpUI.gameObject.activeSelf && !option.m_couponPanel.gameObject.activeSelf);
+		game.OnCurrEscape();
+		Assert.False(option.m_isGameOptionOpen);
+		game.OnCurrEscape();
+		Assert.True(game.m_GameExitPanel.activeSelf);
+		game.OnCurrEscape();
+		Assert.False(game.m_GameExitPanel.activeSelf);
+
+		// Save from the exit panel opens the save screen in the options.
+		game.OnCurrEscape();
+		game.OnClickGameExit_Save();
+		Assert.False(game.m_GameExitPanel.activeSelf);
+		Assert.True(option.m_isGameOptionOpen && option.m_saveAndLoadPanel.activeSelf);
+		game.OnCurrEscape();
+		game.OnCurrEscape();
+		Assert.True(game.OnCurrEscape == game.OnFinalEscape);
+
+		game.OnCurrEscape();
+		game.m_nAccumulateKillEnemy = 42;
+		game.OnClickGameExit_Yes();
+		EngineLoop.Step(Time.fixedDeltaTime);
+		Assert.True(EngineLoop.QuitRequested);
+		Assert.Equal(42, CustomUtile.ES2_Load("AccumulateKillEnemy", 0));
+		NoErrors();
+	}
+
+	[Fact]
+	public void TipsAndNotices_ShowInTurn()
+	{
+		Load();
+		GameManager game = GameScene.Get<GameManager>();
+		JsonData tips = JsonMapper.ToObject(PlayerPrefs.GetString("Tip"));
+		int tip = game.m_nTipCount;
+		for (int i = 0; i < 2; i++)
+		{
+			EngineLoop.StepFor(30.1f);
+			Assert.True(game.m_tipPanel.activeSelf);
+			Assert.Equal(tips["rows"][(tip + i) % tips["rows"].Count]["Information"]["S"].ToString(), game.m_tipText.text);
+			EngineLoop.StepFor(6f);
+			Assert.False(game.m_tipPanel.activeSelf);
+		}
+
+		// A newer notice keeps the panel up for its own 3 s.
+		game.SetNotice("first");
+		EngineLoop.StepFor(2f);
+		game.SetNotice("second");
+		EngineLoop.StepFor(1.5f);
+		Assert.True(game.m_noticePanel.activeSelf);
+		Assert.Equal("second", game.m_noticeText.text);
+		EngineLoop.StepFor(2f);
+		Assert.False(game.m_noticePanel.activeSelf);
+		NoErrors();
+	}
+
+	[Fact]
+	public void NoNetwork_AtStartSaysSoAndQuits_LaterShowsItsPanelUntilBack()
+	{
+		Load(arrange: () =>
+		{
+			GameScene.Get<GameManager>().m_autoAppOffPanel.SetActive(false);
+			EngineLoop.internetReachability = NetworkReachability.NotReachable;
+		});
+		GameManager game = GameScene.Get<GameManager>();
+		Assert.True(game.m_autoAppOffPanel.activeSelf);
+		EngineLoop.StepFor(4.9f);
+		Assert.False(EngineLoop.QuitRequested);
+		EngineLoop.StepFor(0.2f);
+		Assert.True(EngineLoop.QuitRequested);
+
+		Load(arrange: () => GameScene.Get<GameManager>().m_autoAppOffPanel_02.SetActive(false));
+		game = GameScene.Get<GameManager>();
+		EngineLoop.internetReachability = NetworkReachability.NotReachable;
+		EngineLoop.StepFor(10.1f);
+		Assert.True(game.m_autoAppOffPanel_02.activeSelf);
+		EngineLoop.internetReachability = NetworkReachability.ReachableViaCarrierDataNetwork;
+		EngineLoop.StepFor(1.1f);
+		Assert.False(game.m_autoAppOffPanel_02.activeSelf);
+		Assert.False(EngineLoop.QuitRequested);
+		NoErrors();
+	}
 }
