@@ -82,7 +82,7 @@ public class GameShellTests
 	// Errors of the game's own paths; the battle's enemies (another issue) are left out.
 	private static void NoErrors()
 	{
-		Assert.Empty(EngineLoop.Errors.Where(e => !e.StackTrace.Contains("Enemy.")));
+		Assert.DoesNotContain(EngineLoop.Errors, e => !e.StackTrace.Contains("Enemy."));
 	}
 
 	private static JsonData Es2()
