@@ -1,0 +1,152 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The game scene's fights: normal stages, stage select, bosses, hordes, the ant tunnel and the day-of-week dungeon.</summary>
+public class BattleTests
+{
+	private static readonly Type[] s_parts = { typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(Text), typeof(Outline), typeof(Image) };
+
+	// The engine parts the scene's prefabs carry (sprite, body, collider, text).
+	private static void Carry(GameObject prefab)
+	{
+		MethodInfo add = typeof(GameObject).GetMethod("AddComponent");
+		MethodInfo get = typeof(GameObject).GetMethod("GetComponent", Type.EmptyTypes);
+		foreach (Type part in s_parts)
+		{
+			if (get.MakeGenericMethod(part).Invoke(prefab, null) == null)
+			{
+				add.MakeGenericMethod(part).Invoke(prefab, null);
+			}
+		}
+	}
+
+	// A scene after the tutorial with these ants on the board (codes, comma-ended).
+	private static GameManager Load(string ants = "1,0,", Action arrange = null)
+	{
+		GameScene.Load(() =>
+		{
+			ES2.Save(1, "Begin_Tutorial");
+			ES2.Save(ants, "SwipeContentCodeNum");
+			ES2.Save(ants.Split(',').Where(a => a != "").Max(int.Parse), "BiggerAntCodeNum");
+			foreach (MonoBehaviour manager in GameScene.Placed.Values)
+			{
+				foreach (FieldInfo field in manager.GetType().GetFields().Where(f => f.Name.Contains("refab") || f.Name == "m_mutantContent"))
+				{
+					foreach (GameObject prefab in (field.GetValue(manager) as GameObject[]) ?? new[] { field.GetValue(manager) as GameObject })
+					{
+						if (prefab != null)
+						{
+							Carry(prefab);
+						}
+					}
+				}
+			}
+			Func<string, UnityEngine.Object> bundle = EngineLoop.BundleAsset;
+			EngineLoop.BundleAsset = name =>
+			{
+				GameObject prefab = bundle(name) as GameObject;
+				if (prefab != null)
+				{
+					Carry(prefab);
+				}
+				return prefab;
+			};
+			if (arrange != null)
+			{
+				arrange();
+			}
+		});
+		return GameScene.Get<GameManager>();
+	}
+
+	private static List<T> Alive<T>(Dictionary<int, List<GameObject>> pools) where T : MonoBehaviour
+	{
+		return pools.Values.SelectMany(p => p).Select(o => o.GetComponent<T>()).Where(c => c.gameObject.activeSelf).ToList();
+	}
+
+	// What a floor would do to a dropped coin or mileage token: it lands.
+	private static void Land(MonoBehaviour drop)
+	{
+		Collision2D floor = new Collision2D();
+		GameObject go = new GameObject("Floor");
+		go.tag = "Floor";
+		typeof(Collision2D).GetField("m_collider", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(floor, go.AddComponent<BoxCollider2D>());
+		drop.GetType().GetMethod("OnCollisionEnter2D", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(drop, new object[] { floor });
+	}
+
+	private static void Kill(Enemy enemy)
+	{
+		enemy.SetDamage(enemy.m_fHP, Damage.eType.E_ANT_NORAMAL);
+	}
+
+	[Fact]
+	public void NormalStage_AntsAndEnemiesSpawn_KillsPayGoldAndSouls_ClearMovesOn()
+	{
+		GameManager game = Load();
+		Assert.True(EngineLoop.StepUntil(() => Alive<Enemy>(game.m_dicEnemy).Count >= 3 && Alive<Ant>(game.m_dicAnt).Count == 2, 5f));
+		Assert.Equal(10, (int)game.m_nStageEnemy);
+		double gold = Trainer.Instance.m_dGold;
+		int kills = 0;
+		while (game.m_nNumStage == 0 && kills < 20)
+		{
+			foreach (Enemy enemy in Alive<Enemy>(game.m_dicEnemy).Where(e => !e.m_isDie))
+			{
+				Kill(enemy);
+				kills++;
+			}
+			EngineLoop.StepFor(0.7f);
+		}
+		Assert.Equal(10, kills);
+		Assert.Equal(10, (int)game.m_nAccumulateKillEnemy);
+		Assert.Equal(1, (int)game.m_nNumStage);
+		Assert.NotEmpty(game.m_listEnemySoul);
+		Assert.Equal(10, game.m_listGold.Count);
+		foreach (Gold coin in game.m_listGold)
+		{
+			Land(coin);
+		}
+		EngineLoop.StepFor(1.5f);
+		Assert.True(game.m_listGold.All(g => g.m_isPool));
+		Assert.True(Trainer.Instance.m_dGold > gold);
+		// The next stage's enemies come.
+		Assert.True(EngineLoop.StepUntil(() => Alive<Enemy>(game.m_dicEnemy).Any(), 5f));
+		Assert.Equal("2", game.m_stageNumText.text);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void NormalStage_LossStaysOnStatusStep_AntDeathLeavesSoul_MileageMobAfterItsKillCount()
+	{
+		GameManager game = Load("3,", () => ES2.Save(2, "Num_Stage"));
+		Assert.True(EngineLoop.StepUntil(() => Alive<Enemy>(game.m_dicEnemy).Count >= 2 && Alive<Ant>(game.m_dicAnt).Any(), 5f));
+		// An enemy's hit kills the ant: its soul rises.
+		Ant ant = Alive<Ant>(game.m_dicAnt)[0];
+		ant.SetDamage(ant.m_fHP, Alive<Enemy>(game.m_dicEnemy)[0]);
+		Assert.True(ant.m_isDie);
+		Assert.Single(game.m_listAntSoul.Concat<MonoBehaviour>(game.m_listResurrectionSoul));
+
+		// The next kill reaches the mileage count: the next enemy is a giant worth mileage.
+		typeof(GameManager).GetField("m_nGoalMileageMob", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(game, (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)1);
+		Enemy first = Alive<Enemy>(game.m_dicEnemy)[0];
+		Kill(first);
+		Assert.True(EngineLoop.StepUntil(() => Alive<Enemy>(game.m_dicEnemy).Any(e => e.m_fMaxHp > first.m_fMaxHp * 9), 3f));
+		Enemy giant = Alive<Enemy>(game.m_dicEnemy).First(e => e.m_fMaxHp > first.m_fMaxHp * 9);
+		Kill(giant);
+		Assert.Single(game.m_listMileage);
+		Land(game.m_listMileage[0]);
+		EngineLoop.StepFor(1.5f);
+		Assert.True(Trainer.Instance.m_nMileage > 0);
+
+		// The trainer falls: back to the first stage of this status step, still fighting.
+		game.m_trainerAI.SetDamage(game.m_trainerAI.m_fHp * 2);
+		Assert.True(EngineLoop.StepUntil(() => game.m_nNumStage == 0 && !game.m_trainerAI.m_isDie && Alive<Enemy>(game.m_dicEnemy).Any(), 5f));
+		Assert.Equal(0, (int)game.m_nStatusStage);
+		Assert.Equal("1", game.m_stageNumText.text);
+		Assert.Empty(EngineLoop.Errors);
+	}
+}
