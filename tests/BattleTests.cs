@@ -133,9 +133,10 @@ public class BattleTests
 		// The next kill reaches the mileage count: the next enemy is a giant worth mileage.
 		typeof(GameManager).GetField("m_nGoalMileageMob", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(game, (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)1);
 		Enemy first = Alive<Enemy>(game.m_dicEnemy)[0];
+		double hp = first.m_fMaxHp;
 		Kill(first);
-		Assert.True(EngineLoop.StepUntil(() => Alive<Enemy>(game.m_dicEnemy).Any(e => e.m_fMaxHp > first.m_fMaxHp * 9), 3f));
-		Enemy giant = Alive<Enemy>(game.m_dicEnemy).First(e => e.m_fMaxHp > first.m_fMaxHp * 9);
+		Assert.True(EngineLoop.StepUntil(() => Alive<Enemy>(game.m_dicEnemy).Any(e => e.m_fMaxHp == hp * 10), 3f));
+		Enemy giant = Alive<Enemy>(game.m_dicEnemy).First(e => e.m_fMaxHp == hp * 10);
 		Kill(giant);
 		Assert.Single(game.m_listMileage);
 		Land(game.m_listMileage[0]);
@@ -147,6 +148,26 @@ public class BattleTests
 		Assert.True(EngineLoop.StepUntil(() => game.m_nNumStage == 0 && !game.m_trainerAI.m_isDie && Alive<Enemy>(game.m_dicEnemy).Any(), 5f));
 		Assert.Equal(0, (int)game.m_nStatusStage);
 		Assert.Equal("1", game.m_stageNumText.text);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void StageSelect_ListsStagesReached_MovesToTheOneClicked()
+	{
+		GameManager game = Load(arrange: () => ES2.Save(45, "ArrivalStage"));
+		StageManager stages = GameScene.Get<StageManager>();
+		EngineLoop.StepFor(1f);
+		stages.OnClick_OpenStagePanel();
+		Assert.True(stages.m_StagePanel.activeSelf);
+		StageButtonController[] buttons = stages.m_reuseScroll.m_arrReuseContent.Select(c => c.GetComponent<StageButtonController>()).ToArray();
+		Assert.Equal(new[] { "1", "21", "41" }, buttons.Select(b => b.m_stageText.text));
+		Assert.Equal("45", stages.m_arrivalStageButtonController.m_stageText.text);
+
+		buttons[1].OnClick_MoveToStage();
+		Assert.False(stages.m_StagePanel.activeSelf);
+		Assert.True(EngineLoop.StepUntil(() => game.m_stageNumText.text == "21" && Alive<Enemy>(game.m_dicEnemy).Any(), 5f));
+		Assert.Equal(1, (int)game.m_nStatusStage);
+		Assert.Equal(0, (int)game.m_nNumStage);
 		Assert.Empty(EngineLoop.Errors);
 	}
 }
