@@ -46,6 +46,19 @@ public class BattleTests
 					}
 				}
 			}
+			// The bosses in the Boss chart's order, each with its BossInfo.
+			GameManager game = GameScene.Get<GameManager>();
+			Type[] bosses = { typeof(AntLion), typeof(KingSnail), typeof(Beetle), typeof(HermitCrab), typeof(Longicorn), typeof(Mantis), typeof(Tarantula), typeof(CannonToad) };
+			game.m_arrBossPrefab = bosses.Select(t => game.m_arrBossPrefab.First(p => p.GetComponent<Boss>().GetType() == t)).ToArray();
+			foreach (GameObject prefab in game.m_arrBossPrefab)
+			{
+				prefab.AddComponent<BossInfo>().m_Boss = prefab.GetComponent<Boss>();
+			}
+			BattleManager battle = GameScene.Get<BattleManager>();
+			battle.m_checkBossPanel.AddComponent<ScaleLerpUI>();
+			battle.m_checkManyAmountPanel.AddComponent<ScaleLerpUI>();
+			battle.m_nextBossChallegePanel.SetActive(false);
+			battle.m_nextManyAmountChallengePanel.SetActive(false);
 			Func<string, UnityEngine.Object> bundle = EngineLoop.BundleAsset;
 			EngineLoop.BundleAsset = name =>
 			{
@@ -61,6 +74,8 @@ public class BattleTests
 				arrange();
 			}
 		});
+		// The server time the ten-second save loop reads comes back on the SDK's thread.
+		Assert.True(System.Threading.SpinWait.SpinUntil(() => !string.IsNullOrEmpty(BackEndManager.Instance.m_sLastLocalSaveTime), 5000));
 		return GameScene.Get<GameManager>();
 	}
 
@@ -168,6 +183,85 @@ public class BattleTests
 		Assert.True(EngineLoop.StepUntil(() => game.m_stageNumText.text == "21" && Alive<Enemy>(game.m_dicEnemy).Any(), 5f));
 		Assert.Equal(1, (int)game.m_nStatusStage);
 		Assert.Equal(0, (int)game.m_nNumStage);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	// Opens the battle menu, the boss's panel, and starts; gives the boss once it stands.
+	private static Boss StartBoss(GameManager game, BattleManager battle, int boss)
+	{
+		battle.OnClicOpenBattle();
+		Assert.True(battle.m_battlePanel.activeSelf);
+		battle.OpenCheckBossPanel(boss);
+		Assert.Equal(battle.m_jd_Boss["rows"][boss]["Kor_Name"]["S"].ToString(), battle.m_bossNameText.text);
+		battle.OnClick_Start_Boss_Yes();
+		Assert.False(battle.m_battlePanel.activeSelf);
+		Assert.True(EngineLoop.StepUntil(() => game.m_currBoss != null && Alive<Enemy>(game.m_dicEnemy).Any(), 6f));
+		return game.m_currBoss.m_Boss;
+	}
+
+	[Fact]
+	public void Boss_Win_PaysGoldAndJellies_CountsQuests_StartsCooldown_OffersTheNext()
+	{
+		GameManager game = Load();
+		BattleManager battle = GameScene.Get<BattleManager>();
+		EngineLoop.StepFor(1f);
+		Boss boss = StartBoss(game, battle, 0);
+		Assert.IsType<AntLion>(boss);
+		Assert.Equal(5000, (double)boss.m_fMaxHp);
+		double gold = Trainer.Instance.m_dGold;
+		int red = Trainer.Instance.m_nRedJelly, rainbow = Trainer.Instance.m_nRainbowJelly;
+
+		boss.SetDamage(boss.m_fHp, Damage.eType.E_ANT_NORAMAL);
+		Assert.True(EngineLoop.StepUntil(() => !battle.m_isBoss, 2f));
+		Assert.Equal(gold + 10000, (double)Trainer.Instance.m_dGold);
+		Assert.Equal(red + 10, (int)Trainer.Instance.m_nRedJelly);
+		Assert.Equal(rainbow + 5, (int)Trainer.Instance.m_nRainbowJelly);
+		Assert.Equal(1, ES2.Load<int>("BossWin"));
+		Assert.Equal(1, ES2.Load<int>("BiggerBossCodeNum"));
+		Assert.Equal(1, (int)GameScene.Get<QuestManager>().m_nRepeatAccumulate[4]);
+		Assert.Equal(3600, ES2.Load<int>("Boss_00_RemainTime"));
+		Assert.False(battle.m_arrBossBtn[0].enabled);
+
+		// The next boss is offered; yes fights it.
+		Assert.True(battle.m_nextBossChallegePanel.activeSelf);
+		battle.OnClick_NextBossChallenge_Yes();
+		Assert.False(battle.m_nextBossChallegePanel.activeSelf);
+		Assert.True(EngineLoop.StepUntil(() => game.m_currBoss != null && game.m_currBoss.m_Boss is KingSnail, 6f));
+		Assert.Equal(16000, (double)game.m_currBoss.m_Boss.m_fMaxHp);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void Boss_StopOrLoss_PaysNothing_ReturnsToStage_NextOfferDeclined()
+	{
+		GameManager game = Load(arrange: () => ES2.Save(1, "BiggerBossCodeNum"));
+		BattleManager battle = GameScene.Get<BattleManager>();
+		EngineLoop.StepFor(1f);
+		double gold = Trainer.Instance.m_dGold;
+		// The panel's boss is the one started.
+		Assert.IsType<KingSnail>(StartBoss(game, battle, 1));
+		battle.OnClick_Stop_Boss();
+		EngineLoop.StepFor(1.5f);
+		Assert.True(!battle.m_isBoss && game.m_currBoss == null && Alive<Enemy>(game.m_dicEnemy).Any());
+		Assert.Equal("1", game.m_stageNumText.text);
+
+		StartBoss(game, battle, 0);
+		game.m_trainerAI.SetDamage(game.m_trainerAI.m_fHp * 2);
+		EngineLoop.StepFor(1.5f);
+		Assert.True(!battle.m_isBoss && game.m_currBoss == null && Alive<Enemy>(game.m_dicEnemy).Any());
+		Assert.Equal(gold, (double)Trainer.Instance.m_dGold);
+		Assert.Equal(0, CustomUtile.ES2_Load("BossWin", 0));
+		Assert.True(battle.m_arrBossBtn[0].enabled);
+
+		// A win with the next boss ready offers it; no stays on the stage.
+		Boss boss = StartBoss(game, battle, 0);
+		boss.SetDamage(boss.m_fHp, Damage.eType.E_ANT_NORAMAL);
+		Assert.True(EngineLoop.StepUntil(() => battle.m_nextBossChallegePanel.activeSelf, 2f));
+		battle.OnClick_NextBossChallenge_No();
+		Assert.False(battle.m_nextBossChallegePanel.activeSelf);
+		EngineLoop.StepFor(11f);
+		Assert.False(battle.m_isBoss);
+		Assert.True(Alive<Enemy>(game.m_dicEnemy).Any());
 		Assert.Empty(EngineLoop.Errors);
 	}
 }

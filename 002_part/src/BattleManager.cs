@@ -1457,6 +1457,7 @@ public class BattleManager : MonoBehaviour
 
     public void OpenCheckBossPanel(int _nBossCodeNum)
     {
+        m_nCurrBossCodeNum = _nBossCodeNum;
         m_blackAlphaPanel.SetActive(true);
         m_bossNameText.text = m_jd_Boss["rows"][_nBossCodeNum]["Kor_Name"]["S"].ToString();
         m_boss_GoldText.text = "+ " + OptionManager.Instance.CalcMoneyToString(int.Parse(m_jd_Boss["rows"][_nBossCodeNum]["Gold"]["S"].ToString()));
@@ -1566,6 +1567,7 @@ public class BattleManager : MonoBehaviour
 
     public void OpenCheckManyAmountPanel(int _nManyAmountNum)
     {
+        m_nCurrManyAmountNum = _nManyAmountNum;
         m_blackAlphaPanel.SetActive(true);
         m_ManyAmountNameText.text = (_nManyAmountNum + 1) + "단계";
         m_ManyAmount_GoldText.text = "+ " + OptionManager.Instance.CalcMoneyToString(int.Parse(m_jd_ManyAmount["rows"][_nManyAmountNum]["Gold"]["S"].ToString()));
