@@ -264,4 +264,76 @@ public class BattleTests
 		Assert.True(Alive<Enemy>(game.m_dicEnemy).Any());
 		Assert.Empty(EngineLoop.Errors);
 	}
+
+	private static void StartHorde(GameManager game, BattleManager battle, int horde)
+	{
+		battle.OnClicOpenBattle();
+		battle.OpenCheckManyAmountPanel(horde);
+		Assert.Equal((horde + 1) + "단계", battle.m_ManyAmountNameText.text);
+		battle.OnClick_Start_ManyAmount_Yes();
+		Assert.True(battle.m_isManyAmount);
+		Assert.True(EngineLoop.StepUntil(() => game.m_nStageEnemy > 10 && Alive<Enemy>(game.m_dicEnemy).Any(), 5f));
+	}
+
+	[Fact]
+	public void Horde_SpawnsItsEnemies_WinPaysAndStartsCooldown()
+	{
+		GameManager game = Load();
+		BattleManager battle = GameScene.Get<BattleManager>();
+		EngineLoop.StepFor(1f);
+		double gold = Trainer.Instance.m_dGold;
+		int red = Trainer.Instance.m_nRedJelly, rainbow = Trainer.Instance.m_nRainbowJelly;
+		StartHorde(game, battle, 0);
+		Assert.Equal(30, (int)game.m_nStageEnemy);
+		int kills = 0;
+		while (battle.m_isManyAmount && kills < 40)
+		{
+			foreach (Enemy enemy in Alive<Enemy>(game.m_dicEnemy).Where(e => !e.m_isDie))
+			{
+				// The horde's codes and its status row (Enemy_Status_01, status stage 5).
+				Assert.InRange((int)enemy.m_nEnemyCodeNum, 0, 5);
+				Assert.Equal(38, (double)enemy.m_fMaxHp);
+				Kill(enemy);
+				kills++;
+			}
+			EngineLoop.StepFor(0.3f);
+		}
+		Assert.Equal(30, kills);
+		Assert.Equal(gold + 20000, (double)Trainer.Instance.m_dGold);
+		Assert.Equal(red + 5, (int)Trainer.Instance.m_nRedJelly);
+		Assert.Equal(rainbow + 2, (int)Trainer.Instance.m_nRainbowJelly);
+		Assert.Equal(1, ES2.Load<int>("ManyAmountWin"));
+		Assert.Equal(1, ES2.Load<int>("BiggerManyAmountNum"));
+		Assert.Equal(1800, ES2.Load<int>("ManyAmount_00_RemainTime"));
+		Assert.False(battle.m_arrManyAmountBtn[0].enabled);
+		battle.OnClick_NextManyAmountChallenge_No();
+		EngineLoop.StepFor(3f);
+		Assert.InRange((int)battle.m_nArr_ManyAmount_RemainTime[0], 1796, 1798);
+		Assert.True(Alive<Enemy>(game.m_dicEnemy).Any());
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void Horde_StopOrLoss_PaysNothing_ReturnsToStage()
+	{
+		GameManager game = Load();
+		BattleManager battle = GameScene.Get<BattleManager>();
+		EngineLoop.StepFor(1f);
+		double gold = Trainer.Instance.m_dGold;
+		StartHorde(game, battle, 0);
+		battle.OnClick_Stop_ManyAmount();
+		EngineLoop.StepFor(1.5f);
+		Assert.False(battle.m_isManyAmount);
+		Assert.Equal(10, (int)game.m_nStageEnemy);
+
+		StartHorde(game, battle, 0);
+		game.m_trainerAI.SetDamage(game.m_trainerAI.m_fHp * 2);
+		EngineLoop.StepFor(1.5f);
+		Assert.False(battle.m_isManyAmount);
+		Assert.Equal(10, (int)game.m_nStageEnemy);
+		Assert.Equal(gold, (double)Trainer.Instance.m_dGold);
+		Assert.Equal(0, CustomUtile.ES2_Load("ManyAmountWin", 0));
+		Assert.True(battle.m_arrManyAmountBtn[0].enabled);
+		Assert.Empty(EngineLoop.Errors);
+	}
 }
