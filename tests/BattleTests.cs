@@ -58,6 +58,18 @@ public class BattleTests
 			battle.m_checkBossPanel.AddComponent<ScaleLerpUI>();
 			battle.m_checkManyAmountPanel.AddComponent<ScaleLerpUI>();
 			battle.m_nextBossChallegePanel.SetActive(false);
+			// The queen's object and its frames, as the scene holds them.
+			battle.m_antQueen.gameObject.AddComponent<SpriteRenderer>();
+			Carry(battle.m_antQueen.m_acidPrefab);
+			Carry(battle.m_antQueen.m_tornadoPrefab);
+			foreach (MonoBehaviour animated in new MonoBehaviour[] { battle.m_antQueen, battle.m_antQueen.m_acidPrefab.GetComponent<AntQueenAcid>(), battle.m_antQueen.m_tornadoPrefab.GetComponent<AntQueenTornado>() })
+			{
+				foreach (FieldInfo field in animated.GetType().GetFields().Where(f => f.FieldType == typeof(List<Sprite>)))
+				{
+					((List<Sprite>)field.GetValue(animated)).AddRange(Enumerable.Range(0, 6).Select(i => (Sprite)Activator.CreateInstance(typeof(Sprite), true)));
+				}
+			}
+			game.m_noticePanel.AddComponent<ScaleLerpUI>();
 			battle.m_nextManyAmountChallengePanel.SetActive(false);
 			Func<string, UnityEngine.Object> bundle = EngineLoop.BundleAsset;
 			EngineLoop.BundleAsset = name =>
@@ -82,6 +94,12 @@ public class BattleTests
 	private static List<T> Alive<T>(Dictionary<int, List<GameObject>> pools) where T : MonoBehaviour
 	{
 		return pools.Values.SelectMany(p => p).Select(o => o.GetComponent<T>()).Where(c => c.gameObject.activeSelf).ToList();
+	}
+
+	private static List<EnemyAnt> AliveAnts(GameManager game)
+	{
+		object pools = typeof(GameManager).GetField("m_dicEnemyAnt", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(game);
+		return Alive<EnemyAnt>((Dictionary<int, List<GameObject>>)pools).Where(e => !e.m_isDie).ToList();
 	}
 
 	// What a floor would do to a dropped coin or mileage token: it lands.
@@ -334,6 +352,85 @@ public class BattleTests
 		Assert.Equal(gold, (double)Trainer.Instance.m_dGold);
 		Assert.Equal(0, CustomUtile.ES2_Load("ManyAmountWin", 0));
 		Assert.True(battle.m_arrManyAmountBtn[0].enabled);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void AntTunnel_TicketEntersTheFloor_ClearGoesUpWithItsReward()
+	{
+		GameManager game = Load();
+		BattleManager battle = GameScene.Get<BattleManager>();
+		EngineLoop.StepFor(1f);
+		int pieces = Trainer.Instance.m_nJellyPeiece;
+		battle.OnClicOpenBattle();
+		battle.OnClick_Start_AntTunnel();
+		Assert.Equal(4, (int)battle.m_nAntTunnelCurrTicketNum);
+		Assert.True(battle.m_isAntTunnel);
+		// Floor 1 of AntTunnel_01: three of code 1, two of code 3.
+		int kills = 0;
+		Assert.True(EngineLoop.StepUntil(() => AliveAnts(game).Any(), 5f));
+		Assert.Equal(5, (int)game.m_nStageEnemy);
+		while (battle.m_isAntTunnel && kills < 10)
+		{
+			foreach (EnemyAnt enemy in AliveAnts(game))
+			{
+				enemy.SetDamage(enemy.m_fHP, (Ant)null, Damage.eType.E_ANT_NORAMAL);
+				kills++;
+			}
+			EngineLoop.StepFor(0.6f);
+		}
+		Assert.Equal(5, kills);
+		Assert.Equal(5, (int)battle.m_nAccumulateKillEnemyAnt);
+		Assert.Equal(2, (int)battle.m_nAntTunnelCurrFloor);
+		Assert.Equal(2, (int)battle.m_nAntTunnelBestFloor);
+		Assert.InRange(Trainer.Instance.m_nJellyPeiece - pieces, 1, 3);
+		Assert.True(battle.m_rewardPanel.activeSelf);
+		Assert.True(EngineLoop.StepUntil(() => Alive<Enemy>(game.m_dicEnemy).Any(), 5f));
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void AntTunnel_QueenEveryTenthFloor_Checkpoints_NoTicketNoEntry_TicketsComeBack()
+	{
+		GameManager game = Load(arrange: () => ES2.Save(10, "AntTunnelCurrFloor"));
+		BattleManager battle = GameScene.Get<BattleManager>();
+		EngineLoop.StepFor(1f);
+		int red = Trainer.Instance.m_nRedJelly;
+		battle.OnClick_Start_AntTunnel();
+		Assert.True(EngineLoop.StepUntil(() => battle.m_antQueen.gameObject.activeSelf && AliveAnts(game).Any(), 5f));
+		Assert.Equal(43178, (double)battle.m_antQueen.m_fMaxHp);
+		// The queen's fall ends the floor, whatever ants remain.
+		battle.m_antQueen.SetDamage(battle.m_antQueen.m_fHp, Damage.eType.E_ANT_NORAMAL);
+		Assert.True(EngineLoop.StepUntil(() => !battle.m_isAntTunnel, 2f));
+		Assert.Equal(11, (int)battle.m_nAntTunnelCurrFloor);
+		Assert.Equal(11, (int)battle.m_nAntTunnelCheckPointFloor);
+		Assert.True(Trainer.Instance.m_nRedJelly > red);
+		EngineLoop.StepFor(1.5f);
+		Assert.Empty(AliveAnts(game));
+
+		// Back one checkpoint for a ticket.
+		battle.OnClick_OpenPrevCheckPointPanel();
+		Assert.True(battle.m_antTunnelPrevCheckPointPanel.activeSelf);
+		battle.OnClick_PrevCheckPoint_Yes();
+		Assert.Equal(6, (int)battle.m_nAntTunnelCheckPointFloor);
+		Assert.Equal(6, (int)battle.m_nAntTunnelCurrFloor);
+		Assert.Equal(3, (int)battle.m_nAntTunnelCurrTicketNum);
+
+		// A loss goes back to the checkpoint.
+		battle.OnClick_Start_AntTunnel();
+		Assert.True(EngineLoop.StepUntil(() => AliveAnts(game).Any(), 5f));
+		game.m_trainerAI.SetDamage(game.m_trainerAI.m_fHp * 2);
+		Assert.True(EngineLoop.StepUntil(() => !battle.m_isAntTunnel, 2f));
+		Assert.Equal(6, (int)battle.m_nAntTunnelCurrFloor);
+
+		// No ticket, no entry; the countdown gives one back.
+		battle.m_nAntTunnelCurrTicketNum = 0;
+		EngineLoop.StepFor(1.5f);
+		battle.OnClick_Start_AntTunnel();
+		Assert.False(battle.m_isAntTunnel);
+		battle.m_fAntTunnelTicketRemainTime = 2;
+		EngineLoop.StepFor(2.5f);
+		Assert.Equal(1, (int)battle.m_nAntTunnelCurrTicketNum);
 		Assert.Empty(EngineLoop.Errors);
 	}
 }
