@@ -433,4 +433,101 @@ public class BattleTests
 		Assert.Equal(1, (int)battle.m_nAntTunnelCurrTicketNum);
 		Assert.Empty(EngineLoop.Errors);
 	}
+
+	[Fact]
+	public void DOWDungeon_FiveRoundsAndTheQueen_PaysTheWeekdaysReward_NextLevelOpens()
+	{
+		GameManager game = Load();
+		BattleManager battle = GameScene.Get<BattleManager>();
+		EngineLoop.StepFor(1f);
+		int pieces = Trainer.Instance.m_nJellyPeiece, red = Trainer.Instance.m_nRedJelly;
+		int[] samples = Trainer.Instance.m_nArrAntSample.Select(n => (int)n).ToArray();
+		battle.m_eDayOfWeek = DayOfWeek.Tuesday;
+		battle.OnClicOpenBattle();
+		battle.OnClick_StartDOWDungeon();
+		Assert.True(battle.m_isDOWDungeon);
+		Assert.Equal(4, (int)battle.m_nDOWDungeonCurrTicketNum);
+		int kills = 0;
+		for (int i = 0; i < 400 && battle.m_isDOWDungeon; i++)
+		{
+			foreach (EnemyAnt enemy in AliveAnts(game))
+			{
+				enemy.SetDamage(enemy.m_fHP, (Ant)null, Damage.eType.E_ANT_NORAMAL);
+				kills++;
+			}
+			if (battle.m_antQueen.gameObject.activeSelf && kills >= 6 + 8 + 10 + 12)
+			{
+				Assert.Equal(39000, (double)battle.m_antQueen.m_fMaxHp);
+				battle.m_antQueen.SetDamage(battle.m_antQueen.m_fHp, Damage.eType.E_ANT_NORAMAL);
+			}
+			EngineLoop.StepFor(0.1f);
+		}
+		Assert.False(battle.m_isDOWDungeon);
+		Assert.InRange(kills, 36, 36 + 14);
+		Assert.Equal(2, (int)battle.m_nDOWCurrLevel);
+		Assert.Equal(2, (int)battle.m_nDOWArrivalLevel);
+		Assert.InRange(Trainer.Instance.m_nJellyPeiece - pieces, 3, 7);
+		Assert.InRange(Trainer.Instance.m_nRedJelly - red, 1, 4);
+		// Tuesday's reward is fossil ant samples (slots 5-9).
+		int[] gained = Trainer.Instance.m_nArrAntSample.Select((n, i) => n - samples[i]).ToArray();
+		Assert.InRange(gained.Skip(5).Take(5).Sum(), 1, 3);
+		Assert.Equal(0, gained.Take(5).Sum() + gained.Skip(10).Sum());
+		Assert.True(battle.m_DOWDungeonRewardPanel.activeSelf);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void DOWDungeon_Condition_Levels_Tickets_RefillAndItsDailyLimit()
+	{
+		GameManager game = Load(arrange: () =>
+		{
+			ES2.Save(2, "DOWArrivalLevel");
+			ES2.Save(1, "DOWCurrTicketNum");
+			ES2.Save(1, "DOWTicketFillCount");
+		});
+		BattleManager battle = GameScene.Get<BattleManager>();
+		EngineLoop.StepFor(1f);
+		battle.OnClicOpenBattle();
+		battle.OnClick_DOWNextLevel();
+		Assert.Equal(2, (int)battle.m_nDOWCurrLevel);
+		Assert.Equal("100스테이지 이상 클리어", battle.m_DOWConditionText.text);
+		Assert.False(battle.m_DOWNextLevelButton.enabled);
+		// Below the level's stage condition: refused, no ticket spent.
+		battle.OnClick_StartDOWDungeon();
+		Assert.False(battle.m_isDOWDungeon);
+		Assert.Equal(1, (int)battle.m_nDOWDungeonCurrTicketNum);
+		battle.OnClick_DOWPrevLevel();
+		Assert.Equal(1, (int)battle.m_nDOWCurrLevel);
+		Assert.False(battle.m_DOWPrevLevelButton.enabled);
+
+		// The last ticket: in, then out; no more tickets, no entry.
+		battle.OnClick_StartDOWDungeon();
+		Assert.True(battle.m_isDOWDungeon);
+		Assert.True(battle.m_DOWTicketAllFillButtonObj.activeSelf);
+		EngineLoop.StepFor(1f);
+		battle.OnClick_Stop_DOWDungeon();
+		EngineLoop.StepFor(1.5f);
+		Assert.False(battle.m_isDOWDungeon);
+		Assert.Equal(1, (int)battle.m_nDOWCurrLevel);
+		battle.OnClick_StartDOWDungeon();
+		Assert.False(battle.m_isDOWDungeon);
+
+		// A refill costs 200 rainbow jelly, and the day allows only so many.
+		battle.OnClicOpenBattle();
+		battle.OnClick_Open_DOWTicketAllFillAPenel();
+		Assert.True(battle.m_DOWTicketAllFillPanel.activeSelf);
+		battle.OnClick_DOWTicketAllFill_Ok();
+		Assert.Equal(0, (int)battle.m_nDOWDungeonCurrTicketNum);
+		Trainer.Instance.AddRainbowJelly(400 - Trainer.Instance.m_nRainbowJelly);
+		battle.OnClick_DOWTicketAllFill_Ok();
+		Assert.Equal(5, (int)battle.m_nDOWDungeonCurrTicketNum);
+		Assert.Equal(200, (int)Trainer.Instance.m_nRainbowJelly);
+		Assert.Equal(0, ES2.Load<int>("DOWTicketFillCount"));
+		Assert.False(battle.m_DOWTicketAllFillPanel.activeSelf);
+		battle.m_nDOWDungeonCurrTicketNum = 0;
+		battle.OnClick_DOWTicketAllFill_Ok();
+		Assert.Equal(0, (int)battle.m_nDOWDungeonCurrTicketNum);
+		Assert.Equal(200, (int)Trainer.Instance.m_nRainbowJelly);
+		Assert.Empty(EngineLoop.Errors);
+	}
 }
