@@ -334,11 +334,13 @@ public class BattleTests
 	[Fact]
 	public void Horde_StopOrLoss_PaysNothing_ReturnsToStage()
 	{
-		GameManager game = Load();
+		GameManager game = Load(arrange: () => ES2.Save(1, "BiggerManyAmountNum"));
 		BattleManager battle = GameScene.Get<BattleManager>();
 		EngineLoop.StepFor(1f);
 		double gold = Trainer.Instance.m_dGold;
-		StartHorde(game, battle, 0);
+		// The panel's horde is the one started.
+		StartHorde(game, battle, 1);
+		Assert.Equal(40, (int)game.m_nStageEnemy);
 		battle.OnClick_Stop_ManyAmount();
 		EngineLoop.StepFor(1.5f);
 		Assert.False(battle.m_isManyAmount);
