@@ -6,6 +6,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using BackEndServer;
+using GooglePlayGames;
 using UnityEngine;
 
 public static class Program
@@ -65,10 +66,18 @@ public static class Program
 		return login;
 	}
 
+	private static string s_sGoogleUser;
+	private static string s_sGoogleToken;
+
 	private static bool Launch(string name)
 	{
 		Console.WriteLine("[example] " + name + ": login scene");
 		EngineLoop.Reset();
+		// The phone's Google account stays the same from one launch to the next.
+		s_sGoogleUser = s_sGoogleUser ?? PlayGamesPlatform.UserName;
+		s_sGoogleToken = s_sGoogleToken ?? PlayGamesPlatform.IdToken;
+		PlayGamesPlatform.UserName = s_sGoogleUser;
+		PlayGamesPlatform.IdToken = s_sGoogleToken;
 		LoginManager login = PlaceLoginScene();
 		bool isLoadingPlaced = false;
 		bool isLoadClicked = false;

@@ -9,22 +9,6 @@ using Xunit;
 /// <summary>The game scene's fights: normal stages, stage select, bosses, hordes, the ant tunnel and the day-of-week dungeon.</summary>
 public class BattleTests
 {
-	private static readonly Type[] s_parts = { typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(Text), typeof(Outline), typeof(Image) };
-
-	// The engine parts the scene's prefabs carry (sprite, body, collider, text).
-	private static void Carry(GameObject prefab)
-	{
-		MethodInfo add = typeof(GameObject).GetMethod("AddComponent");
-		MethodInfo get = typeof(GameObject).GetMethod("GetComponent", Type.EmptyTypes);
-		foreach (Type part in s_parts)
-		{
-			if (get.MakeGenericMethod(part).Invoke(prefab, null) == null)
-			{
-				add.MakeGenericMethod(part).Invoke(prefab, null);
-			}
-		}
-	}
-
 	// A scene after the tutorial with these ants on the board (codes, comma-ended).
 	private static GameManager Load(string ants = "1,0,", Action arrange = null)
 	{
@@ -33,35 +17,9 @@ public class BattleTests
 			ES2.Save(1, "Begin_Tutorial");
 			ES2.Save(ants, "SwipeContentCodeNum");
 			ES2.Save(ants.Split(',').Where(a => a != "").Max(int.Parse), "BiggerAntCodeNum");
-			foreach (MonoBehaviour manager in GameScene.Placed.Values)
-			{
-				foreach (FieldInfo field in manager.GetType().GetFields().Where(f => f.Name.Contains("refab") || f.Name == "m_mutantContent"))
-				{
-					foreach (GameObject prefab in (field.GetValue(manager) as GameObject[]) ?? new[] { field.GetValue(manager) as GameObject })
-					{
-						if (prefab != null)
-						{
-							Carry(prefab);
-						}
-					}
-				}
-			}
-			// The bosses in the Boss chart's order, each with its BossInfo.
-			GameManager game = GameScene.Get<GameManager>();
-			Type[] bosses = { typeof(AntLion), typeof(KingSnail), typeof(Beetle), typeof(HermitCrab), typeof(Longicorn), typeof(Mantis), typeof(Tarantula), typeof(CannonToad) };
-			game.m_arrBossPrefab = bosses.Select(t => game.m_arrBossPrefab.First(p => p.GetComponent<Boss>().GetType() == t)).ToArray();
-			foreach (GameObject prefab in game.m_arrBossPrefab)
-			{
-				prefab.AddComponent<BossInfo>().m_Boss = prefab.GetComponent<Boss>();
-			}
 			BattleManager battle = GameScene.Get<BattleManager>();
-			battle.m_checkBossPanel.AddComponent<ScaleLerpUI>();
-			battle.m_checkManyAmountPanel.AddComponent<ScaleLerpUI>();
 			battle.m_nextBossChallegePanel.SetActive(false);
-			// The queen's object and its frames, as the scene holds them.
-			battle.m_antQueen.gameObject.AddComponent<SpriteRenderer>();
-			Carry(battle.m_antQueen.m_acidPrefab);
-			Carry(battle.m_antQueen.m_tornadoPrefab);
+			// The queen's frames, as the scene holds them.
 			foreach (MonoBehaviour animated in new MonoBehaviour[] { battle.m_antQueen, battle.m_antQueen.m_acidPrefab.GetComponent<AntQueenAcid>(), battle.m_antQueen.m_tornadoPrefab.GetComponent<AntQueenTornado>() })
 			{
 				foreach (FieldInfo field in animated.GetType().GetFields().Where(f => f.FieldType == typeof(List<Sprite>)))
@@ -69,18 +27,7 @@ public class BattleTests
 					((List<Sprite>)field.GetValue(animated)).AddRange(Enumerable.Range(0, 6).Select(i => (Sprite)Activator.CreateInstance(typeof(Sprite), true)));
 				}
 			}
-			game.m_noticePanel.AddComponent<ScaleLerpUI>();
 			battle.m_nextManyAmountChallengePanel.SetActive(false);
-			Func<string, UnityEngine.Object> bundle = EngineLoop.BundleAsset;
-			EngineLoop.BundleAsset = name =>
-			{
-				GameObject prefab = bundle(name) as GameObject;
-				if (prefab != null)
-				{
-					Carry(prefab);
-				}
-				return prefab;
-			};
 			if (arrange != null)
 			{
 				arrange();

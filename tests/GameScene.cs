@@ -28,19 +28,22 @@ public static class GameScene
 		typeof(NewAntUI), typeof(PresentPanel), typeof(Admob), typeof(UnityAds), typeof(PhotonChatManager), typeof(TrainerAI)
 	};
 
-	/// <summary>The scene's prefabs, by the field that holds them, with the components they carry.</summary>
+	/// <summary>
+	/// The scene's prefabs, by the field that holds them ("Type.field" before "field"), with the
+	/// components they carry; an array field holds one prefab of each type, in the charts' order.
+	/// </summary>
 	public static readonly Dictionary<string, Type[]> Prefabs = new Dictionary<string, Type[]>
 	{
 		{ "m_swipeContentPrefab", new[] { typeof(SwipeContent) } }, { "m_enemySoulPrefab", new[] { typeof(Soul) } },
 		{ "m_antSoulPrefab", new[] { typeof(Soul) } }, { "m_resurrectionSoulPrefab", new[] { typeof(ResurrectionSoul) } },
-		{ "m_goldPrefab", new[] { typeof(Gold) } }, { "m_DamagPrefab", new[] { typeof(Damage) } },
+		{ "m_goldPrefab", new[] { typeof(Gold) } }, { "QuestManager.m_goldPrefab", new[] { typeof(Jelly) } }, { "m_DamagPrefab", new[] { typeof(Damage) } },
 		{ "m_mileagePrefab", new[] { typeof(Mileage) } }, { "m_newAntPanelPrefab", new[] { typeof(NewAntUI), typeof(ScaleLerpUI) } },
 		{ "m_redJellyPrefab", new[] { typeof(Jelly) } }, { "m_rainbowJellyPrefab", new[] { typeof(Jelly) } },
 		{ "m_stunPrefab", new[] { typeof(LoopEffect) } }, { "m_boombHeartPrefab", new[] { typeof(SingleEffect) } },
 		{ "m_boombStarPrefab", new[] { typeof(SingleEffect) } }, { "m_dustPrefab", new[] { typeof(SingleEffect) } },
 		{ "m_acidPrefab", new[] { typeof(AntQueenAcid) } }, { "m_tornadoPrefab", new[] { typeof(AntQueenTornado) } },
 		{ "m_childTrantulaPrefab", new[] { typeof(ChildTrantula) } }, { "m_cannonPrefab", new[] { typeof(Cannon) } },
-		{ "m_arrMissilePrefab", new[] { typeof(PetMissile) } }, { "m_openAntUpgradePanel", new[] { typeof(OpenAntUpgrade), typeof(ReuseContent) } },
+		{ "m_arrMissilePrefab", Enumerable.Repeat(typeof(PetMissile), 6).ToArray() }, { "m_openAntUpgradePanel", new[] { typeof(OpenAntUpgrade), typeof(ReuseContent) } },
 		{ "m_mutantContent", new[] { typeof(OpenAntMutant), typeof(ReuseContent) } }, { "m_rankPanelPrafab", new[] { typeof(RankPanel) } },
 		{ "m_arrCustomPartsPrefab", Enumerable.Repeat(typeof(CustomParts), 5).ToArray() }, { "m_customPackagePrefab", new[] { typeof(CustomPackage) } },
 		{ "m_petContentPrefab", new[] { typeof(PetContent) } }, { "m_friendListContentPrefab", new[] { typeof(FriendListContent) } },
@@ -50,7 +53,7 @@ public static class GameScene
 		{ "m_antInCasePrefab", new[] { typeof(AntInCase) } }, { "m_mercenaryPanelPrefab", new[] { typeof(MercenaryPanel) } },
 		{ "m_noticeAntEventPrefab", new[] { typeof(NoticeAndEvent) } }, { "m_presentPanelPrefab", new[] { typeof(PresentPanel) } },
 		{ "m_lightningPrefab", new[] { typeof(Lightning) } }, { "m_stageButtonObj", new[] { typeof(StageButtonController), typeof(ReuseContent) } },
-		{ "m_arrBossPrefab", new[] { typeof(AntLion), typeof(Beetle), typeof(CannonToad), typeof(HermitCrab), typeof(KingSnail), typeof(Longicorn), typeof(Mantis), typeof(Tarantula) } }
+		{ "m_arrBossPrefab", new[] { typeof(AntLion), typeof(KingSnail), typeof(Beetle), typeof(HermitCrab), typeof(Longicorn), typeof(Mantis), typeof(Tarantula), typeof(CannonToad) } }
 	};
 
 	/// <summary>Arrays whose length the scene sets and the code loops over, by field name.</summary>
@@ -62,7 +65,14 @@ public static class GameScene
 	/// <summary>Components that share an object with a manager.</summary>
 	public static readonly Dictionary<Type, Type> Companions = new Dictionary<Type, Type>
 	{
-		{ typeof(UpgradeAnt), typeof(ReuseScroll) }, { typeof(UpgradeMutant), typeof(ReuseScroll) }
+		{ typeof(UpgradeAnt), typeof(ReuseScroll) }, { typeof(UpgradeMutant), typeof(ReuseScroll) }, { typeof(InCase), typeof(ScaleLerpUI) }
+	};
+
+	/// <summary>Panels that open and close through their ScaleLerpUI; they start closed.</summary>
+	public static readonly string[] Panels =
+	{
+		"m_purchaseCheckPanel", "m_skillExplanationPanel", "m_antLockPanel", "m_tipPanel", "m_saveAndLoadPanel", "m_noticePanel",
+		"m_myInfoPanel", "m_customPackagePurchaseCheckPanel", "m_checkManyAmountPanel", "m_checkBossPanel", "m_DictionaryPanel"
 	};
 
 	/// <summary>The bundle's prefabs, by the start of their asset name.</summary>
@@ -94,9 +104,10 @@ public static class GameScene
 		BackendReturnObject charts = BackendServer.Wait(done => backend.Chart.GetChartAndSave(done));
 		Assert.True(charts.IsSuccess(), charts.ToString());
 		backend.Chart.SaveChart(charts);
-		// What the login scene's OnClickGameStart left: the SDK, the trainer and the server time.
+		// What the login scene left: the SDK and its last reply, the trainer and the server time.
 		ES2Init.Init();
 		BackEndManager.Instance.Initialize();
+		typeof(BackEndManager).GetField("m_bro", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(BackEndManager.Instance, new BackendReturnObject());
 		Trainer.Instance.Init(Player.Nickname);
 		BackEndManager.Instance.GetServerTime();
 
@@ -106,7 +117,7 @@ public static class GameScene
 		MethodInfo add = typeof(GameObject).GetMethod("AddComponent");
 		foreach (Type type in Managers)
 		{
-			GameObject go = new GameObject(type.Name);
+			GameObject go = EngineLoop.CreateBlank(type.Name);
 			go.transform.SetParent(Root.transform);
 			Placed[type] = (MonoBehaviour)add.MakeGenericMethod(type).Invoke(go, null);
 			Type companion;
@@ -119,6 +130,30 @@ public static class GameScene
 		{
 			Fill(behaviour);
 		}
+		foreach (MonoBehaviour manager in Placed.Values)
+		{
+			foreach (FieldInfo field in manager.GetType().GetFields().Where(f => Panels.Contains(f.Name) && f.FieldType == typeof(GameObject)))
+			{
+				GameObject panel = (GameObject)field.GetValue(manager);
+				Fill(panel.AddComponent<ScaleLerpUI>());
+				panel.SetActive(false);
+			}
+		}
+		// The scene's values that the code reads: each costume slot's part, the swipe zone's bounds.
+		GameObject[] parts = Get<StoreManager>().m_arrCustomPartsPrefab;
+		for (int i = 0; i < parts.Length; i++)
+		{
+			parts[i].GetComponent<CustomParts>().m_eParts = (CustomParts.eParts)(i + 1);
+		}
+		SwipeManager swipe = Get<SwipeManager>();
+		swipe.m_fBoundaryLeft = -2f;
+		swipe.m_fBoundaryRight = 2f;
+		swipe.m_fBoundaryBottom = -3f;
+		swipe.m_fBoundaryTop = 3f;
+		swipe.m_fBoundarySpawnLeft = -1.5f;
+		swipe.m_fBoundarySpawnRight = 1.5f;
+		swipe.m_fBoundarySpawnBottom = -2.5f;
+		swipe.m_fBoundarySpawnTop = 2.5f;
 		Dictionary<string, GameObject> bundle = new Dictionary<string, GameObject>();
 		EngineLoop.BundleAsset = name =>
 		{
@@ -158,9 +193,9 @@ public static class GameScene
 					field.SetValue(behaviour, Array.CreateInstance(field.FieldType.GetElementType(), size));
 				}
 				Type[] prefab;
-				if (Prefabs.TryGetValue(field.Name, out prefab) && field.GetValue(behaviour) == null)
+				if ((Prefabs.TryGetValue(type.Name + "." + field.Name, out prefab) || Prefabs.TryGetValue(field.Name, out prefab)) && field.GetValue(behaviour) == null)
 				{
-					field.SetValue(behaviour, field.FieldType.IsArray ? (object)prefab.Select(t => Prefab(t).gameObject).ToArray() : Prefab(prefab).gameObject);
+					field.SetValue(behaviour, field.FieldType.IsArray ? (object)prefab.Select(t => Prefab(t, typeof(Boss).IsAssignableFrom(t) ? typeof(BossInfo) : null).gameObject).ToArray() : Prefab(prefab).gameObject);
 				}
 			}
 		}
@@ -175,8 +210,8 @@ public static class GameScene
 				{
 					continue;
 				}
-				MonoBehaviour other;
-				if (Placed.TryGetValue(fieldType, out other))
+				MonoBehaviour other = Placed.TryGetValue(fieldType, out other) ? other : (MonoBehaviour)typeof(GameObject).GetMethod("GetComponent").MakeGenericMethod(fieldType).Invoke(behaviour.gameObject, null);
+				if (other != null && !field.FieldType.IsArray)
 				{
 					field.SetValue(behaviour, other);
 					continue;
@@ -192,7 +227,7 @@ public static class GameScene
 					}
 					else
 					{
-						GameObject go = new GameObject(field.Name);
+						GameObject go = EngineLoop.CreateBlank(field.Name);
 						go.SetActive(false);
 						go.transform.SetParent(behaviour.transform);
 						created = (MonoBehaviour)add.MakeGenericMethod(fieldType).Invoke(go, null);
@@ -215,7 +250,7 @@ public static class GameScene
 	{
 		GameObject go = EngineLoop.CreatePrefab(types[0].Name);
 		MethodInfo add = typeof(GameObject).GetMethod("AddComponent");
-		MonoBehaviour[] behaviours = types.Select(t => (MonoBehaviour)add.MakeGenericMethod(t).Invoke(go, null)).ToArray();
+		MonoBehaviour[] behaviours = types.Where(t => t != null).Select(t => (MonoBehaviour)add.MakeGenericMethod(t).Invoke(go, null)).ToArray();
 		foreach (MonoBehaviour behaviour in behaviours)
 		{
 			Fill(behaviour);

@@ -37,32 +37,6 @@ public class GameShellTests
 		Probe.Made.Clear();
 		GameScene.Load(() =>
 		{
-			// Scene panels that open and close with ScaleLerpUI.
-			foreach (GameObject panel in new[] { GameScene.Get<GameManager>().m_tipPanel, GameScene.Get<GameManager>().m_noticePanel,
-				GameScene.Get<GameOption>().m_saveAndLoadPanel, GameScene.Get<TopUI>().m_myInfoPanel })
-			{
-				panel.AddComponent<ScaleLerpUI>();
-			}
-			// The ant token prefab draws with an Image, the merge effects with a SpriteRenderer.
-			GameScene.Get<GameManager>().m_swipeContentPrefab.AddComponent<UnityEngine.UI.Image>();
-			EffectManager effect = GameScene.Get<EffectManager>();
-			foreach (GameObject prefab in new[] { effect.m_boombHeartPrefab, effect.m_boombStarPrefab, effect.m_dustPrefab })
-			{
-				prefab.AddComponent<SpriteRenderer>();
-			}
-			// The login scene's last reply (the charts) stays with the backend manager.
-			typeof(BackEndManager).GetField("m_bro", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(BackEndManager.Instance, new BackEnd.BackendReturnObject());
-			// The battle's enemies (another issue) stay out of these tests: their prefab is inactive, so the first spawn stops.
-			Func<string, UnityEngine.Object> bundle = EngineLoop.BundleAsset;
-			EngineLoop.BundleAsset = name =>
-			{
-				GameObject asset = bundle(name) as GameObject;
-				if (name.StartsWith("Enemy_"))
-				{
-					asset.SetActive(false);
-				}
-				return asset;
-			};
 			if (isTutorialDone)
 			{
 				ES2.Save(1, "Begin_Tutorial");
@@ -76,13 +50,13 @@ public class GameShellTests
 
 	private static void Until(Func<bool> condition)
 	{
-		Assert.True(EngineLoop.StepUntil(condition, 10f), "the game stopped waiting" + string.Join("\n", EngineLoop.Errors.Where(e => !e.StackTrace.Contains("Enemy.")).Select(e => e.ToString()).Take(3)));
+		Assert.True(EngineLoop.StepUntil(condition, 10f), "the game stopped waiting" + string.Join("\n", EngineLoop.Errors.Select(e => e.ToString()).Take(3)));
 	}
 
 	// Errors of the game's own paths; the battle's enemies (another issue) are left out.
 	private static void NoErrors()
 	{
-		Assert.DoesNotContain(EngineLoop.Errors, e => !e.StackTrace.Contains("Enemy."));
+		Assert.Empty(EngineLoop.Errors);
 	}
 
 	private static JsonData Es2()

@@ -29,24 +29,6 @@ public class SpawnMergeTests
 		GameScene.Load(() =>
 		{
 			ES2.Save(1, "Begin_Tutorial");
-			// The swipe token prefab shows its ant on an Image.
-			GameScene.Get<GameManager>().m_swipeContentPrefab.AddComponent<Image>();
-			// The swipe zone's bounds.
-			SwipeManager swipe = GameScene.Get<SwipeManager>();
-			swipe.m_fBoundaryLeft = -2f;
-			swipe.m_fBoundaryRight = 2f;
-			swipe.m_fBoundaryBottom = -3f;
-			swipe.m_fBoundaryTop = 3f;
-			swipe.m_fBoundarySpawnLeft = -1.5f;
-			swipe.m_fBoundarySpawnRight = 1.5f;
-			swipe.m_fBoundarySpawnBottom = -2.5f;
-			swipe.m_fBoundarySpawnTop = 2.5f;
-			// The merge effects draw with a sprite renderer.
-			GameScene.Get<EffectManager>().m_boombHeartPrefab.AddComponent<SpriteRenderer>();
-			GameScene.Get<EffectManager>().m_boombStarPrefab.AddComponent<SpriteRenderer>();
-			// Panels that pop open and closed.
-			GameScene.Get<GameManager>().m_noticePanel.AddComponent<ScaleLerpUI>();
-			GameScene.Get<InCase>().gameObject.AddComponent<ScaleLerpUI>();
 			Live.Objects.Clear();
 			GameScene.Get<GameManager>().m_newAntPanelPrefab.AddComponent<Live>();
 			GameScene.Get<InCase>().m_antInCasePrefab.AddComponent<Live>();
@@ -55,17 +37,6 @@ public class SpawnMergeTests
 			{
 				saved();
 			}
-			// The bundle's ant and enemy prefabs carry their sprite renderer.
-			Func<string, UnityEngine.Object> bundle = EngineLoop.BundleAsset;
-			EngineLoop.BundleAsset = name =>
-			{
-				GameObject go = bundle(name) as GameObject;
-				if (go != null && go.GetComponent<SpriteRenderer>() == null)
-				{
-					go.AddComponent<SpriteRenderer>();
-				}
-				return go;
-			};
 		});
 		// The first save-time request is under way; the scene reads its answer 10 s on.
 		Assert.True(System.Threading.SpinWait.SpinUntil(() => !string.IsNullOrEmpty(BackEndManager.Instance.m_sLastLocalSaveTime), 10000));

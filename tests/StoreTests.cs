@@ -30,47 +30,20 @@ public class StoreTests
 	private static void Load(double gold = 0, int redJelly = 0, int rainbowJelly = 0, int mileage = 0, Action arrange = null)
 	{
 		Probe.Made.Clear();
-		// The ad service outlives a scene: drop the listeners of the scenes of earlier tests.
-		foreach (System.Reflection.FieldInfo field in typeof(RewardBasedVideoAd).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
-		{
-			if (typeof(Delegate).IsAssignableFrom(field.FieldType))
-			{
-				field.SetValue(RewardBasedVideoAd.Instance, null);
-			}
-		}
 		GameScene.Load(() =>
 		{
-			// The bundle's units are drawn by a sprite renderer.
-			Func<string, UnityEngine.Object> bundle = EngineLoop.BundleAsset;
-			EngineLoop.BundleAsset = name =>
-			{
-				GameObject go = bundle(name) as GameObject;
-				if (go != null && go.GetComponent<SpriteRenderer>() == null)
-				{
-					go.AddComponent<SpriteRenderer>();
-				}
-				return go;
-			};
 			StoreManager store = GameScene.Get<StoreManager>();
-			store.m_purchaseCheckPanel.AddComponent<ScaleLerpUI>();
-			GameScene.Get<GameManager>().m_tipPanel.AddComponent<ScaleLerpUI>();
-			GameScene.Get<GameManager>().m_noticePanel.AddComponent<ScaleLerpUI>();
 			store.m_petContentPrefab.AddComponent<Probe>();
-			PetManager pets = GameScene.Get<PetManager>();
-			pets.m_petAI.gameObject.AddComponent<SpriteRenderer>();
-			foreach (GameObject missile in pets.m_arrMissilePrefab)
+			foreach (GameObject missile in GameScene.Get<PetManager>().m_arrMissilePrefab)
 			{
-				missile.AddComponent<SpriteRenderer>();
 				missile.AddComponent<Probe>();
 			}
-			for (int i = 0; i < store.m_arrCustomPartsPrefab.Length; i++)
+			foreach (GameObject part in store.m_arrCustomPartsPrefab)
 			{
-				store.m_arrCustomPartsPrefab[i].GetComponent<CustomParts>().m_eParts = (CustomParts.eParts)(i + 1);
-				store.m_arrCustomPartsPrefab[i].AddComponent<Probe>();
+				part.AddComponent<Probe>();
 			}
 			store.m_customPackagePrefab.AddComponent<Probe>();
 			// The reward ant waits hidden for its timer.
-			GameScene.Get<RewardAnt>().gameObject.AddComponent<UnityEngine.UI.Image>();
 			GameScene.Get<RewardAnt>().gameObject.SetActive(false);
 			GameScene.Get<RewardAnt>().m_startTr.position = new Vector3(5f, 0f, 0f);
 			GameScene.Get<RewardAnt>().m_endTr.position = new Vector3(-5f, 0f, 0f);
@@ -81,14 +54,7 @@ public class StoreTests
 			Trainer.Instance.m_nRedJelly = redJelly;
 			Trainer.Instance.m_nRainbowJelly = rainbowJelly;
 			Trainer.Instance.m_nMileage = mileage;
-			AntMineManager mine = GameScene.Get<AntMineManager>();
-			mine.m_nMineOpenPrice = new ObscuredInt[] { 1000, 2000, 3000 };
-			foreach (SingleUIAnimation dust in mine.m_arrMineOpenDust)
-			{
-				dust.gameObject.AddComponent<UnityEngine.UI.Image>();
-			}
-			// The quest manager's gold is a flying jelly.
-			GameScene.Get<QuestManager>().m_goldPrefab = GameScene.Prefab(typeof(Jelly)).gameObject;
+			GameScene.Get<AntMineManager>().m_nMineOpenPrice = new ObscuredInt[] { 1000, 2000, 3000 };
 			if (arrange != null)
 			{
 				arrange();

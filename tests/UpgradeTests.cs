@@ -14,8 +14,6 @@ public class UpgradeTests
 			Trainer.Instance.m_dGold = gold;
 			Trainer.Instance.m_nRedJelly = redJelly;
 			Trainer.Instance.m_nRainbowJelly = rainbowJelly;
-			// The scene's notice panel opens and closes through its ScaleLerpUI.
-			GameScene.Fill(GameScene.Get<GameManager>().m_noticePanel.AddComponent<ScaleLerpUI>());
 			if (arrange != null)
 			{
 				arrange();
@@ -224,12 +222,8 @@ public class UpgradeTests
 	{
 		Load(0, 0, 100, () =>
 		{
-			// The scene holds the field closed, its dust effects on images.
+			// The scene holds the field closed.
 			GameScene.Get<TrainerFieldUI>().gameObject.SetActive(false);
-			foreach (SingleUIAnimation dust in GameScene.Get<TrainerFieldUI>().m_arrDust)
-			{
-				dust.gameObject.AddComponent<UnityEngine.UI.Image>();
-			}
 		});
 		TrainerFieldUI field = GameScene.Get<TrainerFieldUI>();
 		field.OnClickOpenTrainerField();
@@ -283,15 +277,7 @@ public class UpgradeTests
 	[Fact]
 	public void Skills_OpenAndLevelWithRedJelly_UseThemAndStartTheirCooldowns()
 	{
-		Load(0, 1000, 0, () =>
-		{
-			// The scene's rage flag and bull are sprites, the flag falling under gravity.
-			SkillManager scene = GameScene.Get<SkillManager>();
-			scene.m_rageFlag.gameObject.AddComponent<SpriteRenderer>();
-			scene.m_rageFlag.gameObject.AddComponent<Rigidbody2D>();
-			scene.m_cow.gameObject.AddComponent<SpriteRenderer>();
-			GameScene.Get<EffectManager>().m_dustPrefab.AddComponent<SpriteRenderer>();
-		});
+		Load(0, 1000, 0);
 		// The tutorial is over (the lightning waits for it).
 		TutorialManager.Instance.m_isTutorial = false;
 		UpgradeSkill upgrade = GameScene.Get<UpgradeSkill>();
@@ -391,16 +377,9 @@ public class UpgradeTests
 	{
 		Load(0, 0, 0, () =>
 		{
-			// Three ants on the field (1, 1, 0); the dictionary's panels open and close through ScaleLerpUI.
+			// Three ants on the field (1, 1, 0).
 			ES2.Save(2, "BiggerAntCodeNum");
 			ES2.Save("1,1,0,", "SwipeContentCodeNum");
-			GameScene.Get<GameManager>().m_swipeContentPrefab.AddComponent<UnityEngine.UI.Image>();
-			DictionaryManager scene = GameScene.Get<DictionaryManager>();
-			foreach (GameObject panel in new[] { scene.m_DictionaryPanel, scene.m_skillExplanationPanel, scene.m_antLockPanel })
-			{
-				panel.SetActive(false);
-				GameScene.Fill(panel.AddComponent<ScaleLerpUI>());
-			}
 		});
 		DictionaryManager dictionary = GameScene.Get<DictionaryManager>();
 		dictionary.OnClick_OpenDictionary();

@@ -69,7 +69,7 @@ namespace GoogleMobileAds.Api
 		/// </summary>
 		public static bool failToLoad;
 
-		private static readonly RewardBasedVideoAd s_instance = new RewardBasedVideoAd();
+		private static RewardBasedVideoAd s_instance = new RewardBasedVideoAd();
 
 		private bool m_isLoaded;
 
@@ -88,6 +88,13 @@ namespace GoogleMobileAds.Api
 		public static RewardBasedVideoAd Instance
 		{
 			get { return s_instance; }
+		}
+
+		// Called by EngineLoop.Reset: the next app run starts with no listeners and no loaded ad.
+		internal static void Reset()
+		{
+			s_instance = new RewardBasedVideoAd();
+			failToLoad = false;
 		}
 
 		public void LoadAd(AdRequest request, string adUnitId)

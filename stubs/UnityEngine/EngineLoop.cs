@@ -3,7 +3,9 @@
 // The host (the example, a test) drives the game with it:
 //   - place objects as a scene would: `new GameObject("name").AddComponent<T>()` (Awake and OnEnable run
 //     at once, Start before the first update), set public fields, `transform.SetParent`, `tag`;
-//     `CreatePrefab(name)` makes an object outside the scene (no messages) to Instantiate from;
+//     `CreatePrefab(name)` makes an object outside the scene (no messages) to Instantiate from, blank
+//     like the objects FillBlanks makes (it holds whatever engine component is asked of it);
+//     `CreateBlank(name)` makes such a blank object in the scene;
 //   - step frames: `Step(deltaTime)` runs one frame (Start, FixedUpdate steps of Time.fixedDeltaTime with
 //     their WaitForFixedUpdate coroutines, Update, coroutines, LateUpdate, then the end of the frame:
 //     Destroy, scene loads, OnApplicationQuit); `StepFor(seconds)` runs frames of Time.fixedDeltaTime;
@@ -15,7 +17,7 @@
 //   - `BundleAsset`: what a loaded asset bundle holds, by asset name (null: a blank placeholder);
 //   - `FillBlanks(behaviour, arrayLength)`: the references a scene would set get blank objects;
 //   - `Reset()` between tests: drops every object without messages, and clears the clock, the recorded
-//     requests, the errors and the stand-ins' statics (sign-in, screen, PlayerPrefs cache).
+//     requests, the errors and the stand-ins' statics (sign-in, rewarded video ad, screen, PlayerPrefs cache).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -54,7 +56,17 @@ namespace UnityEngine
 		{
 			GameObject go = new GameObject(name);
 			go.m_isAsset = true;
+			go.m_isBlank = true;
 			s_listObject.Remove(go);
+			return go;
+		}
+
+		// A scene object that stands for one the scene would have set: it holds whatever engine
+		// component is asked of it.
+		public static GameObject CreateBlank(string name)
+		{
+			GameObject go = new GameObject(name);
+			go.m_isBlank = true;
 			return go;
 		}
 
@@ -139,6 +151,7 @@ namespace UnityEngine
 			PlayerPrefs.Reset();
 			Social.s_localUser = null;
 			GooglePlayGames.PlayGamesPlatform.Reset();
+			GoogleMobileAds.Api.RewardBasedVideoAd.Reset();
 		}
 
 		internal static void Register(GameObject go)
@@ -420,8 +433,7 @@ namespace UnityEngine
 				asset.m_name = name;
 				return asset;
 			}
-			GameObject go = new GameObject(name);
-			go.m_isBlank = true;
+			GameObject go = CreateBlank(name);
 			go.transform.SetParent(owner.transform);
 			if (type == typeof(GameObject) || type == typeof(Transform))
 			{

@@ -153,6 +153,7 @@ namespace UnityEngine
 		{
 			GameObject copy = new GameObject(source.m_name);
 			copy.m_isActiveSelf = source.m_isActiveSelf;
+			copy.m_isBlank = source.m_isBlank;
 			copy.tag = source.tag;
 			map[source] = copy;
 			map[source.transform] = copy.transform;
