@@ -1,8 +1,10 @@
-// The start: does Unity's part for the login scene. It starts the game-server stand-in on a loopback
-// port, places the login scene's objects as the scene would, steps frames until the game asks for
-// scGame, and clicks the buttons a player would. It launches twice on one data folder: the first
-// launch signs up, the second logs in with the saved token.
+// The start: does Unity's part. It starts the game-server stand-in on a loopback port, places the login
+// scene's objects as the scene would, steps frames until the game asks for scGame, and clicks the
+// buttons a player would; then places the game scene, steps it a while, prints what the game holds and
+// quits. It launches twice on one data folder: the first launch signs up, the second, a process of its
+// own as a relaunched app is, logs in with the saved token.
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using BackEndServer;
@@ -11,8 +13,15 @@ using UnityEngine;
 
 public static class Program
 {
-	public static int Main()
+	public static int Main(string[] args)
 	{
+		if (args.Length == 3)
+		{
+			// The relaunch: the server and the data folder come from the first process's settings.
+			s_sGoogleUser = args[1];
+			s_sGoogleToken = args[2];
+			return Launch(args[0]) && EngineLoop.Errors.Count == 0 ? 0 : 1;
+		}
 		string root = AppDomain.CurrentDomain.BaseDirectory;
 		while (!Directory.Exists(Path.Combine(root, "002_part", "charts")))
 		{
@@ -29,9 +38,22 @@ public static class Program
 		Environment.SetEnvironmentVariable("BACKEND_BASE_URL", server.Start());
 		Console.WriteLine("[example] game server at " + server.BaseAddress + ", data folder " + dataPath);
 
-		bool isDone = Launch("first launch") && Launch("second launch");
+		bool isDone = Launch("first launch") && EngineLoop.Errors.Count == 0 && Relaunch("second launch") == 0;
 		server.Dispose();
-		return isDone && EngineLoop.Errors.Count == 0 ? 0 : 1;
+		return isDone ? 0 : 1;
+	}
+
+	// Starts this program again under the same runtime (Mono), with the phone's Google account.
+	private static int Relaunch(string name)
+	{
+		ProcessStartInfo start = new ProcessStartInfo(Process.GetCurrentProcess().MainModule.FileName,
+			string.Format("\"{0}\" \"{1}\" \"{2}\" \"{3}\"", Assembly.GetEntryAssembly().Location, name, PlayGamesPlatform.UserName, PlayGamesPlatform.IdToken));
+		start.UseShellExecute = false;
+		using (Process process = Process.Start(start))
+		{
+			process.WaitForExit();
+			return process.ExitCode;
+		}
 	}
 
 	// Places the login scene's objects as the scene would.
@@ -74,10 +96,8 @@ public static class Program
 		Console.WriteLine("[example] " + name + ": login scene");
 		EngineLoop.Reset();
 		// The phone's Google account stays the same from one launch to the next.
-		s_sGoogleUser = s_sGoogleUser ?? PlayGamesPlatform.UserName;
-		s_sGoogleToken = s_sGoogleToken ?? PlayGamesPlatform.IdToken;
-		PlayGamesPlatform.UserName = s_sGoogleUser;
-		PlayGamesPlatform.IdToken = s_sGoogleToken;
+		PlayGamesPlatform.UserName = s_sGoogleUser ?? PlayGamesPlatform.UserName;
+		PlayGamesPlatform.IdToken = s_sGoogleToken ?? PlayGamesPlatform.IdToken;
 		LoginManager login = PlaceLoginScene();
 		bool isLoadingPlaced = false;
 		bool isLoadClicked = false;
@@ -125,8 +145,17 @@ public static class Program
 				return false;
 			}
 		}
-		Console.WriteLine("[example] the game asks for scGame; its objects are not placed (the scene is not written). Trainer: "
-			+ Trainer.Instance.m_sName + ", googleLogin saved: " + ES2.Load<bool>("googleLogin"));
+		Console.WriteLine("[example] the game asks for scGame; places it. Trainer: " + Trainer.Instance.m_sName + ", googleLogin saved: " + ES2.Load<bool>("googleLogin"));
+		GameScene.Place();
+		float end = Time.time + 20f;
+		EngineLoop.StepUntil(() => Time.time >= end, 60f);
+		GameManager game = GameScene.Get<GameManager>();
+		TutorialManager tutorial = GameScene.Get<TutorialManager>();
+		Console.WriteLine("[example] after 20 s of play: eggs " + game.m_nCurrSpawnEgg + "/" + game.m_nMaxSpawnEgg + ", stage " + (game.m_nStatusStage * 20 + game.m_nNumStage + 1)
+			+ ", gold " + Trainer.Instance.m_dGold + ", tutorial " + (tutorial.m_isTutorial ? "step " + tutorial.m_nTutorialNum + ": " + tutorial.m_messageText.text : "done"));
+		Console.WriteLine("[example] quits (OnApplicationQuit)");
+		Application.Quit();
+		EngineLoop.Step(Time.fixedDeltaTime);
 		return true;
 	}
 }

@@ -69,6 +69,8 @@ public class BattleTests
 	{
 		GameManager game = Load();
 		Assert.True(EngineLoop.StepUntil(() => Alive<Enemy>(game.m_dicEnemy).Count >= 3 && Alive<Ant>(game.m_dicAnt).Count == 2, 5f));
+		// The board's ants fight as their own tiers.
+		Assert.Equal(new[] { 0, 1 }, Alive<Ant>(game.m_dicAnt).Select(a => a.m_nAntCodeNum).OrderBy(c => c));
 		Assert.Equal(10, (int)game.m_nStageEnemy);
 		double gold = Trainer.Instance.m_dGold;
 		int kills = 0;
@@ -197,9 +199,9 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void Boss_StopOrLoss_PaysNothing_ReturnsToStage_NextOfferDeclined()
+	public void Boss_StopOrLoss_PaysNothing_NextOfferDeclined_LaterBossesChainToTheLast()
 	{
-		GameManager game = Load(arrange: () => ES2.Save(1, "BiggerBossCodeNum"));
+		GameManager game = Load(arrange: () => ES2.Save(7, "BiggerBossCodeNum"));
 		BattleManager battle = GameScene.Get<BattleManager>();
 		EngineLoop.StepFor(1f);
 		double gold = Trainer.Instance.m_dGold;
@@ -226,6 +228,33 @@ public class BattleTests
 		Assert.False(battle.m_nextBossChallegePanel.activeSelf);
 		EngineLoop.StepFor(11f);
 		Assert.False(battle.m_isBoss);
+		Assert.True(Alive<Enemy>(game.m_dicEnemy).Any());
+
+		// From the fourth boss on, each win offers the next; the last one's win returns to the stage.
+		boss = StartBoss(game, battle, 3);
+		for (int next = 4; next < 8; next++)
+		{
+			// The longicorn comes back to life once; the tarantula takes a third of each hit.
+			for (int hit = 0; hit < 3 && !boss.m_isDie; hit++)
+			{
+				boss.SetDamage(boss.m_fMaxHp, Damage.eType.E_ANT_NORAMAL);
+			}
+			Assert.True(EngineLoop.StepUntil(() => battle.m_nextBossChallegePanel.activeSelf, 2f));
+			battle.OnClick_NextBossChallenge_Yes();
+			Assert.True(EngineLoop.StepUntil(() => game.m_currBoss != null && game.m_currBoss.m_Boss.GetType() == GameScene.Prefabs["m_arrBossPrefab"][next], 6f));
+			boss = game.m_currBoss.m_Boss;
+			if (boss is Tarantula)
+			{
+				// Its spiders come out one by one and burst as they die.
+				EngineLoop.StepFor(1.6f);
+				ChildTrantula child = ((List<ChildTrantula>)typeof(Tarantula).GetField("m_listChildTrantula", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(boss))[0];
+				child.SetDamage(child.m_fHP, Damage.eType.E_ANT_NORAMAL);
+			}
+		}
+		boss.SetDamage(boss.m_fHp, Damage.eType.E_ANT_NORAMAL);
+		Assert.True(EngineLoop.StepUntil(() => !battle.m_isBoss, 2f));
+		EngineLoop.StepFor(11f);
+		Assert.False(battle.m_nextBossChallegePanel.activeSelf);
 		Assert.True(Alive<Enemy>(game.m_dicEnemy).Any());
 		Assert.Empty(EngineLoop.Errors);
 	}

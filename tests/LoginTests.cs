@@ -165,7 +165,7 @@ public class LoginTests
 	}
 
 	[Fact]
-	public void GameStartSetsTheTrainerAndLoadsTheGameScene()
+	public void GameStartSetsTheTrainerAndLoadsTheGameScene_WhichRunsAndSavesOnQuit()
 	{
 		bool isDownloaded;
 		LoginManager login = Launch(out isDownloaded);
@@ -176,6 +176,16 @@ public class LoginTests
 		Assert.False(string.IsNullOrEmpty(BackEndManager.Instance.m_sServerTime));
 		new GameObject("Loading").AddComponent<Loading>();
 		Until(() => EngineLoop.LastScene == "scGame");
+
+		// The game scene, placed on what the login left, starts the tutorial; quitting saves the game.
+		GameScene.Place();
+		EngineLoop.StepFor(2f);
+		Assert.True(GameScene.Get<TutorialManager>().m_isTutorial);
+		Assert.False(ES2.Exists("AccumulateEggSpawn"));
+		Application.Quit();
+		EngineLoop.Step(Time.fixedDeltaTime);
+		Assert.True(ES2.Exists("AccumulateEggSpawn"));
+		Assert.Empty(EngineLoop.Errors);
 	}
 
 	[Fact]
