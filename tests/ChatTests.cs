@@ -20,17 +20,25 @@ public class ChatTests
 	// Another player's chat client.
 	private class OtherPlayer : IChatClientListener
 	{
+		public readonly List<string> Got = new List<string>();
+
 		public void DebugReturn(DebugLevel level, string message) { }
 		public void OnChatStateChange(ChatState state) { }
 		public void OnConnected() { }
 		public void OnDisconnected() { }
 		public void OnSubscribed(string[] channels, bool[] results) { }
-		public void OnGetMessages(string channelName, string[] senders, object[] messages) { }
+		public void OnGetMessages(string channelName, string[] senders, object[] messages)
+		{
+			for (int i = 0; i < senders.Length; i++)
+			{
+				Got.Add(senders[i] + " : " + messages[i]);
+			}
+		}
 	}
 
-	private static ChatClient NewClient(string name, string channel)
+	private static ChatClient NewClient(string name, string channel, OtherPlayer listener = null)
 	{
-		ChatClient client = new ChatClient(new OtherPlayer());
+		ChatClient client = new ChatClient(listener ?? new OtherPlayer());
 		client.Connect("", "", new AuthenticationValues(name));
 		client.Service();
 		client.Subscribe(new string[] { channel });
@@ -55,7 +63,8 @@ public class ChatTests
 		chat.m_detailPanel.SetActive(false);
 
 		string other = "other" + player.Nickname;
-		ChatClient otherClient = NewClient(other, chat.m_sChannelName);
+		OtherPlayer otherPlayer = new OtherPlayer();
+		ChatClient otherClient = NewClient(other, chat.m_sChannelName, otherPlayer);
 		ChatClient myOtherDevice = NewClient(player.Nickname, chat.m_sChannelName);
 
 		// Before Connect nothing arrives.
@@ -73,6 +82,19 @@ public class ChatTests
 		Assert.Equal(other + " : hello ants", RowProbe.Rows[0].m_msgText.text);
 		// The player's own message is a local row: text only.
 		Assert.Equal("mine", RowProbe.Rows[1].m_msgText.text);
+
+		// The send button: empty text sends nothing; typed text reaches every subscriber, the sender as a local row.
+		otherClient.Service();
+		otherPlayer.Got.Clear();
+		chat.OnClick_Send();
+		chat.m_chatInputField.text = "sent here";
+		chat.OnClick_Send();
+		Assert.Equal("", chat.m_chatInputField.text);
+		EngineLoop.Step(0.02f);
+		otherClient.Service();
+		Assert.Equal(new[] { player.Nickname + " : sent here" }, otherPlayer.Got);
+		Assert.Equal(3, RowProbe.Rows.Count);
+		Assert.Equal("sent here", RowProbe.Rows[2].m_msgText.text);
 
 		RowProbe.Rows[0].OnClick_Detail();
 		Assert.True(chat.m_detailPanel.activeSelf);

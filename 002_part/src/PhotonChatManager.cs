@@ -4,9 +4,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Game chat: joins the chat service under the trainer's nickname once the game has started, adds a
-/// ChatContent row for each message on the channel and shows a chosen message's detail panel, from
-/// which it can be reported; Instance is set in Awake.
+/// Game chat: joins the chat service under the trainer's nickname once the game has started, sends the
+/// typed text on the channel, adds a ChatContent row for each message on the channel and shows a chosen
+/// message's detail panel, from which it can be reported; Instance is set in Awake.
 /// </summary>
 public class PhotonChatManager : MonoBehaviour, IChatClientListener
 {
@@ -17,6 +17,7 @@ public class PhotonChatManager : MonoBehaviour, IChatClientListener
     public string m_sChannelName = "Global";
     public GameObject m_chatContentPrefab;
     public Transform m_contentTr;
+    public InputField m_chatInputField;
 
     [Header("Detail")]
     public GameObject m_detailPanel;
@@ -54,6 +55,15 @@ public class PhotonChatManager : MonoBehaviour, IChatClientListener
         m_detailNameText.text = _sName;
         m_detailMsgText.text = _sMsg;
         m_detailPanel.SetActive(true);
+    }
+
+    /*보내기*/
+    public void OnClick_Send()
+    {
+        if (string.IsNullOrEmpty(m_chatInputField.text)) { return; }
+
+        m_chatClient.PublishMessage(m_sChannelName, m_chatInputField.text);
+        m_chatInputField.text = string.Empty;
     }
 
     /*신고하기*/
