@@ -429,11 +429,16 @@ public class GameShellTests
 			() => upgrade.OnClickOpenScrollView(1),
 			() => Made<OpenAntUpgrade>().First(u => u.m_nAntCodeNum == 1).OnClickUpgarde()
 		};
-		int[] lastMessage = { 2, 4, 6, 7, 9, 10, 12 };
+		int[] lastMessage = { 3, 5, 7, 8, 10, 11, 12 };
 		for (int step = 0; step < steps.Length; step++)
 		{
 			Until(() => tutorial.m_nMessageIdx == lastMessage[step]);
 			Assert.Equal(step, tutorial.m_nTutorialNum);
+			// The batch's last row stays on screen during the step: the spawn step asks for the eggs.
+			if (step == 0)
+			{
+				Assert.Equal("알을 눌러 개미를 태어나게 해보세요.", tutorial.m_messageText.text);
+			}
 			steps[step]();
 			Assert.Equal(step + 1, tutorial.m_nTutorialNum);
 		}
