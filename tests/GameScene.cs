@@ -59,7 +59,7 @@ public static class GameScene
 	/// <summary>Arrays whose length the scene sets and the code loops over, by field name.</summary>
 	public static readonly Dictionary<string, int> ArraySizes = new Dictionary<string, int>
 	{
-		{ "m_arrCustomContentTr", 6 }, { "m_nArrAntSampleLevel", 15 }
+		{ "m_arrCustomContentTr", 6 }, { "m_nArrAntSampleLevel", 15 }, { "m_arrPartsImage", 5 }, { "m_arrPartsName", 5 }
 	};
 
 	/// <summary>Components that share an object with a manager.</summary>

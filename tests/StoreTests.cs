@@ -283,13 +283,21 @@ public class StoreTests
 		hats[1].OnClick_Equip();
 		Assert.Equal(1, (int)sprites.m_nTariner_Curr_Hat);
 
-		// The baseball package (row 2) is bought through the store; it gives all five parts.
+		// The baseball package (row 2) is bought through the store when its top (400) is owned; its
+		// check panel lists hat to case and marks the top, the reward panel shows the other four.
+		CustomParts top = MadeWith<CustomParts>().Where(p => p.m_eParts == CustomParts.eParts.E_TOP).ToArray()[2];
+		top.OnClick_Purchase();
+		store.OnClick_PurchaseParts_Ok();
+		Assert.True(sprites.IsProssTop(2));
+		string[] parts = { "Hat", "Top", "Bottom", "Weapon", "Case" };
+		string[] names = { "야구선수 모자", "야구선수 상의", "야구선수 하의", "야구선수 무기", "야구선수 등껍질" };
 		CustomPackage baseball = MadeWith<CustomPackage>()[1];
 		UnityPurchasing.approveNextPurchase = true;
 		BackendServer.Server.SetReceiptsAccepted(true);
 		try
 		{
 			baseball.OnClick_Purchase_CustomPackage();
+			Assert.Equal(names.Select((n, i) => i == 1 ? n + " <color=#ff1010>(보유중)</color>" : n), store.m_arrCustomPackagePurchaseNameText.Take(5).Select(t => t.text));
 			store.OnClick_CustomPackagePurchase_Ok();
 			store.OnClick_ReturnPolicy_Ok();
 			Assert.True(EngineLoop.StepUntil(() => sprites.IsProssCustomPackage(2), 10f));
@@ -297,6 +305,15 @@ public class StoreTests
 		finally
 		{
 			BackendServer.Server.SetReceiptsAccepted(false);
+		}
+		for (int i = 0; i < parts.Length; i++)
+		{
+			Assert.Equal(i != 1, store.m_arrPurchaseCustomRewardContent[i].activeSelf);
+			if (i != 1)
+			{
+				Assert.Equal(names[i], store.m_arrPurchaseCustomRewardNameText[i].text);
+				Assert.Equal(parts[i] + "_002_Thumbnail", store.m_arrPurchaseCustomRewardImage[i].sprite.name);
+			}
 		}
 		Assert.Equal(15f, sprites.GetHatAbility());
 		Assert.Equal(10f, sprites.GetCaseAbility());

@@ -26,19 +26,19 @@ public class CustomPackage : MonoBehaviour
         m_nPakageNum = _nNum;
         m_nameText.text = StoreManager.Instance.m_jd_TrainerCustom["rows"][_nNum]["PackageName"]["S"].ToString();
 
-        // The parts arrays are indexed by CustomParts.eParts, so each must hold at least six
-        // entries in enum order (slot 0, E_PACKAGE, is not used here).
-        m_arrPartsImage[(int)CustomParts.eParts.E_HAT].sprite = AssetBundleManager.Instance.LoadSpriteAsset(string.Format("Hat_{0}_Thumbnail", _nNum.ToString("000")));
-        m_arrPartsImage[(int)CustomParts.eParts.E_TOP].sprite = AssetBundleManager.Instance.LoadSpriteAsset(string.Format("Top_{0}_Thumbnail", _nNum.ToString("000")));
-        m_arrPartsImage[(int)CustomParts.eParts.E_BOTTOM].sprite = AssetBundleManager.Instance.LoadSpriteAsset(string.Format("Bottom_{0}_Thumbnail", _nNum.ToString("000")));
-        m_arrPartsImage[(int)CustomParts.eParts.E_WEAPON].sprite = AssetBundleManager.Instance.LoadSpriteAsset(string.Format("Weapon_{0}_Thumbnail", _nNum.ToString("000")));
-        m_arrPartsImage[(int)CustomParts.eParts.E_CASE].sprite = AssetBundleManager.Instance.LoadSpriteAsset(string.Format("Case_{0}_Thumbnail", _nNum.ToString("000")));
+        // The parts arrays hold hat to case at 0 to 4, one below CustomParts.eParts (whose 0 is
+        // E_PACKAGE), in the order the purchase check and reward panels read them.
+        m_arrPartsImage[(int)CustomParts.eParts.E_HAT - 1].sprite = AssetBundleManager.Instance.LoadSpriteAsset(string.Format("Hat_{0}_Thumbnail", _nNum.ToString("000")));
+        m_arrPartsImage[(int)CustomParts.eParts.E_TOP - 1].sprite = AssetBundleManager.Instance.LoadSpriteAsset(string.Format("Top_{0}_Thumbnail", _nNum.ToString("000")));
+        m_arrPartsImage[(int)CustomParts.eParts.E_BOTTOM - 1].sprite = AssetBundleManager.Instance.LoadSpriteAsset(string.Format("Bottom_{0}_Thumbnail", _nNum.ToString("000")));
+        m_arrPartsImage[(int)CustomParts.eParts.E_WEAPON - 1].sprite = AssetBundleManager.Instance.LoadSpriteAsset(string.Format("Weapon_{0}_Thumbnail", _nNum.ToString("000")));
+        m_arrPartsImage[(int)CustomParts.eParts.E_CASE - 1].sprite = AssetBundleManager.Instance.LoadSpriteAsset(string.Format("Case_{0}_Thumbnail", _nNum.ToString("000")));
 
-        m_arrPartsName[(int)CustomParts.eParts.E_HAT].text = StoreManager.Instance.m_jd_TrainerCustom["rows"][_nNum]["Hat_Name"]["S"].ToString();
-        m_arrPartsName[(int)CustomParts.eParts.E_TOP].text = StoreManager.Instance.m_jd_TrainerCustom["rows"][_nNum]["Top_Name"]["S"].ToString();
-        m_arrPartsName[(int)CustomParts.eParts.E_BOTTOM].text = StoreManager.Instance.m_jd_TrainerCustom["rows"][_nNum]["Bottom_Name"]["S"].ToString();
-        m_arrPartsName[(int)CustomParts.eParts.E_WEAPON].text = StoreManager.Instance.m_jd_TrainerCustom["rows"][_nNum]["Weapon_Name"]["S"].ToString();
-        m_arrPartsName[(int)CustomParts.eParts.E_CASE].text = StoreManager.Instance.m_jd_TrainerCustom["rows"][_nNum]["Case_Name"]["S"].ToString();
+        m_arrPartsName[(int)CustomParts.eParts.E_HAT - 1].text = StoreManager.Instance.m_jd_TrainerCustom["rows"][_nNum]["Hat_Name"]["S"].ToString();
+        m_arrPartsName[(int)CustomParts.eParts.E_TOP - 1].text = StoreManager.Instance.m_jd_TrainerCustom["rows"][_nNum]["Top_Name"]["S"].ToString();
+        m_arrPartsName[(int)CustomParts.eParts.E_BOTTOM - 1].text = StoreManager.Instance.m_jd_TrainerCustom["rows"][_nNum]["Bottom_Name"]["S"].ToString();
+        m_arrPartsName[(int)CustomParts.eParts.E_WEAPON - 1].text = StoreManager.Instance.m_jd_TrainerCustom["rows"][_nNum]["Weapon_Name"]["S"].ToString();
+        m_arrPartsName[(int)CustomParts.eParts.E_CASE - 1].text = StoreManager.Instance.m_jd_TrainerCustom["rows"][_nNum]["Case_Name"]["S"].ToString();
 
         m_sProductCode = StoreManager.Instance.m_jd_TrainerCustom["rows"][_nNum]["ProductCode"]["S"].ToString();
         // Price is stored as a string in the table; int.Parse throws if the cell is empty or not a
