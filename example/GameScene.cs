@@ -57,7 +57,7 @@ public static partial class GameScene
 	/// <summary>Arrays whose length the scene sets and the code loops over, by field name.</summary>
 	public static readonly Dictionary<string, int> ArraySizes = new Dictionary<string, int>
 	{
-		{ "m_arrCustomContentTr", 6 }, { "m_nArrAntSampleLevel", 15 },
+		{ "m_arrCustomContentTr", 6 }, { "m_nArrAntSampleLevel", 15 }, { "m_arrPartsImage", 5 }, { "m_arrPartsName", 5 },
 		// One lock panel for each boss (8) or horde (10) but the first, which is never locked.
 		{ "m_arrLockPanel", 7 }, { "m_arrManyAmountLockPanel", 9 }
 	};
