@@ -110,7 +110,19 @@ public static class GameScene
 		typeof(BackEndManager).GetField("m_bro", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(BackEndManager.Instance, new BackendReturnObject());
 		Trainer.Instance.Init(Player.Nickname);
 		BackEndManager.Instance.GetServerTime();
+		// The login scene downloaded the bundle and loaded it before this scene.
+		Directory.CreateDirectory(Path.Combine(dataPath, "Bundle"));
+		File.WriteAllBytes(Path.Combine(dataPath, "Bundle", "FF00250.unity3d"), new byte[0]);
+		AssetBundleManager.Instance.Load();
+		Place(arrange);
+	}
 
+	/// <summary>
+	/// Places the scene's objects; alone, it is the game scene again after a scene load, where the
+	/// managers kept with DontDestroyOnLoad and the player stay.
+	/// </summary>
+	public static void Place(Action arrange = null)
+	{
 		Root = new GameObject("scGame");
 		Root.SetActive(false);
 		Placed.Clear();
@@ -164,10 +176,6 @@ public static class GameScene
 			}
 			return prefix == null ? null : bundle[name];
 		};
-		// The login scene downloaded the bundle and loaded it before this scene.
-		Directory.CreateDirectory(Path.Combine(dataPath, "Bundle"));
-		File.WriteAllBytes(Path.Combine(dataPath, "Bundle", "FF00250.unity3d"), new byte[0]);
-		AssetBundleManager.Instance.Load();
 		if (arrange != null)
 		{
 			arrange();

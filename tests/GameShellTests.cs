@@ -254,6 +254,28 @@ public class GameShellTests
 			Watch(GameScene.Get<GameOption>().m_rankPanelPrafab);
 		});
 		option = GameScene.Get<GameOption>();
+		AssertRanksShown(option, player);
+		option.OnClickOpenGameOption();
+		option.OnClick_OpenAllRanking();
+		option.OnClick_OpenRankingContent(3);
+		Assert.True(option.m_allRankPanel.activeSelf && option.m_arrRankPanel[3].activeSelf);
+		GameScene.Get<GameManager>().OnCurrEscape();
+		GameScene.Get<GameManager>().OnCurrEscape();
+		Assert.False(option.m_allRankPanel.activeSelf);
+
+		// A load from the server goes through scLoading to the game scene again, in the same run.
+		option.OnClick_Load_Ok();
+		Until(() => EngineLoop.LastScene == "scLoading");
+		new GameObject("Loading").AddComponent<Loading>();
+		Until(() => EngineLoop.LastScene == "scGame");
+		Probe.Made.Clear();
+		GameScene.Place(() => Watch(GameScene.Get<GameOption>().m_rankPanelPrafab));
+		AssertRanksShown(GameScene.Get<GameOption>(), player);
+		NoErrors();
+	}
+
+	private static void AssertRanksShown(GameOption option, BackendServer.Player player)
+	{
 		Until(() => BackEndManager.Instance.m_dicMyRank == null);
 		List<RankPanel> mine = Made<RankPanel>().Where(p => p.m_nickNameText.text == player.Nickname).ToList();
 		Assert.Equal(7, mine.Count);
@@ -262,14 +284,6 @@ public class GameShellTests
 		{
 			Assert.Matches("^내 순위 : [1-9][0-9]*$", option.m_arrMyRankText[i].text);
 		}
-		option.OnClickOpenGameOption();
-		option.OnClick_OpenAllRanking();
-		option.OnClick_OpenRankingContent(3);
-		Assert.True(option.m_allRankPanel.activeSelf && option.m_arrRankPanel[3].activeSelf);
-		GameScene.Get<GameManager>().OnCurrEscape();
-		GameScene.Get<GameManager>().OnCurrEscape();
-		Assert.False(option.m_allRankPanel.activeSelf);
-		NoErrors();
 	}
 
 	[Fact]

@@ -1063,8 +1063,11 @@ public class BackEndManager : MonoBehaviour
     public void GetUUID()
     {
         // For every rank table, the top rows are fetched, and the player's own rank is fetched
-        // only when that table has rows. Calling this twice adds the same titles to m_dicRankUUID
-        // again, and Dictionary.Add throws on a duplicate key.
+        // only when that table has rows. Each game scene calls this again, so it starts from empty
+        // dictionaries.
+        m_dicRankUUID = new Dictionary<string, string>();
+        m_dicRankJsonData = new Dictionary<string, JsonData>();
+        m_dicMyRank = new Dictionary<string, int>();
         m_backend.Rank.RankList((callback) => {
             m_jd_Load = JsonMapper.ToObject(callback.GetReturnValue());
             for (int i = 0; i < m_jd_Load["rows"].Count; i++)

@@ -365,8 +365,8 @@ public class GameOption : MonoBehaviour
             m_arrMyRankText[6].text = string.Format("내 순위 : {0}", BackEndManager.Instance.m_dicMyRank["ATKillEnemy"]);
         }
 
-        // The backend rank data is cleared and set to null once consumed. Calling this method
-        // again before the data is fetched anew will fail on the null dictionaries.
+        // The backend rank data is cleared and set to null once consumed. The next game scene's
+        // GetUUID makes it anew.
         BackEndManager.Instance.m_dicRankJsonData.Clear();
         BackEndManager.Instance.m_dicRankJsonData = null;
         BackEndManager.Instance.m_dicMyRank.Clear();
