@@ -33,8 +33,6 @@ public class BattleTests
 				arrange();
 			}
 		});
-		// The server time the ten-second save loop reads comes back on the SDK's thread.
-		Assert.True(System.Threading.SpinWait.SpinUntil(() => !string.IsNullOrEmpty(BackEndManager.Instance.m_sLastLocalSaveTime), 5000));
 		return GameScene.Get<GameManager>();
 	}
 

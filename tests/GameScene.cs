@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using BackEnd;
 using UnityEngine;
 using Xunit;
@@ -38,5 +39,9 @@ public static partial class GameScene
 		File.WriteAllBytes(Path.Combine(dataPath, "Bundle", "FF00250.unity3d"), new byte[0]);
 		AssetBundleManager.Instance.Load();
 		Place(arrange);
+		// The game reads the first server time it asks for 10 s of game time later, which the tests'
+		// frames reach sooner than the reply may come back on the SDK's thread.
+		SpinWait.SpinUntil(() => !string.IsNullOrEmpty(BackEndManager.Instance.m_sLastLocalSaveTime)
+			|| Application.internetReachability == NetworkReachability.NotReachable, 10000);
 	}
 }

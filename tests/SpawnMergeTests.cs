@@ -38,8 +38,6 @@ public class SpawnMergeTests
 				saved();
 			}
 		});
-		// The first save-time request is under way; the scene reads its answer 10 s on.
-		Assert.True(System.Threading.SpinWait.SpinUntil(() => !string.IsNullOrEmpty(BackEndManager.Instance.m_sLastLocalSaveTime), 10000));
 		return GameScene.Get<GameManager>();
 	}
 

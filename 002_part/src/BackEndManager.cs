@@ -1085,7 +1085,11 @@ public class BackEndManager : MonoBehaviour
 
             if(jd["rows"].Count > 0)
             {
-                m_dicRankJsonData.Add(_sTitile, jd);
+                // The seven boards answer on worker threads at once.
+                lock (m_dicRankJsonData)
+                {
+                    m_dicRankJsonData.Add(_sTitile, jd);
+                }
                 GetMyRank(_sTitile, _sUuid);
             }
         });
@@ -1101,11 +1105,17 @@ public class BackEndManager : MonoBehaviour
             {
                 // Takes the rank from the first returned row. A failed request records rank 0.
                 int nMyRank = int.Parse(JsonMapper.ToObject(callback.GetReturnValue())["rows"][0]["rank"]["N"].ToString());
-                m_dicMyRank.Add(_sTitle, nMyRank);
+                lock (m_dicMyRank)
+                {
+                    m_dicMyRank.Add(_sTitle, nMyRank);
+                }
             }
             else
             {
-                m_dicMyRank.Add(_sTitle, 0);
+                lock (m_dicMyRank)
+                {
+                    m_dicMyRank.Add(_sTitle, 0);
+                }
             }
         });
     }
