@@ -114,11 +114,11 @@ namespace BackEnd
 
 			foreach (DictionaryEntry iter in paramValue)
 			{
-				values = values + "\"" + iter.Key.ToString() + "\":";
+				values = values + "\"" + EscapeJson(iter.Key.ToString()) + "\":";
 
 				if (iter.Value is string)
 				{
-					values = values + "\"" + iter.Value.ToString() + "\",\n";
+					values = values + "\"" + EscapeJson(iter.Value.ToString()) + "\",\n";
 				}
 				else if (iter.Value is Array)
 				{
@@ -127,7 +127,7 @@ namespace BackEnd
 					{
 						// Array items are always quoted as strings, so numbers in an array become
 						// text.
-						values += "\"" + ((Array)iter.Value).GetValue(i) + "\",";
+						values += "\"" + EscapeJson(Convert.ToString(((Array)iter.Value).GetValue(i))) + "\",";
 					}
 					// Drops the trailing comma; an empty array loses its "[" instead, giving
 					// malformed output.
@@ -148,6 +148,27 @@ namespace BackEnd
 			values = values.Remove(values.Length - 2);
 			values += "\n}";
 			return values;
+		}
+
+		private static string EscapeJson(string s)
+		{
+			string result = "";
+			foreach (char c in s)
+			{
+				if (c == '\\' || c == '"')
+				{
+					result += "\\" + c;
+				}
+				else if (c < ' ')
+				{
+					result += "\\u" + ((int)c).ToString("x4", CultureInfo.InvariantCulture);
+				}
+				else
+				{
+					result += c;
+				}
+			}
+			return result;
 		}
 
 		/// <summary>
