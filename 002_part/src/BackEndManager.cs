@@ -179,6 +179,7 @@ public class BackEndManager : MonoBehaviour
     bool m_isSuccessGetTime;
 
     bool m_isLoadFail;
+    bool m_isLoadReplyFail;
 #endregion
 
     bool m_isGetRank;
@@ -319,7 +320,7 @@ public class BackEndManager : MonoBehaviour
                 ES2.Save(false, "googleLogin");
                 Debug.LogError("GoogleLogin Fail");
                 Debug.Log(m_bro.GetMessage());
-                if (m_bro == null)
+                if (m_bro.GetStatusCode().Equals("403"))
                 {
                     LoginManager.Instance.UserBlock();
                 }
@@ -3698,6 +3699,13 @@ public class BackEndManager : MonoBehaviour
         }
         
         #region LoadComplete
+        if (m_isLoadReplyFail)
+        {
+            m_isLoadReplyFail = false;
+            m_isLoadFail = true;
+            LoginManager.Instance.UsserDataLoadFail();
+        }
+
         if (m_isContainsForLoad == true)
         {
             m_isContainsForLoad = false;
@@ -3934,8 +3942,8 @@ public class BackEndManager : MonoBehaviour
 
     public void LoadCharacter()
     {
-        // Cleared before each request. The step's callback replaces m_bro only on success, and a
-        // failed reply raises no flag, so the chain stops at that table.
+        // Cleared before each request. The step's callback replaces m_bro only on success; a failed
+        // reply raises m_isLoadReplyFail, which Update reports as a failed load.
         m_bro.Clear();
 
         if (Application.internetReachability.Equals(NetworkReachability.NotReachable))
@@ -3957,6 +3965,7 @@ public class BackEndManager : MonoBehaviour
                 else
                 {
                     Debug.Log("LoadFail");
+                    m_isLoadReplyFail = true;
                 }
             });
         }
@@ -3987,6 +3996,10 @@ public class BackEndManager : MonoBehaviour
                     m_bro = callback;
                     m_isTrainerLoadComplete = true;
                 }
+                else
+                {
+                    m_isLoadReplyFail = true;
+                }
             });
         }
         catch
@@ -4012,6 +4025,10 @@ public class BackEndManager : MonoBehaviour
                 {
                     m_bro = callback;
                     m_isAntLoadComplete = true;
+                }
+                else
+                {
+                    m_isLoadReplyFail = true;
                 }
             });
         }
@@ -4039,6 +4056,10 @@ public class BackEndManager : MonoBehaviour
                     m_bro = callback;
                     m_isProductLoadComplete = true;
                 }
+                else
+                {
+                    m_isLoadReplyFail = true;
+                }
             });
         }
         catch
@@ -4064,6 +4085,10 @@ public class BackEndManager : MonoBehaviour
                 {
                     m_bro = callback;
                     m_isSkillLoadComplete = true;
+                }
+                else
+                {
+                    m_isLoadReplyFail = true;
                 }
             });
         }
@@ -4091,6 +4116,10 @@ public class BackEndManager : MonoBehaviour
                     m_bro = callback;
                     m_isAntTier_01_LoadComplete = true;
                 }
+                else
+                {
+                    m_isLoadReplyFail = true;
+                }
             });
         }
         catch
@@ -4116,6 +4145,10 @@ public class BackEndManager : MonoBehaviour
                 {
                     m_bro = callback;
                     m_isAntTier_02_LoadComplete = true;
+                }
+                else
+                {
+                    m_isLoadReplyFail = true;
                 }
             });
         }
@@ -4143,6 +4176,10 @@ public class BackEndManager : MonoBehaviour
                     m_bro = callback;
                     m_isTrainerField_01_LoadComplete = true;
                 }
+                else
+                {
+                    m_isLoadReplyFail = true;
+                }
             });
         }
         catch
@@ -4168,6 +4205,10 @@ public class BackEndManager : MonoBehaviour
                 {
                     m_bro = callback;
                     m_isQuest_LoadComplete = true;
+                }
+                else
+                {
+                    m_isLoadReplyFail = true;
                 }
             });
         }
@@ -4195,6 +4236,10 @@ public class BackEndManager : MonoBehaviour
                     m_bro = callback;
                     m_isStage_LoadComplete = true;
                 }
+                else
+                {
+                    m_isLoadReplyFail = true;
+                }
             });
         }
         catch
@@ -4220,6 +4265,10 @@ public class BackEndManager : MonoBehaviour
                 {
                     m_bro = callback;
                     m_isRemainTime_LoadComplete = true;
+                }
+                else
+                {
+                    m_isLoadReplyFail = true;
                 }
             });
         }
@@ -4247,6 +4296,10 @@ public class BackEndManager : MonoBehaviour
                     m_bro = callback;
                     m_isStoreLoadComplete = true;
                 }
+                else
+                {
+                    m_isLoadReplyFail = true;
+                }
             });
         }
         catch
@@ -4272,6 +4325,10 @@ public class BackEndManager : MonoBehaviour
                 {
                     m_bro = callback;
                     m_isStore_02_LoadComplete = true;
+                }
+                else
+                {
+                    m_isLoadReplyFail = true;
                 }
             });
         }
@@ -4299,6 +4356,10 @@ public class BackEndManager : MonoBehaviour
                     m_bro = callback;
                     m_isAntMineLoadComplete = true;
                 }
+                else
+                {
+                    m_isLoadReplyFail = true;
+                }
             });
         }
         catch
@@ -4324,6 +4385,10 @@ public class BackEndManager : MonoBehaviour
                 {
                     m_bro = callback;
                     m_isMercenaryLoadComplete = true;
+                }
+                else
+                {
+                    m_isLoadReplyFail = true;
                 }
             });
         }
@@ -4351,6 +4416,10 @@ public class BackEndManager : MonoBehaviour
                     m_bro = callback;
                     m_isAntTunnelLoadComplete = true;
                 }
+                else
+                {
+                    m_isLoadReplyFail = true;
+                }
             });
         }
         catch
@@ -4376,6 +4445,10 @@ public class BackEndManager : MonoBehaviour
                 {
                     m_bro = callback;
                     m_isAttendanceLoadComplete = true;
+                }
+                else
+                {
+                    m_isLoadReplyFail = true;
                 }
             });
         }
@@ -4403,6 +4476,10 @@ public class BackEndManager : MonoBehaviour
                     m_bro = callback;
                     m_isDayOfWeekDungeonLoadComplete = true;
                 }
+                else
+                {
+                    m_isLoadReplyFail = true;
+                }
             });
         }
         catch
@@ -4428,6 +4505,10 @@ public class BackEndManager : MonoBehaviour
                 {
                     m_bro = callback;
                     m_isAntSampleLoadComplete = true;
+                }
+                else
+                {
+                    m_isLoadReplyFail = true;
                 }
             });
         }
@@ -4455,6 +4536,10 @@ public class BackEndManager : MonoBehaviour
                     m_bro = callback;
                     m_isPetLoadComplete = true;
                 }
+                else
+                {
+                    m_isLoadReplyFail = true;
+                }
             });
         }
         catch
@@ -4480,6 +4565,10 @@ public class BackEndManager : MonoBehaviour
                 {
                     m_bro = callback;
                     m_isRankLoadComplete = true;
+                }
+                else
+                {
+                    m_isLoadReplyFail = true;
                 }
             });
         }
@@ -5670,7 +5759,7 @@ public class BackEndManager : MonoBehaviour
     /// <summary>
     /// Polls for the Play Games ID token every 0.1 s. After 30 tries (about 3 s), it uses the
     /// stored token under "AT" if there is one, or else tries a direct backend login. A failed
-    /// login does not end the loop, so it keeps polling and retrying the login on each later tick.
+    /// login reports the failure and ends the loop.
     /// </summary>
     IEnumerator Co_CheckGoogleIdToken()
     {
@@ -5709,6 +5798,7 @@ public class BackEndManager : MonoBehaviour
                     Debug.LogError("GoogleLogin Fail");
                     PlayGamesPlatform.Instance.SignOut();
                     LoginManager.Instance.LoginFail();
+                    yield break;
                 }
             }
         }
