@@ -1752,6 +1752,13 @@ public class BattleManager : MonoBehaviour
         m_nAntTunnelCurrFloor = m_nAntTunnelCheckPointFloor;
         m_antTunnelcurrFloorText.text = string.Format("{0}층", m_nAntTunnelCurrFloor);
         m_antTunnelcheckPointFloorText.text = string.Format("{0}층", m_nAntTunnelCheckPointFloor);
+        if (m_isAntTunnelTime)
+        {
+            m_fAntTunnelTicketRemainTime = m_fAntTunnelTicketCoolTime;
+            m_antTunnelticketRemainTimeText.text = string.Format("{0} : {1}", (Mathf.FloorToInt((float)m_fAntTunnelTicketRemainTime) / 60).ToString("00"), (Mathf.FloorToInt((float)m_fAntTunnelTicketRemainTime) % 60).ToString("00"));
+            m_antTunnelTicketRemainTimeObj.SetActive(true);
+            m_isAntTunnelTime = false;
+        }
         m_nAntTunnelCurrTicketNum -= 1;
         m_antTunnelTicketProssText.text = string.Format("{0} / {1}", m_nAntTunnelCurrTicketNum, m_nAntTunnelMaxTicketNum);
         RefreshReward();
