@@ -246,6 +246,8 @@ public class EnemyAnt : MonoBehaviour
                                                 m_target.GetComponent<Ant>().SetDamage(fDmg, this, Damage.eType.E_ANT_NORAMAL, string.Empty, false, false, 0f);
                                                 GameManager.Instance.SetSpawnDamage(m_damageTr.position, (ulong)Math.Truncate(fBloodDmg), Damage.eType.E_BLOOD, "흡혈", false, true, true);
                                             }
+                                            else
+                                                m_target.GetComponent<Ant>().SetDamage(fDmg, this, Damage.eType.E_ANT_NORAMAL, string.Empty, false, false, 0f);
                                         }
                                         else
                                             m_target.GetComponent<Ant>().SetDamage(fDmg, this, Damage.eType.E_ANT_NORAMAL, string.Empty, false, false, 0f);
@@ -278,6 +280,8 @@ public class EnemyAnt : MonoBehaviour
                                                 m_target.GetComponent<TrainerAI>().SetDamage(fDmg, Damage.eType.E_ANT_NORAMAL, string.Empty);
                                                 GameManager.Instance.SetSpawnDamage(m_damageTr.position, (ulong)Math.Truncate(fBloodDmg), Damage.eType.E_BLOOD, "흡혈", false, true, true);
                                             }
+                                            else
+                                                m_target.GetComponent<TrainerAI>().SetDamage(fDmg, Damage.eType.E_ANT_NORAMAL, string.Empty);
                                         }
                                         else
                                             m_target.GetComponent<TrainerAI>().SetDamage(fDmg, Damage.eType.E_ANT_NORAMAL, string.Empty);
@@ -316,6 +320,8 @@ public class EnemyAnt : MonoBehaviour
                                                 m_target.GetComponent<Mercenary>().SetDamage(fDmg, this, Damage.eType.E_ANT_NORAMAL, string.Empty, false, false, 0f);
                                                 GameManager.Instance.SetSpawnDamage(m_damageTr.position, (ulong)Math.Truncate(fBloodDmg), Damage.eType.E_BLOOD, "흡혈", false, true, true);
                                             }
+                                            else
+                                                m_target.GetComponent<Mercenary>().SetDamage(fDmg, this, Damage.eType.E_ANT_NORAMAL, string.Empty, false, false, 0f);
                                         }
                                         else
                                             m_target.GetComponent<Mercenary>().SetDamage(fDmg, this, Damage.eType.E_ANT_NORAMAL, string.Empty, false, false, 0f);
