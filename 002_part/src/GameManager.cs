@@ -2821,6 +2821,7 @@ public class GameManager : MonoBehaviour {
         // to its pool, so the next stage starts empty.
         EffectManager.Instance.ResetEffect();
         m_antTunnelBG.SetActive(false);
+        m_DOWBG.SetActive(false);
         int nDicCount = m_dicEnemy.Count;
         int nListCount = 0;
         for (int i = 0; i < nDicCount; i++)
