@@ -181,14 +181,14 @@ public class SkillManager : MonoBehaviour
     }
 
     /// <summary>
-    /// This stores the elapsed seconds only. The "LastSaveTime" key that the Init methods read is
-    /// not written here.
+    /// This stores the elapsed seconds, or the full threshold for a ready skill. The "LastSaveTime"
+    /// key that the Init methods read is not written here.
     /// </summary>
     public void Save()
     {
-        ES2.Save((float)m_fLightningRemainTime, "LightningRemainTime");
-        ES2.Save((float)m_fRageRemainTime, "RageRemainTime");
-        ES2.Save((float)m_fCowRemainTime, "CowRemainTime");
+        ES2.Save(m_isLightning ? (float)m_fSkillCoolTime - CustomUtile.ES2_Load("TrainerField_RBJ_07", 0f) : (float)m_fLightningRemainTime, "LightningRemainTime");
+        ES2.Save(m_isRage ? (float)m_fSkillCoolTime - CustomUtile.ES2_Load("TrainerField_RBJ_07", 0f) : (float)m_fRageRemainTime, "RageRemainTime");
+        ES2.Save(m_isCow ? (float)m_fSkillCoolTime - CustomUtile.ES2_Load("TrainerField_RBJ_07", 0f) : (float)m_fCowRemainTime, "CowRemainTime");
     }
 
     public void Init_LightningRemainTime(string sServerTime)
@@ -289,8 +289,8 @@ public class SkillManager : MonoBehaviour
 
         m_rageProgressImage.fillAmount = 1.0f;
         m_fRageRemainTime = 0;
-        // The in-memory counter is 0 while the stored value is full. Which one wins depends on
-        // whether Save runs before the next load.
+        // The in-memory counter is 0 while the stored value is full. Save also stores the full
+        // value while the skill is ready.
         ES2.Save(m_fSkillCoolTime - CustomUtile.ES2_Load("TrainerField_RBJ_07", 0f), "RageRemainTime");
         m_isRage = true;
     }
