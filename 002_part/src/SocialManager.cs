@@ -374,9 +374,8 @@ public class SocialManager : MonoBehaviour
         });
     }
     /// <summary>
-    /// Fills the requested-friend rows by position, like CreateFriendList but never shrinking: an
-    /// empty result returns at once and leaves current rows in place, and rows beyond the returned
-    /// count are not removed.
+    /// Fills the requested-friend rows by position, like CreateFriendList: rows beyond the returned
+    /// count are removed, so an empty result clears every row.
     /// </summary>
     public void CreateRequestFriendList()
     {
@@ -387,7 +386,7 @@ public class SocialManager : MonoBehaviour
         if (m_bro_requestFriendList == null) { return; }
 
         JsonData _json = JsonMapper.ToObject(m_bro_requestFriendList.GetReturnValue());
-        if (_json["rows"].Count == 0) { return; }
+        if (_json["rows"].Count == 0 && m_listRequestFriendListContent.Count == 0) { return; }
 
         if (m_listRequestFriendListContent.Count == 0) // 최초 생성
         {
@@ -402,8 +401,17 @@ public class SocialManager : MonoBehaviour
         {
             int _rowsCount = _json["rows"].Count;           // 이번에 친구 수
             int _listFriendListContentCount = m_listRequestFriendListContent.Count;    // 이전에 친구 수
-            // Indexes JSON rows up to the current row count, so this relies on the server
-            // returning at least as many requests as are shown.
+            if (_listFriendListContentCount > _rowsCount)
+            {
+                for (int i = _rowsCount; i < _listFriendListContentCount; ++i)
+                {
+                    m_listRequestFriendListContent[i].Delete();
+                }
+                m_listRequestFriendListContent.RemoveRange(_rowsCount, _listFriendListContentCount - _rowsCount);
+                _listFriendListContentCount = _rowsCount;
+            }
+            // Rows beyond the returned count were removed above, so every remaining row has a
+            // matching JSON row.
             for (int i = 0; i < _listFriendListContentCount; ++i)
             {
                 m_listRequestFriendListContent[i].Init(_json["rows"][i]["nickname"]["S"].ToString(), _json["rows"][i]["inDate"]["S"].ToString());
