@@ -4,6 +4,7 @@ using UnityEngine.UI;
 using CodeStage.AntiCheat.ObscuredTypes;
 using LitJson;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Runs the first-run tutorial. Co_Message shows a batch of timed messages and then starts step
@@ -459,8 +460,8 @@ public class TutorialManager : MonoBehaviour
         {
             m_messageText.text = m_jd["rows"][m_nMessageIdx]["Message"]["S"].ToString();
 
-            // MessageTime is seconds, parsed with float.Parse under the current culture.
-            yield return YieldInstructionCache.WaitForSeconds(float.Parse(m_jd["rows"][m_nMessageIdx]["MessageTime"]["S"].ToString()));
+            // MessageTime is seconds, parsed with float.Parse under the invariant culture.
+            yield return YieldInstructionCache.WaitForSeconds(float.Parse(m_jd["rows"][m_nMessageIdx]["MessageTime"]["S"].ToString(), CultureInfo.InvariantCulture));
 
             m_nMessageIdx += 1;
         }
