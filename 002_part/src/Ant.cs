@@ -222,6 +222,9 @@ public class Ant : MonoBehaviour {
                                                 m_target.GetComponent<Enemy>().SetDamage(fAttackPoint, Damage.eType.E_ANT_NORAMAL, "", m_isCri);
                                                 GameManager.Instance.SetSpawnDamage((Vector2)m_damageTr.position, (ulong)Math.Truncate(fHealHp), Damage.eType.E_BLOOD, "흡혈", false, true, true);
                                             }
+                                            else {
+                                                m_target.GetComponent<Enemy>().SetDamage(fAttackPoint, Damage.eType.E_ANT_NORAMAL, "", m_isCri);
+                                            }
                                         }
                                         else {
                                             m_target.GetComponent<Enemy>().SetDamage(fAttackPoint, Damage.eType.E_ANT_NORAMAL, "", m_isCri);
@@ -260,6 +263,9 @@ public class Ant : MonoBehaviour {
                                                 m_target.GetComponent<BossInfo>().m_Boss.SetDamage(fAttackPoint, Damage.eType.E_ANT_NORAMAL, "", m_isCri);
                                                 GameManager.Instance.SetSpawnDamage((Vector2)m_damageTr.position, (ulong)Math.Truncate(fHealHp), Damage.eType.E_BLOOD, "흡혈", false, true, true);
 
+                                            }
+                                            else {
+                                                m_target.GetComponent<BossInfo>().m_Boss.SetDamage(fAttackPoint, Damage.eType.E_ANT_NORAMAL, "", m_isCri);
                                             }
                                         }
                                         else {
@@ -300,6 +306,9 @@ public class Ant : MonoBehaviour {
                                                 GameManager.Instance.SetSpawnDamage((Vector2)m_damageTr.position, (ulong)Math.Truncate(fHealHp), Damage.eType.E_BLOOD, "흡혈", false, true, true);
 
                                             }
+                                            else {
+                                                m_target.GetComponent<EnemyAnt>().SetDamage(fAttackPoint, this, Damage.eType.E_ANT_NORAMAL, "", m_isCri);
+                                            }
                                         }
                                         else {
                                             m_target.GetComponent<EnemyAnt>().SetDamage(fAttackPoint, this, Damage.eType.E_ANT_NORAMAL, "", m_isCri);
@@ -338,6 +347,9 @@ public class Ant : MonoBehaviour {
                                                 GameManager.Instance.SetSpawnDamage((Vector2)m_damageTr.position, (ulong)Math.Truncate(fHealHp), Damage.eType.E_BLOOD, "흡혈", false, true, true);
 
                                             }
+                                            else {
+                                                m_target.GetComponent<AntQueen>().SetDamage(fAttackPoint, Damage.eType.E_ANT_NORAMAL, "", m_isCri);
+                                            }
                                         }
                                         else {
                                             m_target.GetComponent<AntQueen>().SetDamage(fAttackPoint, Damage.eType.E_ANT_NORAMAL, "", m_isCri);
@@ -375,6 +387,9 @@ public class Ant : MonoBehaviour {
                                                 m_target.GetComponent<ChildTrantula>().SetDamage(fAttackPoint, Damage.eType.E_ANT_NORAMAL, "", m_isCri);
                                                 GameManager.Instance.SetSpawnDamage((Vector2)m_damageTr.position, (ulong)Math.Truncate(fHealHp), Damage.eType.E_BLOOD, "흡혈", false, true, true);
 
+                                            }
+                                            else {
+                                                m_target.GetComponent<ChildTrantula>().SetDamage(fAttackPoint, Damage.eType.E_ANT_NORAMAL, "", m_isCri);
                                             }
                                         }
                                         else {
