@@ -2,6 +2,7 @@ using BackEnd;
 using CodeStage.AntiCheat.ObscuredTypes;
 using LitJson;
 using System.Collections;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -332,13 +333,13 @@ public class AntMineManager : MonoBehaviour
             // All other rows go up with level.
             if (_nIndex == 0)
             {
-                fCurrAbility = float.Parse(m_jd_Gold["rows"][_nIndex]["BaseAbility"]["S"].ToString())
-                - float.Parse(m_jd_Gold["rows"][_nIndex]["AbilityIncrease"]["S"].ToString()) * nAbilityLevel;
+                fCurrAbility = float.Parse(m_jd_Gold["rows"][_nIndex]["BaseAbility"]["S"].ToString(), CultureInfo.InvariantCulture)
+                - float.Parse(m_jd_Gold["rows"][_nIndex]["AbilityIncrease"]["S"].ToString(), CultureInfo.InvariantCulture) * nAbilityLevel;
             }
             else
             {
-                fCurrAbility = float.Parse(m_jd_Gold["rows"][_nIndex]["BaseAbility"]["S"].ToString())
-    + float.Parse(m_jd_Gold["rows"][_nIndex]["AbilityIncrease"]["S"].ToString()) * nAbilityLevel;
+                fCurrAbility = float.Parse(m_jd_Gold["rows"][_nIndex]["BaseAbility"]["S"].ToString(), CultureInfo.InvariantCulture)
+    + float.Parse(m_jd_Gold["rows"][_nIndex]["AbilityIncrease"]["S"].ToString(), CultureInfo.InvariantCulture) * nAbilityLevel;
             }
 
    
@@ -384,18 +385,18 @@ public class AntMineManager : MonoBehaviour
 
             if (_nIndex == 0)
             {
-                fCurrAbility = float.Parse(m_jd_Gold["rows"][_nIndex]["BaseAbility"]["S"].ToString())
-    - float.Parse(m_jd_Gold["rows"][_nIndex]["AbilityIncrease"]["S"].ToString()) * nAbilityLevel;
-                fNextAbility = float.Parse(m_jd_Gold["rows"][_nIndex]["BaseAbility"]["S"].ToString())
-         - float.Parse(m_jd_Gold["rows"][_nIndex]["AbilityIncrease"]["S"].ToString()) * (nAbilityLevel + 1);
+                fCurrAbility = float.Parse(m_jd_Gold["rows"][_nIndex]["BaseAbility"]["S"].ToString(), CultureInfo.InvariantCulture)
+    - float.Parse(m_jd_Gold["rows"][_nIndex]["AbilityIncrease"]["S"].ToString(), CultureInfo.InvariantCulture) * nAbilityLevel;
+                fNextAbility = float.Parse(m_jd_Gold["rows"][_nIndex]["BaseAbility"]["S"].ToString(), CultureInfo.InvariantCulture)
+         - float.Parse(m_jd_Gold["rows"][_nIndex]["AbilityIncrease"]["S"].ToString(), CultureInfo.InvariantCulture) * (nAbilityLevel + 1);
 
             }
             else
             {
-                fCurrAbility = float.Parse(m_jd_Gold["rows"][_nIndex]["BaseAbility"]["S"].ToString())
-    + float.Parse(m_jd_Gold["rows"][_nIndex]["AbilityIncrease"]["S"].ToString()) * nAbilityLevel;
-                fNextAbility = float.Parse(m_jd_Gold["rows"][_nIndex]["BaseAbility"]["S"].ToString())
-         + float.Parse(m_jd_Gold["rows"][_nIndex]["AbilityIncrease"]["S"].ToString()) * (nAbilityLevel + 1);
+                fCurrAbility = float.Parse(m_jd_Gold["rows"][_nIndex]["BaseAbility"]["S"].ToString(), CultureInfo.InvariantCulture)
+    + float.Parse(m_jd_Gold["rows"][_nIndex]["AbilityIncrease"]["S"].ToString(), CultureInfo.InvariantCulture) * nAbilityLevel;
+                fNextAbility = float.Parse(m_jd_Gold["rows"][_nIndex]["BaseAbility"]["S"].ToString(), CultureInfo.InvariantCulture)
+         + float.Parse(m_jd_Gold["rows"][_nIndex]["AbilityIncrease"]["S"].ToString(), CultureInfo.InvariantCulture) * (nAbilityLevel + 1);
             }
 
 
@@ -631,13 +632,13 @@ public class AntMineManager : MonoBehaviour
 
             if (_nIndex == 0)
             {
-                fCurrAbility = float.Parse(m_jd_RedJelly["rows"][_nIndex]["BaseAbility"]["S"].ToString())
-                    - float.Parse(m_jd_RedJelly["rows"][_nIndex]["AbilityIncrease"]["S"].ToString()) * nAbilityLevel;
+                fCurrAbility = float.Parse(m_jd_RedJelly["rows"][_nIndex]["BaseAbility"]["S"].ToString(), CultureInfo.InvariantCulture)
+                    - float.Parse(m_jd_RedJelly["rows"][_nIndex]["AbilityIncrease"]["S"].ToString(), CultureInfo.InvariantCulture) * nAbilityLevel;
             }
             else
             {
-                fCurrAbility = float.Parse(m_jd_RedJelly["rows"][_nIndex]["BaseAbility"]["S"].ToString())
-    + float.Parse(m_jd_RedJelly["rows"][_nIndex]["AbilityIncrease"]["S"].ToString()) * nAbilityLevel;
+                fCurrAbility = float.Parse(m_jd_RedJelly["rows"][_nIndex]["BaseAbility"]["S"].ToString(), CultureInfo.InvariantCulture)
+    + float.Parse(m_jd_RedJelly["rows"][_nIndex]["AbilityIncrease"]["S"].ToString(), CultureInfo.InvariantCulture) * nAbilityLevel;
             }
 
             switch (_nIndex)
@@ -679,17 +680,17 @@ public class AntMineManager : MonoBehaviour
 
             if (_nIndex == 0)
             {
-                fCurrAbility = float.Parse(m_jd_RedJelly["rows"][_nIndex]["BaseAbility"]["S"].ToString())
-    - float.Parse(m_jd_RedJelly["rows"][_nIndex]["AbilityIncrease"]["S"].ToString()) * nAbilityLevel;
-                fNextAbility = float.Parse(m_jd_RedJelly["rows"][_nIndex]["BaseAbility"]["S"].ToString())
-         - float.Parse(m_jd_RedJelly["rows"][_nIndex]["AbilityIncrease"]["S"].ToString()) * (nAbilityLevel + 1);
+                fCurrAbility = float.Parse(m_jd_RedJelly["rows"][_nIndex]["BaseAbility"]["S"].ToString(), CultureInfo.InvariantCulture)
+    - float.Parse(m_jd_RedJelly["rows"][_nIndex]["AbilityIncrease"]["S"].ToString(), CultureInfo.InvariantCulture) * nAbilityLevel;
+                fNextAbility = float.Parse(m_jd_RedJelly["rows"][_nIndex]["BaseAbility"]["S"].ToString(), CultureInfo.InvariantCulture)
+         - float.Parse(m_jd_RedJelly["rows"][_nIndex]["AbilityIncrease"]["S"].ToString(), CultureInfo.InvariantCulture) * (nAbilityLevel + 1);
             }
             else
             {
-                fCurrAbility = float.Parse(m_jd_RedJelly["rows"][_nIndex]["BaseAbility"]["S"].ToString())
-    + float.Parse(m_jd_RedJelly["rows"][_nIndex]["AbilityIncrease"]["S"].ToString()) * nAbilityLevel;
-                fNextAbility = float.Parse(m_jd_RedJelly["rows"][_nIndex]["BaseAbility"]["S"].ToString())
-         + float.Parse(m_jd_RedJelly["rows"][_nIndex]["AbilityIncrease"]["S"].ToString()) * (nAbilityLevel + 1);
+                fCurrAbility = float.Parse(m_jd_RedJelly["rows"][_nIndex]["BaseAbility"]["S"].ToString(), CultureInfo.InvariantCulture)
+    + float.Parse(m_jd_RedJelly["rows"][_nIndex]["AbilityIncrease"]["S"].ToString(), CultureInfo.InvariantCulture) * nAbilityLevel;
+                fNextAbility = float.Parse(m_jd_RedJelly["rows"][_nIndex]["BaseAbility"]["S"].ToString(), CultureInfo.InvariantCulture)
+         + float.Parse(m_jd_RedJelly["rows"][_nIndex]["AbilityIncrease"]["S"].ToString(), CultureInfo.InvariantCulture) * (nAbilityLevel + 1);
             }
 
 
@@ -881,13 +882,13 @@ public class AntMineManager : MonoBehaviour
 
             if (_nIndex == 0)
             {
-                fCurrAbility = float.Parse(m_jd_RainbowJelly["rows"][_nIndex]["BaseAbility"]["S"].ToString())
-                    - float.Parse(m_jd_RainbowJelly["rows"][_nIndex]["AbilityIncrease"]["S"].ToString()) * nAbilityLevel;
+                fCurrAbility = float.Parse(m_jd_RainbowJelly["rows"][_nIndex]["BaseAbility"]["S"].ToString(), CultureInfo.InvariantCulture)
+                    - float.Parse(m_jd_RainbowJelly["rows"][_nIndex]["AbilityIncrease"]["S"].ToString(), CultureInfo.InvariantCulture) * nAbilityLevel;
             }
             else
             {
-                fCurrAbility = float.Parse(m_jd_RainbowJelly["rows"][_nIndex]["BaseAbility"]["S"].ToString())
-    + float.Parse(m_jd_RainbowJelly["rows"][_nIndex]["AbilityIncrease"]["S"].ToString()) * nAbilityLevel;
+                fCurrAbility = float.Parse(m_jd_RainbowJelly["rows"][_nIndex]["BaseAbility"]["S"].ToString(), CultureInfo.InvariantCulture)
+    + float.Parse(m_jd_RainbowJelly["rows"][_nIndex]["AbilityIncrease"]["S"].ToString(), CultureInfo.InvariantCulture) * nAbilityLevel;
             }
 
             switch (_nIndex)
@@ -927,18 +928,18 @@ public class AntMineManager : MonoBehaviour
 
             if (_nIndex == 0)
             {
-                fCurrAbility = float.Parse(m_jd_RainbowJelly["rows"][_nIndex]["BaseAbility"]["S"].ToString())
-    - float.Parse(m_jd_RainbowJelly["rows"][_nIndex]["AbilityIncrease"]["S"].ToString()) * nAbilityLevel;
-                fNextAbility = float.Parse(m_jd_RainbowJelly["rows"][_nIndex]["BaseAbility"]["S"].ToString())
-         - float.Parse(m_jd_RainbowJelly["rows"][_nIndex]["AbilityIncrease"]["S"].ToString()) * (nAbilityLevel + 1);
+                fCurrAbility = float.Parse(m_jd_RainbowJelly["rows"][_nIndex]["BaseAbility"]["S"].ToString(), CultureInfo.InvariantCulture)
+    - float.Parse(m_jd_RainbowJelly["rows"][_nIndex]["AbilityIncrease"]["S"].ToString(), CultureInfo.InvariantCulture) * nAbilityLevel;
+                fNextAbility = float.Parse(m_jd_RainbowJelly["rows"][_nIndex]["BaseAbility"]["S"].ToString(), CultureInfo.InvariantCulture)
+         - float.Parse(m_jd_RainbowJelly["rows"][_nIndex]["AbilityIncrease"]["S"].ToString(), CultureInfo.InvariantCulture) * (nAbilityLevel + 1);
 
             }
             else
             {
-                fCurrAbility = float.Parse(m_jd_RainbowJelly["rows"][_nIndex]["BaseAbility"]["S"].ToString())
-    + float.Parse(m_jd_RainbowJelly["rows"][_nIndex]["AbilityIncrease"]["S"].ToString()) * nAbilityLevel;
-                fNextAbility = float.Parse(m_jd_RainbowJelly["rows"][_nIndex]["BaseAbility"]["S"].ToString())
-         + float.Parse(m_jd_RainbowJelly["rows"][_nIndex]["AbilityIncrease"]["S"].ToString()) * (nAbilityLevel + 1);
+                fCurrAbility = float.Parse(m_jd_RainbowJelly["rows"][_nIndex]["BaseAbility"]["S"].ToString(), CultureInfo.InvariantCulture)
+    + float.Parse(m_jd_RainbowJelly["rows"][_nIndex]["AbilityIncrease"]["S"].ToString(), CultureInfo.InvariantCulture) * nAbilityLevel;
+                fNextAbility = float.Parse(m_jd_RainbowJelly["rows"][_nIndex]["BaseAbility"]["S"].ToString(), CultureInfo.InvariantCulture)
+         + float.Parse(m_jd_RainbowJelly["rows"][_nIndex]["AbilityIncrease"]["S"].ToString(), CultureInfo.InvariantCulture) * (nAbilityLevel + 1);
             }
 
             switch (_nIndex)

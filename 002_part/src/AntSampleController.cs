@@ -1,6 +1,7 @@
 using CodeStage.AntiCheat.ObscuredTypes;
 using LitJson;
 using System.Text;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -95,8 +96,8 @@ public class AntSampleController : MonoBehaviour
 
     private void Upgrade(int _nIndex)
     {
-        float baseNum = float.Parse(m_jd_AntSample["rows"][_nIndex]["BaseAbility"]["S"].ToString());
-        float increaseNum = float.Parse(m_jd_AntSample["rows"][_nIndex]["IncreaseAbility"]["S"].ToString());
+        float baseNum = float.Parse(m_jd_AntSample["rows"][_nIndex]["BaseAbility"]["S"].ToString(), CultureInfo.InvariantCulture);
+        float increaseNum = float.Parse(m_jd_AntSample["rows"][_nIndex]["IncreaseAbility"]["S"].ToString(), CultureInfo.InvariantCulture);
         // Linear in level, e.g. base 1, increase 0.5 at level 2 gives 2% now and 2.5% next.
         float currAbility = baseNum + (increaseNum * m_nArrAntSampleLevel[_nIndex]);
         float nextAbility = baseNum + (increaseNum * (m_nArrAntSampleLevel[_nIndex] + 1));

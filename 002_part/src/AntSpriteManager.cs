@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using LitJson;
 using CodeStage.AntiCheat.Storage;
@@ -910,7 +911,7 @@ public class AntSpriteManager : MonoBehaviour
             if(m_dicHatAbility.ContainsKey(nItemNum))
                 continue;
 
-            m_dicHatAbility.Add(nItemNum, float.Parse(m_jd_TrainerCustom["rows"][nItemNum]["Hat_Ab"]["S"].ToString()));
+            m_dicHatAbility.Add(nItemNum, float.Parse(m_jd_TrainerCustom["rows"][nItemNum]["Hat_Ab"]["S"].ToString(), CultureInfo.InvariantCulture));
         }
 
         temp = CustomUtile.ES2_Load<string>("ProssTop", "0").Split(',');
@@ -923,7 +924,7 @@ public class AntSpriteManager : MonoBehaviour
             if (m_dicTopAbility.ContainsKey(nItemNum))
                 continue;
 
-            m_dicTopAbility.Add(nItemNum, float.Parse(m_jd_TrainerCustom["rows"][nItemNum]["Top_Ab"]["S"].ToString()));
+            m_dicTopAbility.Add(nItemNum, float.Parse(m_jd_TrainerCustom["rows"][nItemNum]["Top_Ab"]["S"].ToString(), CultureInfo.InvariantCulture));
         }
 
         temp = CustomUtile.ES2_Load<string>("ProssBottom", "0").Split(',');
@@ -936,7 +937,7 @@ public class AntSpriteManager : MonoBehaviour
             if (m_dicBottomAbility.ContainsKey(nItemNum))
                 continue;
 
-            m_dicBottomAbility.Add(nItemNum, float.Parse(m_jd_TrainerCustom["rows"][nItemNum]["Bottom_Ab"]["S"].ToString()));
+            m_dicBottomAbility.Add(nItemNum, float.Parse(m_jd_TrainerCustom["rows"][nItemNum]["Bottom_Ab"]["S"].ToString(), CultureInfo.InvariantCulture));
         }
 
         temp = CustomUtile.ES2_Load<string>("ProssWeapon", "0").Split(',');
@@ -949,7 +950,7 @@ public class AntSpriteManager : MonoBehaviour
             if (m_dicWeaponAbility.ContainsKey(nItemNum))
                 continue;
 
-            m_dicWeaponAbility.Add(nItemNum, float.Parse(m_jd_TrainerCustom["rows"][nItemNum]["Weapon_Ab"]["S"].ToString()));
+            m_dicWeaponAbility.Add(nItemNum, float.Parse(m_jd_TrainerCustom["rows"][nItemNum]["Weapon_Ab"]["S"].ToString(), CultureInfo.InvariantCulture));
         }
 
         temp = CustomUtile.ES2_Load<string>("ProssCase", "0").Split(',');
@@ -962,7 +963,7 @@ public class AntSpriteManager : MonoBehaviour
             if (m_dicCaseAbility.ContainsKey(nItemNum))
                 continue;
 
-            m_dicCaseAbility.Add(nItemNum, float.Parse(m_jd_TrainerCustom["rows"][nItemNum]["Case_Ab"]["S"].ToString()));
+            m_dicCaseAbility.Add(nItemNum, float.Parse(m_jd_TrainerCustom["rows"][nItemNum]["Case_Ab"]["S"].ToString(), CultureInfo.InvariantCulture));
         }
     }
 
@@ -993,7 +994,7 @@ public class AntSpriteManager : MonoBehaviour
         if (m_dicHatAbility.ContainsKey(_nNum))
             return;
 
-        float temp = float.Parse(m_jd_TrainerCustom["rows"][_nNum]["Hat_Ab"]["S"].ToString());
+        float temp = float.Parse(m_jd_TrainerCustom["rows"][_nNum]["Hat_Ab"]["S"].ToString(), CultureInfo.InvariantCulture);
         m_dicHatAbility.Add(_nNum, temp);
     }
     #endregion
@@ -1021,7 +1022,7 @@ public class AntSpriteManager : MonoBehaviour
         if (m_dicTopAbility.ContainsKey(_nNum))
             return;
 
-        float temp = float.Parse(m_jd_TrainerCustom["rows"][_nNum]["Top_Ab"]["S"].ToString());
+        float temp = float.Parse(m_jd_TrainerCustom["rows"][_nNum]["Top_Ab"]["S"].ToString(), CultureInfo.InvariantCulture);
         m_dicTopAbility.Add(_nNum, temp);
     }
     #endregion
@@ -1049,7 +1050,7 @@ public class AntSpriteManager : MonoBehaviour
         if (m_dicBottomAbility.ContainsKey(_nNum))
             return;
 
-        float temp = float.Parse(m_jd_TrainerCustom["rows"][_nNum]["Bottom_Ab"]["S"].ToString());
+        float temp = float.Parse(m_jd_TrainerCustom["rows"][_nNum]["Bottom_Ab"]["S"].ToString(), CultureInfo.InvariantCulture);
         m_dicBottomAbility.Add(_nNum, temp);
     }
     #endregion
@@ -1077,7 +1078,7 @@ public class AntSpriteManager : MonoBehaviour
         if (m_dicWeaponAbility.ContainsKey(_nNum))
             return;
 
-        float temp = float.Parse(m_jd_TrainerCustom["rows"][_nNum]["Weapon_Ab"]["S"].ToString());
+        float temp = float.Parse(m_jd_TrainerCustom["rows"][_nNum]["Weapon_Ab"]["S"].ToString(), CultureInfo.InvariantCulture);
         m_dicWeaponAbility.Add(_nNum, temp);
     }
     #endregion
@@ -1105,7 +1106,7 @@ public class AntSpriteManager : MonoBehaviour
         if (m_dicCaseAbility.ContainsKey(_nNum))
             return;
 
-        float temp = float.Parse(m_jd_TrainerCustom["rows"][_nNum]["Case_Ab"]["S"].ToString());
+        float temp = float.Parse(m_jd_TrainerCustom["rows"][_nNum]["Case_Ab"]["S"].ToString(), CultureInfo.InvariantCulture);
         m_dicCaseAbility.Add(_nNum, temp);
     }
     #endregion
@@ -1259,8 +1260,8 @@ public class AntSpriteManager : MonoBehaviour
             // Base Hp is the table Hp plus IncreaseHp times the saved upgrade level, where a
             // missing save gives level 0. For example, 100 + 15 × 4 gives 160. The result is
             // cached, so later level changes must go through UpdateAntBaseHp.
-            float fHp = float.Parse(GameManager.Instance.m_jd_Ant_Info["rows"][_nAntCodeNum]["Hp"]["S"].ToString()) +
-                       float.Parse(GameManager.Instance.m_jd_Ant_Info["rows"][_nAntCodeNum]["IncreaseHp"]["S"].ToString()) * nLevel;
+            float fHp = float.Parse(GameManager.Instance.m_jd_Ant_Info["rows"][_nAntCodeNum]["Hp"]["S"].ToString(), CultureInfo.InvariantCulture) +
+                       float.Parse(GameManager.Instance.m_jd_Ant_Info["rows"][_nAntCodeNum]["IncreaseHp"]["S"].ToString(), CultureInfo.InvariantCulture) * nLevel;
             m_dicAntBaseHp.Add(_nAntCodeNum, fHp);
             return fHp;
         }
@@ -1276,14 +1277,14 @@ public class AntSpriteManager : MonoBehaviour
         {
             // The upgrade level comes from the caller and not from save. This keeps the cache in
             // step when the saved level has not been written yet.
-            float fHp = float.Parse(GameManager.Instance.m_jd_Ant_Info["rows"][_nAntCodeNum]["Hp"]["S"].ToString()) +
-                           float.Parse(GameManager.Instance.m_jd_Ant_Info["rows"][_nAntCodeNum]["IncreaseHp"]["S"].ToString()) * _nUpgardeLevel;
+            float fHp = float.Parse(GameManager.Instance.m_jd_Ant_Info["rows"][_nAntCodeNum]["Hp"]["S"].ToString(), CultureInfo.InvariantCulture) +
+                           float.Parse(GameManager.Instance.m_jd_Ant_Info["rows"][_nAntCodeNum]["IncreaseHp"]["S"].ToString(), CultureInfo.InvariantCulture) * _nUpgardeLevel;
             m_dicAntBaseHp[_nAntCodeNum] = fHp;
         }
         else
         {
-            float fHp = float.Parse(GameManager.Instance.m_jd_Ant_Info["rows"][_nAntCodeNum]["Hp"]["S"].ToString()) +
-                           float.Parse(GameManager.Instance.m_jd_Ant_Info["rows"][_nAntCodeNum]["IncreaseHp"]["S"].ToString()) * _nUpgardeLevel;
+            float fHp = float.Parse(GameManager.Instance.m_jd_Ant_Info["rows"][_nAntCodeNum]["Hp"]["S"].ToString(), CultureInfo.InvariantCulture) +
+                           float.Parse(GameManager.Instance.m_jd_Ant_Info["rows"][_nAntCodeNum]["IncreaseHp"]["S"].ToString(), CultureInfo.InvariantCulture) * _nUpgardeLevel;
             m_dicAntBaseHp.Add(_nAntCodeNum, fHp);
         }
     }
@@ -1324,8 +1325,8 @@ public class AntSpriteManager : MonoBehaviour
             // Base Atk is the table Atk plus IncreaseAtk times the saved upgrade level. For
             // example, 10 + 2 × 5 gives 20. The value is cached until UpdateAntBaseAtk replaces
             // it.
-            float fAtk = float.Parse(GameManager.Instance.m_jd_Ant_Info["rows"][_nAntCodeNum]["Atk"]["S"].ToString()) +
-                       float.Parse(GameManager.Instance.m_jd_Ant_Info["rows"][_nAntCodeNum]["IncreaseAtk"]["S"].ToString()) * nLevel;
+            float fAtk = float.Parse(GameManager.Instance.m_jd_Ant_Info["rows"][_nAntCodeNum]["Atk"]["S"].ToString(), CultureInfo.InvariantCulture) +
+                       float.Parse(GameManager.Instance.m_jd_Ant_Info["rows"][_nAntCodeNum]["IncreaseAtk"]["S"].ToString(), CultureInfo.InvariantCulture) * nLevel;
             m_dicAntBaseAtk.Add(_nAntCodeNum, fAtk);
             return fAtk;
         }
@@ -1339,14 +1340,14 @@ public class AntSpriteManager : MonoBehaviour
     {
         if (m_dicAntBaseAtk.ContainsKey(_nAntCodeNum))
         {
-            float fAtk = float.Parse(GameManager.Instance.m_jd_Ant_Info["rows"][_nAntCodeNum]["Atk"]["S"].ToString()) +
-                           float.Parse(GameManager.Instance.m_jd_Ant_Info["rows"][_nAntCodeNum]["IncreaseAtk"]["S"].ToString()) * _nUpgradeLevel;
+            float fAtk = float.Parse(GameManager.Instance.m_jd_Ant_Info["rows"][_nAntCodeNum]["Atk"]["S"].ToString(), CultureInfo.InvariantCulture) +
+                           float.Parse(GameManager.Instance.m_jd_Ant_Info["rows"][_nAntCodeNum]["IncreaseAtk"]["S"].ToString(), CultureInfo.InvariantCulture) * _nUpgradeLevel;
             m_dicAntBaseAtk[_nAntCodeNum] = fAtk;
         }
         else
         {
-            float fAtk = float.Parse(GameManager.Instance.m_jd_Ant_Info["rows"][_nAntCodeNum]["Atk"]["S"].ToString()) +
-                           float.Parse(GameManager.Instance.m_jd_Ant_Info["rows"][_nAntCodeNum]["IncreaseAtk"]["S"].ToString()) * _nUpgradeLevel;
+            float fAtk = float.Parse(GameManager.Instance.m_jd_Ant_Info["rows"][_nAntCodeNum]["Atk"]["S"].ToString(), CultureInfo.InvariantCulture) +
+                           float.Parse(GameManager.Instance.m_jd_Ant_Info["rows"][_nAntCodeNum]["IncreaseAtk"]["S"].ToString(), CultureInfo.InvariantCulture) * _nUpgradeLevel;
             m_dicAntBaseAtk.Add(_nAntCodeNum, fAtk);
         }
     }

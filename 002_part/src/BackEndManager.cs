@@ -10,6 +10,7 @@ using UnityEngine.SceneManagement;
 using BackEnd;
 using LitJson;
 using System.Text;
+using System.Globalization;
 
 /// <summary>
 /// Singleton bridge to the game backend. Backend callbacks mostly just store a result and raise a
@@ -4611,7 +4612,7 @@ public class BackEndManager : MonoBehaviour
             try { ES2.Save(m_jd_Load["rows"][0]["Case"]["S"].ToString(), "ProssCase"); }
             catch { ES2.Save(m_jd_Load["rows"][0]["Case"]["N"].ToString(), "ProssCase"); }
 
-            ES2.Save(double.Parse(m_jd_Load["rows"][0]["Gold"]["N"].ToString()), "Gold_d");
+            ES2.Save(double.Parse(m_jd_Load["rows"][0]["Gold"]["N"].ToString(), CultureInfo.InvariantCulture), "Gold_d");
 
             string[] arrAccumulateEtc = m_jd_Load["rows"][0]["Accumulate_Etc"]["S"].ToString().Split(',');
             ES2.Save(int.Parse(arrAccumulateEtc[0]), "AccumulateRewardAnt");
@@ -5344,7 +5345,7 @@ public class BackEndManager : MonoBehaviour
             ES2.Save(int.Parse(m_jd_Load["rows"][0]["CurrFloor"]["N"].ToString()), "AntTunnelCurrFloor");
             ES2.Save(int.Parse(m_jd_Load["rows"][0]["CheckPointFloor"]["N"].ToString()), "AntTunnelCheckPointFloor");
             ES2.Save(int.Parse(m_jd_Load["rows"][0]["TicketNum"]["N"].ToString()), "AntTunnelTicket");
-            ES2.Save(float.Parse(m_jd_Load["rows"][0]["TicketRemainTime"]["N"].ToString()), "TicketRemainTime");
+            ES2.Save(float.Parse(m_jd_Load["rows"][0]["TicketRemainTime"]["N"].ToString(), CultureInfo.InvariantCulture), "TicketRemainTime");
             ES2.Save(int.Parse(m_jd_Load["rows"][0]["AccumulateKillEnemyAnt"]["N"].ToString()), "AccumulateKillEnemyAnt");
 
             m_sAntTunnelIndate = m_jd_Load["rows"][0]["inDate"]["S"].ToString();

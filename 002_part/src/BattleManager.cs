@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.UI;
@@ -312,7 +313,7 @@ public class BattleManager : MonoBehaviour
         if (isWin)
         {
             // 보상 준다.
-            var fGold = float.Parse(m_jd_Boss["rows"][_nBossCodeNum]["Gold"]["S"].ToString());
+            var fGold = float.Parse(m_jd_Boss["rows"][_nBossCodeNum]["Gold"]["S"].ToString(), CultureInfo.InvariantCulture);
             var nRedJelly = int.Parse(m_jd_Boss["rows"][_nBossCodeNum]["RedJelly"]["S"].ToString());
             var nRainbowJelly = int.Parse(m_jd_Boss["rows"][_nBossCodeNum]["RainbowJelly"]["S"].ToString());
             Trainer.Instance.AddGold(fGold);
@@ -505,7 +506,7 @@ public class BattleManager : MonoBehaviour
         if (isWin)
         {
             // 보상 준다.
-            var fGold = float.Parse(m_jd_ManyAmount["rows"][_nManyAmountNum]["Gold"]["S"].ToString());
+            var fGold = float.Parse(m_jd_ManyAmount["rows"][_nManyAmountNum]["Gold"]["S"].ToString(), CultureInfo.InvariantCulture);
             var nRedJelly = int.Parse(m_jd_ManyAmount["rows"][_nManyAmountNum]["RedJelly"]["S"].ToString());
             var nRainbowJelly = int.Parse(m_jd_ManyAmount["rows"][_nManyAmountNum]["RainbowJelly"]["S"].ToString());
             Trainer.Instance.AddGold(fGold);
@@ -781,8 +782,8 @@ public class BattleManager : MonoBehaviour
         // floor 124 to table 2 row 23.
         var nRealStageFloor = ((int)m_nAntTunnelCurrFloor - 1) / 50;
         var nRealStageImageFloor = ((int)m_nAntTunnelCurrFloor - 1) % 50;
-        double fBossHp = double.Parse(m_arr_jd_AntTunnel[nRealStageFloor]["rows"][nRealStageImageFloor]["Boss_Hp"]["S"].ToString());
-        double fBossAtk = double.Parse(m_arr_jd_AntTunnel[nRealStageFloor]["rows"][nRealStageImageFloor]["Boss_Atk"]["S"].ToString());
+        double fBossHp = double.Parse(m_arr_jd_AntTunnel[nRealStageFloor]["rows"][nRealStageImageFloor]["Boss_Hp"]["S"].ToString(), CultureInfo.InvariantCulture);
+        double fBossAtk = double.Parse(m_arr_jd_AntTunnel[nRealStageFloor]["rows"][nRealStageImageFloor]["Boss_Atk"]["S"].ToString(), CultureInfo.InvariantCulture);
 
         m_antQueen.Init(m_antQueenSpawnPos.position, fBossHp, fBossAtk);
         m_bossPortraitImage.sprite = Resources.Load<Sprite>("Images/UI/AntQueenPortrait");
@@ -1144,8 +1145,8 @@ public class BattleManager : MonoBehaviour
     public void SetDOWDungeonAntQueen()
     {
         var nRealLevel = m_nDOWCurrLevel - 1;
-        double fBossHp = double.Parse(m_jd_DOWDungeon["rows"][nRealLevel]["Boss_Hp"]["S"].ToString());
-        double fBossAtk = double.Parse(m_jd_DOWDungeon["rows"][nRealLevel]["Boss_Atk"]["S"].ToString());
+        double fBossHp = double.Parse(m_jd_DOWDungeon["rows"][nRealLevel]["Boss_Hp"]["S"].ToString(), CultureInfo.InvariantCulture);
+        double fBossAtk = double.Parse(m_jd_DOWDungeon["rows"][nRealLevel]["Boss_Atk"]["S"].ToString(), CultureInfo.InvariantCulture);
 
         m_antQueen.Init(m_antQueenSpawnPos.position, fBossHp, fBossAtk);
         m_bossPortraitImage.sprite = Resources.Load<Sprite>("Images/UI/AntQueenPortrait");

@@ -2,6 +2,7 @@ using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 using CodeStage.AntiCheat.Common;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Boss that sets up all its state here instead of calling base.Init, then uses the shared update
@@ -43,10 +44,10 @@ public class Beetle : Boss
         m_nStatusNum = int.Parse(BattleManager.Instance.m_jd_Boss["rows"][m_nBossCodeNum]["StatusNum"]["S"].ToString());
         m_nBGNum = int.Parse(BattleManager.Instance.m_jd_Boss["rows"][m_nBossCodeNum]["BackgroundNum"]["S"].ToString());
 
-        m_fMaxHp = float.Parse(BattleManager.Instance.m_jd_Boss["rows"][m_nBossCodeNum]["Hp"]["S"].ToString());
+        m_fMaxHp = float.Parse(BattleManager.Instance.m_jd_Boss["rows"][m_nBossCodeNum]["Hp"]["S"].ToString(), CultureInfo.InvariantCulture);
         m_fHp = m_fMaxHp;
-        m_fAtk = float.Parse(BattleManager.Instance.m_jd_Boss["rows"][m_nBossCodeNum]["Atk"]["S"].ToString());
-        m_fAtkSpeed = float.Parse(BattleManager.Instance.m_jd_Boss["rows"][m_nBossCodeNum]["AtkSpeed"]["S"].ToString());
+        m_fAtk = float.Parse(BattleManager.Instance.m_jd_Boss["rows"][m_nBossCodeNum]["Atk"]["S"].ToString(), CultureInfo.InvariantCulture);
+        m_fAtkSpeed = float.Parse(BattleManager.Instance.m_jd_Boss["rows"][m_nBossCodeNum]["AtkSpeed"]["S"].ToString(), CultureInfo.InvariantCulture);
 
         // Sprite lists load only once per object; later Inits reuse them.
         if(!m_isSetSprite)
@@ -66,9 +67,9 @@ public class Beetle : Boss
 
         m_listCurrSprite = m_listAnimMove;
 
-        m_fStandAnimSpeed = float.Parse(BattleManager.Instance.m_jd_Boss["rows"][m_nBossCodeNum]["StandAnimSpeed"]["S"].ToString());
-        m_fMoveAnimSpeed = float.Parse(BattleManager.Instance.m_jd_Boss["rows"][m_nBossCodeNum]["MoveAnimSpeed"]["S"].ToString());
-        m_fAtkAnimSpeed = float.Parse(BattleManager.Instance.m_jd_Boss["rows"][m_nBossCodeNum]["AtkAnimSpeed"]["S"].ToString());
+        m_fStandAnimSpeed = float.Parse(BattleManager.Instance.m_jd_Boss["rows"][m_nBossCodeNum]["StandAnimSpeed"]["S"].ToString(), CultureInfo.InvariantCulture);
+        m_fMoveAnimSpeed = float.Parse(BattleManager.Instance.m_jd_Boss["rows"][m_nBossCodeNum]["MoveAnimSpeed"]["S"].ToString(), CultureInfo.InvariantCulture);
+        m_fAtkAnimSpeed = float.Parse(BattleManager.Instance.m_jd_Boss["rows"][m_nBossCodeNum]["AtkAnimSpeed"]["S"].ToString(), CultureInfo.InvariantCulture);
         m_fCurrAnimSpeed = m_fMoveAnimSpeed;
 
         // The move sprite list must be non-empty, or indexing item 0 throws.

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 
@@ -293,10 +294,10 @@ public class Boss : MonoBehaviour
         m_nStatusStage = int.Parse(BattleManager.Instance.m_jd_Boss["rows"][m_nBossCodeNum]["StatusStage"]["S"].ToString());
         m_nStatusNum = int.Parse(BattleManager.Instance.m_jd_Boss["rows"][m_nBossCodeNum]["StatusNum"]["S"].ToString());
         m_nBGNum = int.Parse(BattleManager.Instance.m_jd_Boss["rows"][m_nBossCodeNum]["BackgroundNum"]["S"].ToString());
-        m_fMaxHp = double.Parse(BattleManager.Instance.m_jd_Boss["rows"][m_nBossCodeNum]["Hp"]["S"].ToString());
+        m_fMaxHp = double.Parse(BattleManager.Instance.m_jd_Boss["rows"][m_nBossCodeNum]["Hp"]["S"].ToString(), CultureInfo.InvariantCulture);
         m_fHp = m_fMaxHp;
-        m_fAtk = double.Parse(BattleManager.Instance.m_jd_Boss["rows"][m_nBossCodeNum]["Atk"]["S"].ToString());
-        m_fAtkSpeed = float.Parse(BattleManager.Instance.m_jd_Boss["rows"][m_nBossCodeNum]["AtkSpeed"]["S"].ToString());
+        m_fAtk = double.Parse(BattleManager.Instance.m_jd_Boss["rows"][m_nBossCodeNum]["Atk"]["S"].ToString(), CultureInfo.InvariantCulture);
+        m_fAtkSpeed = float.Parse(BattleManager.Instance.m_jd_Boss["rows"][m_nBossCodeNum]["AtkSpeed"]["S"].ToString(), CultureInfo.InvariantCulture);
 
         // Sprite lists are loaded once per object. A later Init with a different code keeps the
         // first boss's frames.
@@ -317,9 +318,9 @@ public class Boss : MonoBehaviour
         m_fMoveSpeed = 0.6f;
 
         m_listCurrSprite = m_listAnimStand;
-        m_fStandAnimSpeed = float.Parse(BattleManager.Instance.m_jd_Boss["rows"][m_nBossCodeNum]["StandAnimSpeed"]["S"].ToString());
-        m_fMoveAnimSpeed = float.Parse(BattleManager.Instance.m_jd_Boss["rows"][m_nBossCodeNum]["MoveAnimSpeed"]["S"].ToString());
-        m_fAtkAnimSpeed = float.Parse(BattleManager.Instance.m_jd_Boss["rows"][m_nBossCodeNum]["AtkAnimSpeed"]["S"].ToString());
+        m_fStandAnimSpeed = float.Parse(BattleManager.Instance.m_jd_Boss["rows"][m_nBossCodeNum]["StandAnimSpeed"]["S"].ToString(), CultureInfo.InvariantCulture);
+        m_fMoveAnimSpeed = float.Parse(BattleManager.Instance.m_jd_Boss["rows"][m_nBossCodeNum]["MoveAnimSpeed"]["S"].ToString(), CultureInfo.InvariantCulture);
+        m_fAtkAnimSpeed = float.Parse(BattleManager.Instance.m_jd_Boss["rows"][m_nBossCodeNum]["AtkAnimSpeed"]["S"].ToString(), CultureInfo.InvariantCulture);
         m_fCurrAnimSpeed = m_fStandAnimSpeed;
         // The stand list must have at least one frame, or this indexing throws.
         m_spriteRenderer.sprite = m_listCurrSprite[0];

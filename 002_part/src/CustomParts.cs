@@ -1,6 +1,7 @@
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.UI;
+using System.Globalization;
 
 /// <summary>
 /// One shop card for a single outfit part; m_eParts, set in the inspector, decides which column set
@@ -53,7 +54,7 @@ public class CustomParts : MonoBehaviour
                 m_nameTet.text = StoreManager.Instance.m_jd_TrainerCustom["rows"][_nNum]["Hat_Name"]["S"].ToString();
                 // The ability value is parsed as float and shown as a percent, so "2.5" displays
                 // as 2.5%.
-                m_abilityText.text = string.Format("보유시 개미 치명타 피해량 <color=#ff0000>{0}%</color> 증가", float.Parse(StoreManager.Instance.m_jd_TrainerCustom["rows"][_nNum]["Hat_Ab"]["S"].ToString()));
+                m_abilityText.text = string.Format("보유시 개미 치명타 피해량 <color=#ff0000>{0}%</color> 증가", float.Parse(StoreManager.Instance.m_jd_TrainerCustom["rows"][_nNum]["Hat_Ab"]["S"].ToString(), CultureInfo.InvariantCulture));
                 // An owned part disables buying and shows the lock panel; nothing here re-enables
                 // them, so Init on a reused card keeps the locked look.
                 if (AntSpriteManager.Instance.IsProssHat(_nNum))
@@ -66,7 +67,7 @@ public class CustomParts : MonoBehaviour
             case eParts.E_TOP:
                 m_thumbnailImage.sprite = AssetBundleManager.Instance.LoadSpriteAsset(string.Format("Top_{0}_Thumbnail", _nNum.ToString("000")));
                 m_nameTet.text = StoreManager.Instance.m_jd_TrainerCustom["rows"][_nNum]["Top_Name"]["S"].ToString();
-                m_abilityText.text = string.Format("보유시 사육사 체력 <color=#ff0000>{0}%</color> 증가", float.Parse(StoreManager.Instance.m_jd_TrainerCustom["rows"][_nNum]["Top_Ab"]["S"].ToString()));
+                m_abilityText.text = string.Format("보유시 사육사 체력 <color=#ff0000>{0}%</color> 증가", float.Parse(StoreManager.Instance.m_jd_TrainerCustom["rows"][_nNum]["Top_Ab"]["S"].ToString(), CultureInfo.InvariantCulture));
                 if (AntSpriteManager.Instance.IsProssTop(_nNum))
                 {
                     m_purchaseButton.enabled = false;
@@ -77,7 +78,7 @@ public class CustomParts : MonoBehaviour
             case eParts.E_BOTTOM:
                 m_thumbnailImage.sprite = AssetBundleManager.Instance.LoadSpriteAsset(string.Format("Bottom_{0}_Thumbnail", _nNum.ToString("000")));
                 m_nameTet.text = StoreManager.Instance.m_jd_TrainerCustom["rows"][_nNum]["Bottom_Name"]["S"].ToString();
-                m_abilityText.text = string.Format("보유시 사육사 공격력 <color=#ff0000>{0}%</color> 증가", float.Parse(StoreManager.Instance.m_jd_TrainerCustom["rows"][_nNum]["Bottom_Ab"]["S"].ToString()));
+                m_abilityText.text = string.Format("보유시 사육사 공격력 <color=#ff0000>{0}%</color> 증가", float.Parse(StoreManager.Instance.m_jd_TrainerCustom["rows"][_nNum]["Bottom_Ab"]["S"].ToString(), CultureInfo.InvariantCulture));
                 if (AntSpriteManager.Instance.IsProssBottom(_nNum))
                 {
                     m_purchaseButton.enabled = false;
@@ -88,7 +89,7 @@ public class CustomParts : MonoBehaviour
             case eParts.E_WEAPON:
                 m_thumbnailImage.sprite = AssetBundleManager.Instance.LoadSpriteAsset(string.Format("Weapon_{0}_Thumbnail", _nNum.ToString("000")));
                 m_nameTet.text = StoreManager.Instance.m_jd_TrainerCustom["rows"][_nNum]["Weapon_Name"]["S"].ToString();
-                m_abilityText.text = string.Format("보유시 개미 공격력 <color=#ff0000>{0}%</color> 증가", float.Parse(StoreManager.Instance.m_jd_TrainerCustom["rows"][_nNum]["Weapon_Ab"]["S"].ToString()));
+                m_abilityText.text = string.Format("보유시 개미 공격력 <color=#ff0000>{0}%</color> 증가", float.Parse(StoreManager.Instance.m_jd_TrainerCustom["rows"][_nNum]["Weapon_Ab"]["S"].ToString(), CultureInfo.InvariantCulture));
                 if (AntSpriteManager.Instance.IsProssWeapon(_nNum))
                 {
                     m_purchaseButton.enabled = false;
@@ -99,7 +100,7 @@ public class CustomParts : MonoBehaviour
             case eParts.E_CASE:
                 m_thumbnailImage.sprite = AssetBundleManager.Instance.LoadSpriteAsset(string.Format("Case_{0}_Thumbnail", _nNum.ToString("000")));
                 m_nameTet.text = StoreManager.Instance.m_jd_TrainerCustom["rows"][_nNum]["Case_Name"]["S"].ToString();
-                m_abilityText.text = string.Format("보유시 개미 체력 <color=#ff0000>{0}%</color> 증가", float.Parse(StoreManager.Instance.m_jd_TrainerCustom["rows"][_nNum]["Case_Ab"]["S"].ToString()));
+                m_abilityText.text = string.Format("보유시 개미 체력 <color=#ff0000>{0}%</color> 증가", float.Parse(StoreManager.Instance.m_jd_TrainerCustom["rows"][_nNum]["Case_Ab"]["S"].ToString(), CultureInfo.InvariantCulture));
                 if (AntSpriteManager.Instance.IsProssCase(_nNum))
                 {
                     m_purchaseButton.enabled = false;

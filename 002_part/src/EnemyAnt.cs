@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using CodeStage.AntiCheat.ObscuredTypes;
@@ -446,7 +447,7 @@ public class EnemyAnt : MonoBehaviour
             m_fActiveProb = 15;
             // Code 1 maps to row 0, because E_NONE (0) has no row. Max_Prob is a percentage, so 30
             // means 30%.
-            m_fAbilityProb = float.Parse(GameManager.Instance.m_jd_Mutant["rows"][_nMutantCodeNum - 1]["Max_Prob"]["S"].ToString());
+            m_fAbilityProb = float.Parse(GameManager.Instance.m_jd_Mutant["rows"][_nMutantCodeNum - 1]["Max_Prob"]["S"].ToString(), CultureInfo.InvariantCulture);
         }
 
         /* 자폭하는 변이인 경우 발동 확률 올림 */

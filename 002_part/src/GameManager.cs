@@ -6,6 +6,7 @@ using UnityEngine.UI;
 using LitJson;
 using CodeStage.AntiCheat.ObscuredTypes;
 using System.Linq;
+using System.Globalization;
 
 public class GameManager : MonoBehaviour {
 
@@ -865,9 +866,9 @@ public class GameManager : MonoBehaviour {
         int nStatusNum = _nStatusNum;
 
         // The stage row wraps every 50 status steps, as in normal stages.
-        float fHp = float.Parse(m_arr_jd_Enemy_Status[nStatusNum]["rows"][((_nStatusStage) % 50)]["Hp"]["S"].ToString());
-        float fMinAtk = float.Parse(m_arr_jd_Enemy_Status[nStatusNum]["rows"][((_nStatusStage) % 50)]["AtkMin"]["S"].ToString());
-        float fMaxAtk = float.Parse(m_arr_jd_Enemy_Status[nStatusNum]["rows"][((_nStatusStage) % 50)]["AtkMax"]["S"].ToString());
+        float fHp = float.Parse(m_arr_jd_Enemy_Status[nStatusNum]["rows"][((_nStatusStage) % 50)]["Hp"]["S"].ToString(), CultureInfo.InvariantCulture);
+        float fMinAtk = float.Parse(m_arr_jd_Enemy_Status[nStatusNum]["rows"][((_nStatusStage) % 50)]["AtkMin"]["S"].ToString(), CultureInfo.InvariantCulture);
+        float fMaxAtk = float.Parse(m_arr_jd_Enemy_Status[nStatusNum]["rows"][((_nStatusStage) % 50)]["AtkMax"]["S"].ToString(), CultureInfo.InvariantCulture);
 
         for (int i = 0; i < m_dicEnemy[nEnemyCodeNum].Count; i++)
         {
@@ -2017,9 +2018,9 @@ public class GameManager : MonoBehaviour {
         int nStatusNum = (nCurrStage - 1) / 1000;
         // Row index repeats every 50 status steps within a table. Example: status stage 73 reads
         // row 23.
-        double fHp = double.Parse(m_arr_jd_Enemy_Status[nStatusNum]["rows"][((nStatusStage) % 50)]["Hp"]["S"].ToString());
-        double fMinAtk = double.Parse(m_arr_jd_Enemy_Status[nStatusNum]["rows"][((nStatusStage) % 50)]["AtkMin"]["S"].ToString());
-        double fMaxAtk = double.Parse(m_arr_jd_Enemy_Status[nStatusNum]["rows"][((nStatusStage) % 50)]["AtkMax"]["S"].ToString());
+        double fHp = double.Parse(m_arr_jd_Enemy_Status[nStatusNum]["rows"][((nStatusStage) % 50)]["Hp"]["S"].ToString(), CultureInfo.InvariantCulture);
+        double fMinAtk = double.Parse(m_arr_jd_Enemy_Status[nStatusNum]["rows"][((nStatusStage) % 50)]["AtkMin"]["S"].ToString(), CultureInfo.InvariantCulture);
+        double fMaxAtk = double.Parse(m_arr_jd_Enemy_Status[nStatusNum]["rows"][((nStatusStage) % 50)]["AtkMax"]["S"].ToString(), CultureInfo.InvariantCulture);
         bool isFindPool = false;
         // Enemy group changes every 300 stages, the same bands as the background, so enemies match
         // the scenery.
@@ -2184,9 +2185,9 @@ public class GameManager : MonoBehaviour {
 
         int nEnemyCodeNum = 0;
         int nStatusNum = int.Parse((BattleManager.Instance.m_jd_ManyAmount["rows"][m_nCurrManyAmountNum]["StatusNum"]["S"]).ToString());
-        double fHp = double.Parse(m_arr_jd_Enemy_Status[nStatusNum]["rows"][(nStatusStage % 50)]["Hp"]["S"].ToString());
-        double fMinAtk = double.Parse(m_arr_jd_Enemy_Status[nStatusNum]["rows"][(nStatusStage % 50)]["AtkMin"]["S"].ToString());
-        double fMaxAtk = double.Parse(m_arr_jd_Enemy_Status[nStatusNum]["rows"][(nStatusStage % 50)]["AtkMax"]["S"].ToString());
+        double fHp = double.Parse(m_arr_jd_Enemy_Status[nStatusNum]["rows"][(nStatusStage % 50)]["Hp"]["S"].ToString(), CultureInfo.InvariantCulture);
+        double fMinAtk = double.Parse(m_arr_jd_Enemy_Status[nStatusNum]["rows"][(nStatusStage % 50)]["AtkMin"]["S"].ToString(), CultureInfo.InvariantCulture);
+        double fMaxAtk = double.Parse(m_arr_jd_Enemy_Status[nStatusNum]["rows"][(nStatusStage % 50)]["AtkMax"]["S"].ToString(), CultureInfo.InvariantCulture);
         bool isFindPool = false;
 
         int nMinMobNum = int.Parse(BattleManager.Instance.m_jd_ManyAmount["rows"][m_nCurrManyAmountNum]["MinMobNum"]["S"].ToString());
@@ -2301,9 +2302,9 @@ public class GameManager : MonoBehaviour {
     IEnumerator Co_StartSpawnAntTunnel()
     {
         #region Set Data
-        double fHp = double.Parse(m_arr_jd_Enemy_Status[m_nAntTunnelStatusNum]["rows"][(m_nAntTunnelStatusStage % 50)]["Hp"]["S"].ToString());
-        double fMinAtk = double.Parse(m_arr_jd_Enemy_Status[m_nAntTunnelStatusNum]["rows"][(m_nAntTunnelStatusStage % 50)]["AtkMin"]["S"].ToString());
-        double fMaxAtk = double.Parse(m_arr_jd_Enemy_Status[m_nAntTunnelStatusNum]["rows"][(m_nAntTunnelStatusStage % 50)]["AtkMax"]["S"].ToString());
+        double fHp = double.Parse(m_arr_jd_Enemy_Status[m_nAntTunnelStatusNum]["rows"][(m_nAntTunnelStatusStage % 50)]["Hp"]["S"].ToString(), CultureInfo.InvariantCulture);
+        double fMinAtk = double.Parse(m_arr_jd_Enemy_Status[m_nAntTunnelStatusNum]["rows"][(m_nAntTunnelStatusStage % 50)]["AtkMin"]["S"].ToString(), CultureInfo.InvariantCulture);
+        double fMaxAtk = double.Parse(m_arr_jd_Enemy_Status[m_nAntTunnelStatusNum]["rows"][(m_nAntTunnelStatusStage % 50)]["AtkMax"]["S"].ToString(), CultureInfo.InvariantCulture);
 
         bool isFindPool = false;
 
@@ -2455,9 +2456,9 @@ public class GameManager : MonoBehaviour {
 
         // Each round moves one row further down the status table from the level's base row.
         // Example: base status stage 60 in round 2 reads row 10 + 2 = 12.
-        double fHp = double.Parse(m_arr_jd_Enemy_Status[nStatusNum]["rows"][(nStatusStage % 50) + m_nDOWDungeonRoundCount]["Hp"]["S"].ToString());
-        double fMinAtk = double.Parse(m_arr_jd_Enemy_Status[nStatusNum]["rows"][(nStatusStage % 50) + m_nDOWDungeonRoundCount]["AtkMin"]["S"].ToString());
-        double fMaxAtk = double.Parse(m_arr_jd_Enemy_Status[nStatusNum]["rows"][(nStatusStage % 50) + m_nDOWDungeonRoundCount]["AtkMax"]["S"].ToString());
+        double fHp = double.Parse(m_arr_jd_Enemy_Status[nStatusNum]["rows"][(nStatusStage % 50) + m_nDOWDungeonRoundCount]["Hp"]["S"].ToString(), CultureInfo.InvariantCulture);
+        double fMinAtk = double.Parse(m_arr_jd_Enemy_Status[nStatusNum]["rows"][(nStatusStage % 50) + m_nDOWDungeonRoundCount]["AtkMin"]["S"].ToString(), CultureInfo.InvariantCulture);
+        double fMaxAtk = double.Parse(m_arr_jd_Enemy_Status[nStatusNum]["rows"][(nStatusStage % 50) + m_nDOWDungeonRoundCount]["AtkMax"]["S"].ToString(), CultureInfo.InvariantCulture);
 
         bool isFindPool = false;
 

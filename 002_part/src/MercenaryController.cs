@@ -1,6 +1,7 @@
 using CodeStage.AntiCheat.ObscuredTypes;
 using LitJson;
 using System.Text;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -106,11 +107,11 @@ public class MercenaryController : MonoBehaviour
             GameObject go = Instantiate(m_mercenaryPanelPrefab, m_contentTr);
             if (m_nArrProssMercenary[i] == 0)
             {
-                go.GetComponent<MercenaryPanel>().Init(i, int.Parse(m_jd_MercenaryInfo["rows"][i]["Price"]["S"].ToString()), m_jd_MercenaryInfo["rows"][i]["Name"]["S"].ToString(), float.Parse(m_jd_MercenaryInfo["rows"][i]["Scale"]["S"].ToString()), true);
+                go.GetComponent<MercenaryPanel>().Init(i, int.Parse(m_jd_MercenaryInfo["rows"][i]["Price"]["S"].ToString()), m_jd_MercenaryInfo["rows"][i]["Name"]["S"].ToString(), float.Parse(m_jd_MercenaryInfo["rows"][i]["Scale"]["S"].ToString(), CultureInfo.InvariantCulture), true);
             }
             else
             {
-                go.GetComponent<MercenaryPanel>().Init(i, int.Parse(m_jd_MercenaryInfo["rows"][i]["Price"]["S"].ToString()), m_jd_MercenaryInfo["rows"][i]["Name"]["S"].ToString(), float.Parse(m_jd_MercenaryInfo["rows"][i]["Scale"]["S"].ToString()), false);
+                go.GetComponent<MercenaryPanel>().Init(i, int.Parse(m_jd_MercenaryInfo["rows"][i]["Price"]["S"].ToString()), m_jd_MercenaryInfo["rows"][i]["Name"]["S"].ToString(), float.Parse(m_jd_MercenaryInfo["rows"][i]["Scale"]["S"].ToString(), CultureInfo.InvariantCulture), false);
                 if (m_nArrProssMercenary[i] == 2)
                 {
 					if (nCnt > 0)
@@ -126,7 +127,7 @@ public class MercenaryController : MonoBehaviour
                     }
                 }
                 // Every unlocked or scouted mercenary adds its ability; locked ones do not.
-                AntSpriteManager.Instance.AddMercenaryAbility(i, float.Parse(m_jd_MercenaryInfo["rows"][i]["Ability"]["S"].ToString()));
+                AntSpriteManager.Instance.AddMercenaryAbility(i, float.Parse(m_jd_MercenaryInfo["rows"][i]["Ability"]["S"].ToString(), CultureInfo.InvariantCulture));
             }
         }
 
@@ -174,7 +175,7 @@ public class MercenaryController : MonoBehaviour
         for (int i = nMaxAntCodeNum + 1; i < m_nMaxMercenaryCodeNum + 1; ++i)
         {
             GameObject go = Instantiate(m_mercenaryPanelPrefab, m_contentTr);
-            go.GetComponent<MercenaryPanel>().Init(i, int.Parse(m_jd_MercenaryInfo["rows"][i]["Price"]["S"].ToString()), m_jd_MercenaryInfo["rows"][i]["Name"]["S"].ToString(), float.Parse(m_jd_MercenaryInfo["rows"][i]["Scale"]["S"].ToString()), true);
+            go.GetComponent<MercenaryPanel>().Init(i, int.Parse(m_jd_MercenaryInfo["rows"][i]["Price"]["S"].ToString()), m_jd_MercenaryInfo["rows"][i]["Name"]["S"].ToString(), float.Parse(m_jd_MercenaryInfo["rows"][i]["Scale"]["S"].ToString(), CultureInfo.InvariantCulture), true);
         }
 
         GameManager.Instance.SetNotice("용병 목록에 새로운 용병이 추가되었습니다.");
@@ -191,7 +192,7 @@ public class MercenaryController : MonoBehaviour
         // Changes the state in memory only; Save must be called to persist it.
         m_nArrProssMercenary[_nMercenaryCode] = 1;
 
-        AntSpriteManager.Instance.AddMercenaryAbility(_nMercenaryCode, float.Parse(m_jd_MercenaryInfo["rows"][_nMercenaryCode]["Ability"]["S"].ToString()));
+        AntSpriteManager.Instance.AddMercenaryAbility(_nMercenaryCode, float.Parse(m_jd_MercenaryInfo["rows"][_nMercenaryCode]["Ability"]["S"].ToString(), CultureInfo.InvariantCulture));
 
         // Recounts the slot limit from scratch over the whole array, using the same 1 + count / 6
         // rule as Init.

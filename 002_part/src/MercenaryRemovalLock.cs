@@ -1,5 +1,6 @@
 using CodeStage.AntiCheat.ObscuredTypes;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -51,9 +52,9 @@ public class MercenaryRemovalLock : MonoBehaviour
 
         // All three speeds and the ability come from the mercenary row selected by the code
         // number.
-        m_fStandAnimSpeed = float.Parse(GameManager.Instance.m_mercenaryController.m_jd_MercenaryInfo["rows"][_nMercenaryCodeNum]["StandAnimSpd"]["S"].ToString());
-        m_fMoveAnimSpeed = float.Parse(GameManager.Instance.m_mercenaryController.m_jd_MercenaryInfo["rows"][_nMercenaryCodeNum]["MoveAnimSpd"]["S"].ToString());
-        m_fAtkAnimSpeed = float.Parse(GameManager.Instance.m_mercenaryController.m_jd_MercenaryInfo["rows"][_nMercenaryCodeNum]["AtkAnimSpd"]["S"].ToString());
+        m_fStandAnimSpeed = float.Parse(GameManager.Instance.m_mercenaryController.m_jd_MercenaryInfo["rows"][_nMercenaryCodeNum]["StandAnimSpd"]["S"].ToString(), CultureInfo.InvariantCulture);
+        m_fMoveAnimSpeed = float.Parse(GameManager.Instance.m_mercenaryController.m_jd_MercenaryInfo["rows"][_nMercenaryCodeNum]["MoveAnimSpd"]["S"].ToString(), CultureInfo.InvariantCulture);
+        m_fAtkAnimSpeed = float.Parse(GameManager.Instance.m_mercenaryController.m_jd_MercenaryInfo["rows"][_nMercenaryCodeNum]["AtkAnimSpd"]["S"].ToString(), CultureInfo.InvariantCulture);
 
         m_fCurrAnimSpeed = m_fStandAnimSpeed;
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using CodeStage.AntiCheat.ObscuredTypes;
@@ -48,9 +49,9 @@ public class MercenaryScoutDischarge : MonoBehaviour
         m_mercenaryImage.sprite = m_listStandAnimSprite[0];
         m_mercenaryImage.transform.localScale = new Vector2(_fScale, _fScale);
 
-        m_fStandAnimSpeed = float.Parse(GameManager.Instance.m_mercenaryController.m_jd_MercenaryInfo["rows"][_nMercenaryCodeNum]["StandAnimSpd"]["S"].ToString());
-        m_fMoveAnimSpeed = float.Parse(GameManager.Instance.m_mercenaryController.m_jd_MercenaryInfo["rows"][_nMercenaryCodeNum]["MoveAnimSpd"]["S"].ToString());
-        m_fAtkAnimSpeed = float.Parse(GameManager.Instance.m_mercenaryController.m_jd_MercenaryInfo["rows"][_nMercenaryCodeNum]["AtkAnimSpd"]["S"].ToString());
+        m_fStandAnimSpeed = float.Parse(GameManager.Instance.m_mercenaryController.m_jd_MercenaryInfo["rows"][_nMercenaryCodeNum]["StandAnimSpd"]["S"].ToString(), CultureInfo.InvariantCulture);
+        m_fMoveAnimSpeed = float.Parse(GameManager.Instance.m_mercenaryController.m_jd_MercenaryInfo["rows"][_nMercenaryCodeNum]["MoveAnimSpd"]["S"].ToString(), CultureInfo.InvariantCulture);
+        m_fAtkAnimSpeed = float.Parse(GameManager.Instance.m_mercenaryController.m_jd_MercenaryInfo["rows"][_nMercenaryCodeNum]["AtkAnimSpd"]["S"].ToString(), CultureInfo.InvariantCulture);
         m_fCurrAnimSpeed = m_fStandAnimSpeed;
 
         m_nameText.text = GameManager.Instance.m_mercenaryController.m_jd_MercenaryInfo["rows"][_nMercenaryCodeNum]["Name"]["S"].ToString();

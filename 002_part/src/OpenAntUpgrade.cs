@@ -1,6 +1,7 @@
 using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
+using System.Globalization;
 
 /// <summary>
 /// Panel for upgrading one ant unit with gold; Init must run before any button callback, since
@@ -82,8 +83,8 @@ public class OpenAntUpgrade : MonoBehaviour
 
                     // Stats are linear in level: Hp + IncreaseHp * level. With Hp 100, IncreaseHp
                     // 20 and level 3 this gives 160.
-                    fHp = float.Parse(m_jd["rows"][m_nAntCodeNum]["Hp"]["S"].ToString()) + float.Parse(m_jd["rows"][m_nAntCodeNum]["IncreaseHp"]["S"].ToString()) * m_nLevel;
-                    fAtk = float.Parse(m_jd["rows"][m_nAntCodeNum]["Atk"]["S"].ToString()) + float.Parse(m_jd["rows"][m_nAntCodeNum]["IncreaseAtk"]["S"].ToString()) * m_nLevel;
+                    fHp = float.Parse(m_jd["rows"][m_nAntCodeNum]["Hp"]["S"].ToString(), CultureInfo.InvariantCulture) + float.Parse(m_jd["rows"][m_nAntCodeNum]["IncreaseHp"]["S"].ToString(), CultureInfo.InvariantCulture) * m_nLevel;
+                    fAtk = float.Parse(m_jd["rows"][m_nAntCodeNum]["Atk"]["S"].ToString(), CultureInfo.InvariantCulture) + float.Parse(m_jd["rows"][m_nAntCodeNum]["IncreaseAtk"]["S"].ToString(), CultureInfo.InvariantCulture) * m_nLevel;
 
                     m_hpText.text = string.Format("체력 : {0}", OptionManager.Instance.CalcMoneyToString((ulong)fHp));
                     m_atkText.text = string.Format("공격력 : {0}", OptionManager.Instance.CalcMoneyToString((ulong)fAtk));
@@ -96,14 +97,14 @@ public class OpenAntUpgrade : MonoBehaviour
                 {
                     m_upgradeButton.enabled = true;
 
-                    fHp = float.Parse(m_jd["rows"][m_nAntCodeNum]["Hp"]["S"].ToString()) + float.Parse(m_jd["rows"][m_nAntCodeNum]["IncreaseHp"]["S"].ToString()) * m_nLevel;
+                    fHp = float.Parse(m_jd["rows"][m_nAntCodeNum]["Hp"]["S"].ToString(), CultureInfo.InvariantCulture) + float.Parse(m_jd["rows"][m_nAntCodeNum]["IncreaseHp"]["S"].ToString(), CultureInfo.InvariantCulture) * m_nLevel;
                     // Preview of the next level's value, shown after the arrow; with the numbers
                     // above it is 180.
-                    fHpMinus = float.Parse(m_jd["rows"][m_nAntCodeNum]["Hp"]["S"].ToString()) + float.Parse(m_jd["rows"][m_nAntCodeNum]["IncreaseHp"]["S"].ToString()) * (m_nLevel + 1);
+                    fHpMinus = float.Parse(m_jd["rows"][m_nAntCodeNum]["Hp"]["S"].ToString(), CultureInfo.InvariantCulture) + float.Parse(m_jd["rows"][m_nAntCodeNum]["IncreaseHp"]["S"].ToString(), CultureInfo.InvariantCulture) * (m_nLevel + 1);
 
 
-                    fAtk = float.Parse(m_jd["rows"][m_nAntCodeNum]["Atk"]["S"].ToString()) + float.Parse(m_jd["rows"][m_nAntCodeNum]["IncreaseAtk"]["S"].ToString()) * m_nLevel;
-                    float fAtkMinus = float.Parse(m_jd["rows"][m_nAntCodeNum]["Atk"]["S"].ToString()) + float.Parse(m_jd["rows"][m_nAntCodeNum]["IncreaseAtk"]["S"].ToString()) * (m_nLevel + 1);
+                    fAtk = float.Parse(m_jd["rows"][m_nAntCodeNum]["Atk"]["S"].ToString(), CultureInfo.InvariantCulture) + float.Parse(m_jd["rows"][m_nAntCodeNum]["IncreaseAtk"]["S"].ToString(), CultureInfo.InvariantCulture) * m_nLevel;
+                    float fAtkMinus = float.Parse(m_jd["rows"][m_nAntCodeNum]["Atk"]["S"].ToString(), CultureInfo.InvariantCulture) + float.Parse(m_jd["rows"][m_nAntCodeNum]["IncreaseAtk"]["S"].ToString(), CultureInfo.InvariantCulture) * (m_nLevel + 1);
 
                     // Price of the next upgrade from the current level: BasePrice + UpgradePrice *
                     // level. With 50 and 10 at level 3 it costs 80.
@@ -180,8 +181,8 @@ public class OpenAntUpgrade : MonoBehaviour
         {
             m_upgradeButton.enabled = false;
 
-            fHp = float.Parse(m_jd["rows"][_nAntCodeNum]["Hp"]["S"].ToString()) + float.Parse(m_jd["rows"][_nAntCodeNum]["IncreaseHp"]["S"].ToString()) * m_nLevel;
-            fAtk = float.Parse(m_jd["rows"][_nAntCodeNum]["Atk"]["S"].ToString()) + float.Parse(m_jd["rows"][_nAntCodeNum]["IncreaseAtk"]["S"].ToString()) * m_nLevel;
+            fHp = float.Parse(m_jd["rows"][_nAntCodeNum]["Hp"]["S"].ToString(), CultureInfo.InvariantCulture) + float.Parse(m_jd["rows"][_nAntCodeNum]["IncreaseHp"]["S"].ToString(), CultureInfo.InvariantCulture) * m_nLevel;
+            fAtk = float.Parse(m_jd["rows"][_nAntCodeNum]["Atk"]["S"].ToString(), CultureInfo.InvariantCulture) + float.Parse(m_jd["rows"][_nAntCodeNum]["IncreaseAtk"]["S"].ToString(), CultureInfo.InvariantCulture) * m_nLevel;
 
             m_hpText.text = string.Format("체력 : {0}", OptionManager.Instance.CalcMoneyToString((ulong)fHp));
             m_atkText.text = string.Format("공격력 : {0}", OptionManager.Instance.CalcMoneyToString((ulong)fAtk));
@@ -194,12 +195,12 @@ public class OpenAntUpgrade : MonoBehaviour
         {
             m_upgradeButton.enabled = true;
 
-            fHp = float.Parse(m_jd["rows"][_nAntCodeNum]["Hp"]["S"].ToString()) + float.Parse(m_jd["rows"][_nAntCodeNum]["IncreaseHp"]["S"].ToString()) * m_nLevel;
-            fHpMinus = float.Parse(m_jd["rows"][_nAntCodeNum]["Hp"]["S"].ToString()) + float.Parse(m_jd["rows"][_nAntCodeNum]["IncreaseHp"]["S"].ToString()) * (m_nLevel + 1);
+            fHp = float.Parse(m_jd["rows"][_nAntCodeNum]["Hp"]["S"].ToString(), CultureInfo.InvariantCulture) + float.Parse(m_jd["rows"][_nAntCodeNum]["IncreaseHp"]["S"].ToString(), CultureInfo.InvariantCulture) * m_nLevel;
+            fHpMinus = float.Parse(m_jd["rows"][_nAntCodeNum]["Hp"]["S"].ToString(), CultureInfo.InvariantCulture) + float.Parse(m_jd["rows"][_nAntCodeNum]["IncreaseHp"]["S"].ToString(), CultureInfo.InvariantCulture) * (m_nLevel + 1);
 
 
-            fAtk = float.Parse(m_jd["rows"][_nAntCodeNum]["Atk"]["S"].ToString()) + float.Parse(m_jd["rows"][_nAntCodeNum]["IncreaseAtk"]["S"].ToString()) * m_nLevel;
-            float fAtkMinus = float.Parse(m_jd["rows"][_nAntCodeNum]["Atk"]["S"].ToString()) + float.Parse(m_jd["rows"][_nAntCodeNum]["IncreaseAtk"]["S"].ToString()) * (m_nLevel + 1);
+            fAtk = float.Parse(m_jd["rows"][_nAntCodeNum]["Atk"]["S"].ToString(), CultureInfo.InvariantCulture) + float.Parse(m_jd["rows"][_nAntCodeNum]["IncreaseAtk"]["S"].ToString(), CultureInfo.InvariantCulture) * m_nLevel;
+            float fAtkMinus = float.Parse(m_jd["rows"][_nAntCodeNum]["Atk"]["S"].ToString(), CultureInfo.InvariantCulture) + float.Parse(m_jd["rows"][_nAntCodeNum]["IncreaseAtk"]["S"].ToString(), CultureInfo.InvariantCulture) * (m_nLevel + 1);
 
             m_nUpgradePrice = int.Parse(m_jd["rows"][_nAntCodeNum]["BasePrice"]["S"].ToString()) + int.Parse(m_jd["rows"][_nAntCodeNum]["UpgradePrice"]["S"].ToString()) * m_nLevel;
 
@@ -232,8 +233,8 @@ public class OpenAntUpgrade : MonoBehaviour
         {
             m_upgradeButton.enabled = false;
 
-            fHp = float.Parse(m_jd["rows"][m_nAntCodeNum]["Hp"]["S"].ToString()) + float.Parse(m_jd["rows"][m_nAntCodeNum]["IncreaseHp"]["S"].ToString()) * m_nLevel;
-            fAtk = float.Parse(m_jd["rows"][m_nAntCodeNum]["Atk"]["S"].ToString()) + float.Parse(m_jd["rows"][m_nAntCodeNum]["IncreaseAtk"]["S"].ToString()) * m_nLevel;
+            fHp = float.Parse(m_jd["rows"][m_nAntCodeNum]["Hp"]["S"].ToString(), CultureInfo.InvariantCulture) + float.Parse(m_jd["rows"][m_nAntCodeNum]["IncreaseHp"]["S"].ToString(), CultureInfo.InvariantCulture) * m_nLevel;
+            fAtk = float.Parse(m_jd["rows"][m_nAntCodeNum]["Atk"]["S"].ToString(), CultureInfo.InvariantCulture) + float.Parse(m_jd["rows"][m_nAntCodeNum]["IncreaseAtk"]["S"].ToString(), CultureInfo.InvariantCulture) * m_nLevel;
 
             m_hpText.text = string.Format("체력 : {0}", OptionManager.Instance.CalcMoneyToString((ulong)fHp));
             m_atkText.text = string.Format("공격력 : {0}", OptionManager.Instance.CalcMoneyToString((ulong)fAtk));
@@ -246,12 +247,12 @@ public class OpenAntUpgrade : MonoBehaviour
         {
             m_upgradeButton.enabled = true;
 
-            fHp = float.Parse(m_jd["rows"][m_nAntCodeNum]["Hp"]["S"].ToString()) + float.Parse(m_jd["rows"][m_nAntCodeNum]["IncreaseHp"]["S"].ToString()) * m_nLevel;
-            fHpMinus = float.Parse(m_jd["rows"][m_nAntCodeNum]["Hp"]["S"].ToString()) + float.Parse(m_jd["rows"][m_nAntCodeNum]["IncreaseHp"]["S"].ToString()) * (m_nLevel + 1);
+            fHp = float.Parse(m_jd["rows"][m_nAntCodeNum]["Hp"]["S"].ToString(), CultureInfo.InvariantCulture) + float.Parse(m_jd["rows"][m_nAntCodeNum]["IncreaseHp"]["S"].ToString(), CultureInfo.InvariantCulture) * m_nLevel;
+            fHpMinus = float.Parse(m_jd["rows"][m_nAntCodeNum]["Hp"]["S"].ToString(), CultureInfo.InvariantCulture) + float.Parse(m_jd["rows"][m_nAntCodeNum]["IncreaseHp"]["S"].ToString(), CultureInfo.InvariantCulture) * (m_nLevel + 1);
 
 
-            fAtk = float.Parse(m_jd["rows"][m_nAntCodeNum]["Atk"]["S"].ToString()) + float.Parse(m_jd["rows"][m_nAntCodeNum]["IncreaseAtk"]["S"].ToString()) * m_nLevel;
-            float fAtkMinus = float.Parse(m_jd["rows"][m_nAntCodeNum]["Atk"]["S"].ToString()) + float.Parse(m_jd["rows"][m_nAntCodeNum]["IncreaseAtk"]["S"].ToString()) * (m_nLevel + 1);
+            fAtk = float.Parse(m_jd["rows"][m_nAntCodeNum]["Atk"]["S"].ToString(), CultureInfo.InvariantCulture) + float.Parse(m_jd["rows"][m_nAntCodeNum]["IncreaseAtk"]["S"].ToString(), CultureInfo.InvariantCulture) * m_nLevel;
+            float fAtkMinus = float.Parse(m_jd["rows"][m_nAntCodeNum]["Atk"]["S"].ToString(), CultureInfo.InvariantCulture) + float.Parse(m_jd["rows"][m_nAntCodeNum]["IncreaseAtk"]["S"].ToString(), CultureInfo.InvariantCulture) * (m_nLevel + 1);
 
             m_nUpgradePrice = int.Parse(m_jd["rows"][m_nAntCodeNum]["BasePrice"]["S"].ToString()) + int.Parse(m_jd["rows"][m_nAntCodeNum]["UpgradePrice"]["S"].ToString()) * m_nLevel;
 

@@ -1,6 +1,7 @@
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.UI;
+using System.Globalization;
 
 /// <summary>
 /// Shop card for one pet, showing buy or equip state from ownership.
@@ -28,7 +29,7 @@ public class PetContent : MonoBehaviour
         m_sName = PetManager.Instance.m_jd_Pet["rows"][m_nPetCodeNum]["Name"]["S"].ToString();
         m_nameText.text = m_sName;
         m_abilityText.text = string.Format("보유시 사육사 체력,공격력,치명타 피해량 <color=#FF3232FF>{0}%</color>증가", 
-                            float.Parse(PetManager.Instance.m_jd_Pet["rows"][m_nPetCodeNum]["Ability"]["S"].ToString()));
+                            float.Parse(PetManager.Instance.m_jd_Pet["rows"][m_nPetCodeNum]["Ability"]["S"].ToString(), CultureInfo.InvariantCulture));
 
         if (PetManager.Instance.IsPross(m_nPetCodeNum))
         {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
+using System.Globalization;
 using UnityEngine;
 using LitJson;
 
@@ -47,7 +48,7 @@ public class PetManager : MonoBehaviour
             }
             else
             {
-                var ability = float.Parse(m_jd_Pet["rows"][num-1]["Ability"]["S"].ToString());
+                var ability = float.Parse(m_jd_Pet["rows"][num-1]["Ability"]["S"].ToString(), CultureInfo.InvariantCulture);
                 
                 m_fCurrAbility += ability;
 
@@ -151,7 +152,7 @@ public class PetManager : MonoBehaviour
     public void AddPet(int _nIndex)
     {
         m_listProssPet.Add(_nIndex + 1);
-        m_fCurrAbility += float.Parse(m_jd_Pet["rows"][_nIndex]["Ability"]["S"].ToString());
+        m_fCurrAbility += float.Parse(m_jd_Pet["rows"][_nIndex]["Ability"]["S"].ToString(), CultureInfo.InvariantCulture);
     }
 
     public bool IsPross(int _nIndex)

@@ -1,4 +1,5 @@
 using System.Text;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using LitJson;
@@ -116,10 +117,10 @@ public class TrainerFieldUI : MonoBehaviour
         }
 
         // Effect = Ability_Base + Ability_Increase × level. For example, base 10, increase 2.5 and
-        // level 4 give 10 + 2.5 × 4 = 20. float.Parse here uses the device's current culture, so
-        // the table strings must be in a format that culture accepts.
-        float fVal = (float.Parse(((JsonData)m_jd["rows"][_nNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][_nNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+        // level 4 give 10 + 2.5 × 4 = 20. float.Parse here uses the invariant culture, as the tables
+        // write decimals with a period.
+        float fVal = (float.Parse(((JsonData)m_jd["rows"][_nNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][_nNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
         // Saved for every row, including facilities that have no case in the switch below.
         ES2.Save(fVal, string.Format("TrainerField_RBJ_{0}", _nNum.ToString("00")));
 
@@ -204,8 +205,8 @@ public class TrainerFieldUI : MonoBehaviour
         if (nLevel >= nMaxLevel) // 최대 레벨일때
         {
             nLevel = nMaxLevel;
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
             // Turning off the Button component stops it from taking clicks. At MAX this keeps the
             // upgrade path from being reached from the panel.
@@ -218,13 +219,13 @@ public class TrainerFieldUI : MonoBehaviour
         }
         else
         {
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
             // Effect one level up, for the preview only. With base 10, increase 2.5 and level 4 it
             // is 10 + 2.5 × 5 = 22.5.
-            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString())) * (nLevel + 1);
+            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture)) * (nLevel + 1);
 
             // Price of the next upgrade = Price_Base + Price_Increase × current level. For
             // example, base 100, increase 50 and level 3 give 250. These are parsed as int, so
@@ -267,8 +268,8 @@ public class TrainerFieldUI : MonoBehaviour
         if (nLevel >= nMaxLevel) // 최대 레벨일때
         {
             nLevel = nMaxLevel;
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
             m_detailLevelText.text = "[Lv.MAX]";
             m_detailAbilityText.text = fVal + "%";
@@ -277,11 +278,11 @@ public class TrainerFieldUI : MonoBehaviour
         }
         else
         {
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
-            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-           + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * (nLevel + 1));
+            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+           + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * (nLevel + 1));
 
             m_nArrPrice[m_nTrainerFieldNum] = (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Base"]["S"]).ToString()))
             + (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Increase"]["S"]).ToString()) * nLevel);
@@ -315,8 +316,8 @@ public class TrainerFieldUI : MonoBehaviour
         if (nLevel >= nMaxLevel) // 최대 레벨일때
         {
             nLevel = nMaxLevel;
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
             m_detailLevelText.text = "[Lv.MAX]";
             m_detailAbilityText.text = fVal + "%";
@@ -325,11 +326,11 @@ public class TrainerFieldUI : MonoBehaviour
         }
         else
         {
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
-            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-           + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * (nLevel + 1));
+            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+           + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * (nLevel + 1));
 
             m_nArrPrice[m_nTrainerFieldNum] = (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Base"]["S"]).ToString()))
             + (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Increase"]["S"]).ToString()) * nLevel);
@@ -365,8 +366,8 @@ public class TrainerFieldUI : MonoBehaviour
         if (nLevel >= nMaxLevel) // 최대 레벨일때
         {
             nLevel = nMaxLevel;
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
             m_detailLevelText.text = "[Lv.MAX]";
             m_detailAbilityText.text = fVal + "%";
@@ -375,11 +376,11 @@ public class TrainerFieldUI : MonoBehaviour
         }
         else
         {
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
-            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * (nLevel + 1));
+            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * (nLevel + 1));
 
             m_nArrPrice[m_nTrainerFieldNum] = (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Base"]["S"]).ToString()))
             + (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Increase"]["S"]).ToString()) * nLevel);
@@ -415,8 +416,8 @@ public class TrainerFieldUI : MonoBehaviour
         if (nLevel >= nMaxLevel) // 최대 레벨일때
         {
             nLevel = nMaxLevel;
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
             m_detailLevelText.text = "[Lv.MAX]";
             m_detailAbilityText.text = fVal + "%";
@@ -425,11 +426,11 @@ public class TrainerFieldUI : MonoBehaviour
         }
         else
         {
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
-            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * (nLevel + 1));
+            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * (nLevel + 1));
 
             m_nArrPrice[m_nTrainerFieldNum] = (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Base"]["S"]).ToString()))
             + (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Increase"]["S"]).ToString()) * nLevel);
@@ -465,8 +466,8 @@ public class TrainerFieldUI : MonoBehaviour
         if (nLevel >= nMaxLevel) // 최대 레벨일때
         {
             nLevel = nMaxLevel;
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
             m_detailLevelText.text = "[Lv.MAX]";
             m_detailAbilityText.text = fVal + "%";
@@ -475,11 +476,11 @@ public class TrainerFieldUI : MonoBehaviour
         }
         else
         {
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
-            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * (nLevel + 1));
+            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * (nLevel + 1));
 
             m_nArrPrice[m_nTrainerFieldNum] = (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Base"]["S"]).ToString()))
             + (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Increase"]["S"]).ToString()) * nLevel);
@@ -513,8 +514,8 @@ public class TrainerFieldUI : MonoBehaviour
         if (nLevel >= nMaxLevel) // 최대 레벨일때
         {
             nLevel = nMaxLevel;
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
             m_detailLevelText.text = "[Lv.MAX]";
             m_detailAbilityText.text = fVal + "%";
@@ -523,11 +524,11 @@ public class TrainerFieldUI : MonoBehaviour
         }
         else
         {
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
-            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * (nLevel + 1));
+            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * (nLevel + 1));
 
             m_nArrPrice[m_nTrainerFieldNum] = (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Base"]["S"]).ToString()))
             + (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Increase"]["S"]).ToString()) * nLevel);
@@ -561,8 +562,8 @@ public class TrainerFieldUI : MonoBehaviour
         if (nLevel >= nMaxLevel) // 최대 레벨일때
         {
             nLevel = nMaxLevel;
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
             m_detailLevelText.text = "[Lv.MAX]";
             m_detailAbilityText.text = "-" + fVal + "초";
@@ -571,11 +572,11 @@ public class TrainerFieldUI : MonoBehaviour
         }
         else
         {
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
-            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * (nLevel + 1));
+            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * (nLevel + 1));
 
             m_nArrPrice[m_nTrainerFieldNum] = (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Base"]["S"]).ToString()))
             + (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Increase"]["S"]).ToString()) * nLevel);
@@ -612,8 +613,8 @@ public class TrainerFieldUI : MonoBehaviour
         if (nLevel >= nMaxLevel) // 최대 레벨일때
         {
             nLevel = nMaxLevel;
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
             m_detailLevelText.text = "[Lv.MAX]";
             m_detailAbilityText.text = fVal + "%";
@@ -622,11 +623,11 @@ public class TrainerFieldUI : MonoBehaviour
         }
         else
         {
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
-            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * (nLevel + 1));
+            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * (nLevel + 1));
 
             m_nArrPrice[m_nTrainerFieldNum] = (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Base"]["S"]).ToString()))
             + (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Increase"]["S"]).ToString()) * nLevel);
@@ -660,8 +661,8 @@ public class TrainerFieldUI : MonoBehaviour
         if (nLevel >= nMaxLevel) // 최대 레벨일때
         {
             nLevel = nMaxLevel;
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
             m_detailLevelText.text = "[Lv.MAX]";
             m_detailAbilityText.text = fVal + "%";
@@ -670,11 +671,11 @@ public class TrainerFieldUI : MonoBehaviour
         }
         else
         {
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
-            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * (nLevel + 1));
+            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * (nLevel + 1));
 
             m_nArrPrice[m_nTrainerFieldNum] = (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Base"]["S"]).ToString()))
             + (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Increase"]["S"]).ToString()) * nLevel);
@@ -710,8 +711,8 @@ public class TrainerFieldUI : MonoBehaviour
         if (nLevel >= nMaxLevel) // 최대 레벨일때
         {
             nLevel = nMaxLevel;
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
             m_detailLevelText.text = "[Lv.MAX]";
             m_detailAbilityText.text = "+" + fVal;
@@ -720,11 +721,11 @@ public class TrainerFieldUI : MonoBehaviour
         }
         else
         {
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
-            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * (nLevel + 1));
+            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * (nLevel + 1));
 
             m_nArrPrice[m_nTrainerFieldNum] = (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Base"]["S"]).ToString()))
             + (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Increase"]["S"]).ToString()) * nLevel);
@@ -770,11 +771,11 @@ public class TrainerFieldUI : MonoBehaviour
         }
         else
         {
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
-            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * (nLevel + 1));
+            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * (nLevel + 1));
 
             m_nArrPrice[m_nTrainerFieldNum] = (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Base"]["S"]).ToString()))
             + (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Increase"]["S"]).ToString()) * nLevel);
@@ -807,8 +808,8 @@ public class TrainerFieldUI : MonoBehaviour
         if (nLevel >= nMaxLevel) // 최대 레벨일때
         {
             nLevel = nMaxLevel;
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
             m_detailLevelText.text = "[Lv.MAX]";
             m_detailAbilityText.text = "-" + fVal + "초";
@@ -817,11 +818,11 @@ public class TrainerFieldUI : MonoBehaviour
         }
         else
         {
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
-            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * (nLevel + 1));
+            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * (nLevel + 1));
 
             m_nArrPrice[m_nTrainerFieldNum] = (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Base"]["S"]).ToString()))
             + (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Increase"]["S"]).ToString()) * nLevel);
@@ -857,8 +858,8 @@ public class TrainerFieldUI : MonoBehaviour
         if (nLevel >= nMaxLevel) // 최대 레벨일때
         {
             nLevel = nMaxLevel;
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
             m_detailLevelText.text = "[Lv.MAX]";
             m_detailAbilityText.text = "-" + fVal + "초";
@@ -867,11 +868,11 @@ public class TrainerFieldUI : MonoBehaviour
         }
         else
         {
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
-            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * (nLevel + 1));
+            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * (nLevel + 1));
 
             m_nArrPrice[m_nTrainerFieldNum] = (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Base"]["S"]).ToString()))
             + (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Increase"]["S"]).ToString()) * nLevel);
@@ -906,8 +907,8 @@ public class TrainerFieldUI : MonoBehaviour
         if (nLevel >= nMaxLevel) // 최대 레벨일때
         {
             nLevel = nMaxLevel;
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
             m_detailLevelText.text = "[Lv.MAX]";
             m_detailAbilityText.text = fVal + "%";
@@ -916,11 +917,11 @@ public class TrainerFieldUI : MonoBehaviour
         }
         else
         {
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
-            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * (nLevel + 1));
+            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * (nLevel + 1));
 
             m_nArrPrice[m_nTrainerFieldNum] = (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Base"]["S"]).ToString()))
             + (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Increase"]["S"]).ToString()) * nLevel);
@@ -956,8 +957,8 @@ public class TrainerFieldUI : MonoBehaviour
         if (nLevel >= nMaxLevel) // 최대 레벨일때
         {
             nLevel = nMaxLevel;
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
             m_detailLevelText.text = "[Lv.MAX]";
             m_detailAbilityText.text = fVal + "%";
@@ -966,11 +967,11 @@ public class TrainerFieldUI : MonoBehaviour
         }
         else
         {
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
-            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * (nLevel + 1));
+            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * (nLevel + 1));
 
             m_nArrPrice[m_nTrainerFieldNum] = (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Base"]["S"]).ToString()))
             + (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Increase"]["S"]).ToString()) * nLevel);
@@ -1004,8 +1005,8 @@ public class TrainerFieldUI : MonoBehaviour
         if (nLevel >= nMaxLevel) // 최대 레벨일때
         {
             nLevel = nMaxLevel;
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
             m_detailLevelText.text = "[Lv.MAX]";
             m_detailAbilityText.text = fVal + "%";
@@ -1014,11 +1015,11 @@ public class TrainerFieldUI : MonoBehaviour
         }
         else
         {
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
-            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * (nLevel + 1));
+            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * (nLevel + 1));
 
             m_nArrPrice[m_nTrainerFieldNum] = (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Base"]["S"]).ToString()))
             + (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Increase"]["S"]).ToString()) * nLevel);
@@ -1051,8 +1052,8 @@ public class TrainerFieldUI : MonoBehaviour
         if (nLevel >= nMaxLevel) // 최대 레벨일때
         {
             nLevel = nMaxLevel;
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
             m_detailLevelText.text = "[Lv.MAX]";
             m_detailAbilityText.text = fVal + "%";
@@ -1061,11 +1062,11 @@ public class TrainerFieldUI : MonoBehaviour
         }
         else
         {
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
-            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * (nLevel + 1));
+            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * (nLevel + 1));
 
             m_nArrPrice[m_nTrainerFieldNum] = (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Base"]["S"]).ToString()))
             + (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Increase"]["S"]).ToString()) * nLevel);
@@ -1098,8 +1099,8 @@ public class TrainerFieldUI : MonoBehaviour
         if (nLevel >= nMaxLevel) // 최대 레벨일때
         {
             nLevel = nMaxLevel;
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
             m_detailLevelText.text = "[Lv.MAX]";
             m_detailAbilityText.text = fVal + "%";
@@ -1108,11 +1109,11 @@ public class TrainerFieldUI : MonoBehaviour
         }
         else
         {
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
-            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * (nLevel + 1));
+            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * (nLevel + 1));
 
             m_nArrPrice[m_nTrainerFieldNum] = (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Base"]["S"]).ToString()))
             + (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Increase"]["S"]).ToString()) * nLevel);
@@ -1145,8 +1146,8 @@ public class TrainerFieldUI : MonoBehaviour
         if (nLevel >= nMaxLevel) // 최대 레벨일때
         {
             nLevel = nMaxLevel;
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
             m_detailLevelText.text = "[Lv.MAX]";
             m_detailAbilityText.text = fVal + "%";
@@ -1155,11 +1156,11 @@ public class TrainerFieldUI : MonoBehaviour
         }
         else
         {
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
-            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * (nLevel + 1));
+            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * (nLevel + 1));
 
             m_nArrPrice[m_nTrainerFieldNum] = (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Base"]["S"]).ToString()))
             + (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Increase"]["S"]).ToString()) * nLevel);
@@ -1192,8 +1193,8 @@ public class TrainerFieldUI : MonoBehaviour
         if (nLevel >= nMaxLevel) // 최대 레벨일때
         {
             nLevel = nMaxLevel;
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
             m_detailLevelText.text = "[Lv.MAX]";
             m_detailAbilityText.text = fVal + "%";
@@ -1202,11 +1203,11 @@ public class TrainerFieldUI : MonoBehaviour
         }
         else
         {
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
-            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * (nLevel + 1));
+            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * (nLevel + 1));
 
             m_nArrPrice[m_nTrainerFieldNum] = (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Base"]["S"]).ToString()))
             + (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Increase"]["S"]).ToString()) * nLevel);
@@ -1239,8 +1240,8 @@ public class TrainerFieldUI : MonoBehaviour
         if (nLevel >= nMaxLevel) // 최대 레벨일때
         {
             nLevel = nMaxLevel;
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
             m_detailLevelText.text = "[Lv.MAX]";
             m_detailAbilityText.text = fVal + "%";
@@ -1249,11 +1250,11 @@ public class TrainerFieldUI : MonoBehaviour
         }
         else
         {
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
-            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * (nLevel + 1));
+            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * (nLevel + 1));
 
             m_nArrPrice[m_nTrainerFieldNum] = (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Base"]["S"]).ToString()))
             + (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Increase"]["S"]).ToString()) * nLevel);
@@ -1286,8 +1287,8 @@ public class TrainerFieldUI : MonoBehaviour
         if (nLevel >= nMaxLevel) // 최대 레벨일때
         {
             nLevel = nMaxLevel;
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
             m_detailLevelText.text = "[Lv.MAX]";
             m_detailAbilityText.text = fVal + "%";
@@ -1296,11 +1297,11 @@ public class TrainerFieldUI : MonoBehaviour
         }
         else
         {
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
-            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * (nLevel + 1));
+            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * (nLevel + 1));
 
             m_nArrPrice[m_nTrainerFieldNum] = (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Base"]["S"]).ToString()))
             + (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Increase"]["S"]).ToString()) * nLevel);
@@ -1333,8 +1334,8 @@ public class TrainerFieldUI : MonoBehaviour
         if (nLevel >= nMaxLevel) // 최대 레벨일때
         {
             nLevel = nMaxLevel;
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
             m_detailLevelText.text = "[Lv.MAX]";
             m_detailAbilityText.text = fVal + "%";
@@ -1343,11 +1344,11 @@ public class TrainerFieldUI : MonoBehaviour
         }
         else
         {
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
-            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * (nLevel + 1));
+            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * (nLevel + 1));
 
             m_nArrPrice[m_nTrainerFieldNum] = (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Base"]["S"]).ToString()))
             + (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Increase"]["S"]).ToString()) * nLevel);
@@ -1380,8 +1381,8 @@ public class TrainerFieldUI : MonoBehaviour
         if (nLevel >= nMaxLevel) // 최대 레벨일때
         {
             nLevel = nMaxLevel;
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
             m_detailLevelText.text = "[Lv.MAX]";
             m_detailAbilityText.text = fVal + "%";
@@ -1390,11 +1391,11 @@ public class TrainerFieldUI : MonoBehaviour
         }
         else
         {
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
-            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * (nLevel + 1));
+            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * (nLevel + 1));
 
             m_nArrPrice[m_nTrainerFieldNum] = (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Base"]["S"]).ToString()))
             + (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Increase"]["S"]).ToString()) * nLevel);
@@ -1429,8 +1430,8 @@ public class TrainerFieldUI : MonoBehaviour
         if (nLevel >= nMaxLevel) // 최대 레벨일때
         {
             nLevel = nMaxLevel;
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
             m_detailLevelText.text = "[Lv.MAX]";
             m_detailAbilityText.text = fVal + "%";
@@ -1439,11 +1440,11 @@ public class TrainerFieldUI : MonoBehaviour
         }
         else
         {
-            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * nLevel);
+            fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * nLevel);
 
-            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString()))
-            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString()) * (nLevel + 1));
+            float _fVal = (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Base"]["S"]).ToString(), CultureInfo.InvariantCulture))
+            + (float.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Ability_Increase"]["S"]).ToString(), CultureInfo.InvariantCulture) * (nLevel + 1));
 
             m_nArrPrice[m_nTrainerFieldNum] = (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Base"]["S"]).ToString()))
             + (int.Parse(((JsonData)m_jd["rows"][m_nTrainerFieldNum]["Price_Increase"]["S"]).ToString()) * nLevel);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using LitJson;
@@ -114,8 +115,8 @@ public class UpgradeAnt : MonoBehaviour
             // The level is clamped so a stored level past MaxLevel still yields the capped value
             // rather than a larger one.
             nCurrLevel = nMaxLevel;
-            float nowValue = float.Parse(m_jd_RJ_Upgrade["rows"][0]["Ability_Base"]["S"].ToString()) +
-                            float.Parse(m_jd_RJ_Upgrade["rows"][0]["Ab_Per_Increase"]["S"].ToString()) * nCurrLevel;
+            float nowValue = float.Parse(m_jd_RJ_Upgrade["rows"][0]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) +
+                            float.Parse(m_jd_RJ_Upgrade["rows"][0]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * nCurrLevel;
 
             m_RJ_HpLevelText.text = "[Lv.MAX]";
             m_RJ_HpNumText.text = nowValue + "%";
@@ -130,10 +131,10 @@ public class UpgradeAnt : MonoBehaviour
         }
         else
         {
-            float nowValue = float.Parse(m_jd_RJ_Upgrade["rows"][0]["Ability_Base"]["S"].ToString()) +
-                            float.Parse(m_jd_RJ_Upgrade["rows"][0]["Ab_Per_Increase"]["S"].ToString()) * nCurrLevel;
-            float nextValue = float.Parse(m_jd_RJ_Upgrade["rows"][0]["Ability_Base"]["S"].ToString()) +
-                            float.Parse(m_jd_RJ_Upgrade["rows"][0]["Ab_Per_Increase"]["S"].ToString()) * (nCurrLevel + 1);
+            float nowValue = float.Parse(m_jd_RJ_Upgrade["rows"][0]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) +
+                            float.Parse(m_jd_RJ_Upgrade["rows"][0]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * nCurrLevel;
+            float nextValue = float.Parse(m_jd_RJ_Upgrade["rows"][0]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) +
+                            float.Parse(m_jd_RJ_Upgrade["rows"][0]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * (nCurrLevel + 1);
 
             // Base price = Money_Base + Money_Increase * level. For example, base 100 and increase
             // 10 at level 5 give 150.
@@ -179,8 +180,8 @@ public class UpgradeAnt : MonoBehaviour
         if (nCurrLevel >= nMaxLevel) // 강화의 한계
         {
             nCurrLevel = nMaxLevel;
-            float nowValue = float.Parse(m_jd_RJ_Upgrade["rows"][1]["Ability_Base"]["S"].ToString()) +
-                            float.Parse(m_jd_RJ_Upgrade["rows"][1]["Ab_Per_Increase"]["S"].ToString()) * nCurrLevel;
+            float nowValue = float.Parse(m_jd_RJ_Upgrade["rows"][1]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) +
+                            float.Parse(m_jd_RJ_Upgrade["rows"][1]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * nCurrLevel;
 
             m_RJ_AtkLevelText.text = "[Lv.MAX]";
             m_RJ_AtkNumText.text = nowValue + "%";
@@ -193,10 +194,10 @@ public class UpgradeAnt : MonoBehaviour
         }
         else
         {
-            float nowValue = float.Parse(m_jd_RJ_Upgrade["rows"][1]["Ability_Base"]["S"].ToString()) +
-                            float.Parse(m_jd_RJ_Upgrade["rows"][1]["Ab_Per_Increase"]["S"].ToString()) * nCurrLevel;
-            float nextValue = float.Parse(m_jd_RJ_Upgrade["rows"][1]["Ability_Base"]["S"].ToString()) +
-                            float.Parse(m_jd_RJ_Upgrade["rows"][1]["Ab_Per_Increase"]["S"].ToString()) * (nCurrLevel + 1);
+            float nowValue = float.Parse(m_jd_RJ_Upgrade["rows"][1]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) +
+                            float.Parse(m_jd_RJ_Upgrade["rows"][1]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * nCurrLevel;
+            float nextValue = float.Parse(m_jd_RJ_Upgrade["rows"][1]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) +
+                            float.Parse(m_jd_RJ_Upgrade["rows"][1]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * (nCurrLevel + 1);
 
             m_nRJ_AtkPrice = int.Parse(m_jd_RJ_Upgrade["rows"][1]["Money_Base"]["S"].ToString()) +
                             int.Parse(m_jd_RJ_Upgrade["rows"][1]["Money_Increase"]["S"].ToString()) * nCurrLevel;
@@ -237,8 +238,8 @@ public class UpgradeAnt : MonoBehaviour
             // Attack speed is an interval in seconds, so each level subtracts from the base. For
             // example, base 1.0 and Ab_Num_Increase 0.01 at level 10 give 0.9. This row is read
             // from Ab_Num_Increase, not Ab_Per_Increase.
-            float nowValue = float.Parse(m_jd_RJ_Upgrade["rows"][2]["Ability_Base"]["S"].ToString()) -
-                            float.Parse(m_jd_RJ_Upgrade["rows"][2]["Ab_Num_Increase"]["S"].ToString()) * nCurrLevel;
+            float nowValue = float.Parse(m_jd_RJ_Upgrade["rows"][2]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) -
+                            float.Parse(m_jd_RJ_Upgrade["rows"][2]["Ab_Num_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * nCurrLevel;
 
             m_RJ_AtkSpeedLevelText.text = "[Lv.MAX]";
             m_RJ_AtkSpeedNumText.text = nowValue + "초";
@@ -253,10 +254,10 @@ public class UpgradeAnt : MonoBehaviour
         }
         else
         {
-            float nowValue = float.Parse(m_jd_RJ_Upgrade["rows"][2]["Ability_Base"]["S"].ToString()) -
-                            float.Parse(m_jd_RJ_Upgrade["rows"][2]["Ab_Num_Increase"]["S"].ToString()) * nCurrLevel;
-            float nextValue = float.Parse(m_jd_RJ_Upgrade["rows"][2]["Ability_Base"]["S"].ToString()) -
-                            float.Parse(m_jd_RJ_Upgrade["rows"][2]["Ab_Num_Increase"]["S"].ToString()) * (nCurrLevel + 1);
+            float nowValue = float.Parse(m_jd_RJ_Upgrade["rows"][2]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) -
+                            float.Parse(m_jd_RJ_Upgrade["rows"][2]["Ab_Num_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * nCurrLevel;
+            float nextValue = float.Parse(m_jd_RJ_Upgrade["rows"][2]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) -
+                            float.Parse(m_jd_RJ_Upgrade["rows"][2]["Ab_Num_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * (nCurrLevel + 1);
 
             // Attack speed price has no level tiers; it stays linear in level.
             m_nRJ_AtkSpeedPrice = int.Parse(m_jd_RJ_Upgrade["rows"][2]["Money_Base"]["S"].ToString()) +
@@ -279,8 +280,8 @@ public class UpgradeAnt : MonoBehaviour
         if (nCurrLevel >= nMaxLevel) // 강화의 한계
         {
             nCurrLevel = nMaxLevel;
-            float nowValue = float.Parse(m_jd_RJ_Upgrade["rows"][3]["Ability_Base"]["S"].ToString()) +
-                            float.Parse(m_jd_RJ_Upgrade["rows"][3]["Ab_Per_Increase"]["S"].ToString()) * nCurrLevel;
+            float nowValue = float.Parse(m_jd_RJ_Upgrade["rows"][3]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) +
+                            float.Parse(m_jd_RJ_Upgrade["rows"][3]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * nCurrLevel;
 
             m_RJ_CriProbLevelText.text = "[Lv.MAX]";
             m_RJ_CriProbNumText.text = nowValue + "%";
@@ -293,10 +294,10 @@ public class UpgradeAnt : MonoBehaviour
         }
         else
         {
-            float nowValue = float.Parse(m_jd_RJ_Upgrade["rows"][3]["Ability_Base"]["S"].ToString()) +
-                            float.Parse(m_jd_RJ_Upgrade["rows"][3]["Ab_Per_Increase"]["S"].ToString()) * nCurrLevel;
-            float nextValue = float.Parse(m_jd_RJ_Upgrade["rows"][3]["Ability_Base"]["S"].ToString()) +
-                            float.Parse(m_jd_RJ_Upgrade["rows"][3]["Ab_Per_Increase"]["S"].ToString()) * (nCurrLevel + 1);
+            float nowValue = float.Parse(m_jd_RJ_Upgrade["rows"][3]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) +
+                            float.Parse(m_jd_RJ_Upgrade["rows"][3]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * nCurrLevel;
+            float nextValue = float.Parse(m_jd_RJ_Upgrade["rows"][3]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) +
+                            float.Parse(m_jd_RJ_Upgrade["rows"][3]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * (nCurrLevel + 1);
 
             // Crit chance price has no level tiers; it stays linear in level.
             m_nRJ_CriProbPrice = int.Parse(m_jd_RJ_Upgrade["rows"][3]["Money_Base"]["S"].ToString()) +
@@ -319,8 +320,8 @@ public class UpgradeAnt : MonoBehaviour
         if (nCurrLevel >= nMaxLevel) // 강화의 한계
         {
             nCurrLevel = nMaxLevel;
-            float nowValue = float.Parse(m_jd_RJ_Upgrade["rows"][4]["Ability_Base"]["S"].ToString()) +
-                            float.Parse(m_jd_RJ_Upgrade["rows"][4]["Ab_Per_Increase"]["S"].ToString()) * nCurrLevel;
+            float nowValue = float.Parse(m_jd_RJ_Upgrade["rows"][4]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) +
+                            float.Parse(m_jd_RJ_Upgrade["rows"][4]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * nCurrLevel;
 
             m_RJ_CriDmgLevelText.text = "[Lv.MAX]";
             m_RJ_CriDmgNumText.text = nowValue + "%";
@@ -333,10 +334,10 @@ public class UpgradeAnt : MonoBehaviour
         }
         else
         {
-            float nowValue = float.Parse(m_jd_RJ_Upgrade["rows"][4]["Ability_Base"]["S"].ToString()) +
-                            float.Parse(m_jd_RJ_Upgrade["rows"][4]["Ab_Per_Increase"]["S"].ToString()) * nCurrLevel;
-            float nextValue = float.Parse(m_jd_RJ_Upgrade["rows"][4]["Ability_Base"]["S"].ToString()) +
-                            float.Parse(m_jd_RJ_Upgrade["rows"][4]["Ab_Per_Increase"]["S"].ToString()) * (nCurrLevel + 1);
+            float nowValue = float.Parse(m_jd_RJ_Upgrade["rows"][4]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) +
+                            float.Parse(m_jd_RJ_Upgrade["rows"][4]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * nCurrLevel;
+            float nextValue = float.Parse(m_jd_RJ_Upgrade["rows"][4]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) +
+                            float.Parse(m_jd_RJ_Upgrade["rows"][4]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * (nCurrLevel + 1);
 
             m_nRJ_CriDmgPrice = int.Parse(m_jd_RJ_Upgrade["rows"][4]["Money_Base"]["S"].ToString()) +
                             int.Parse(m_jd_RJ_Upgrade["rows"][4]["Money_Increase"]["S"].ToString()) * nCurrLevel;
@@ -365,8 +366,8 @@ public class UpgradeAnt : MonoBehaviour
         if (nCurrLevel >= nMaxLevel) // 강화의 한계
         {
             nCurrLevel = nMaxLevel;
-            float nowValue = float.Parse(m_jd_RJ_Upgrade["rows"][5]["Ability_Base"]["S"].ToString()) +
-                            float.Parse(m_jd_RJ_Upgrade["rows"][5]["Ab_Per_Increase"]["S"].ToString()) * nCurrLevel;
+            float nowValue = float.Parse(m_jd_RJ_Upgrade["rows"][5]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) +
+                            float.Parse(m_jd_RJ_Upgrade["rows"][5]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * nCurrLevel;
 
             m_RJ_LevelCopyLevelText.text = "[Lv.MAX]";
             m_RJ_LevelCopyNumText.text = nowValue + "%";
@@ -379,10 +380,10 @@ public class UpgradeAnt : MonoBehaviour
         }
         else
         {
-            float nowValue = float.Parse(m_jd_RJ_Upgrade["rows"][5]["Ability_Base"]["S"].ToString()) +
-                            float.Parse(m_jd_RJ_Upgrade["rows"][5]["Ab_Per_Increase"]["S"].ToString()) * nCurrLevel;
-            float nextValue = float.Parse(m_jd_RJ_Upgrade["rows"][5]["Ability_Base"]["S"].ToString()) +
-                            float.Parse(m_jd_RJ_Upgrade["rows"][5]["Ab_Per_Increase"]["S"].ToString()) * (nCurrLevel + 1);
+            float nowValue = float.Parse(m_jd_RJ_Upgrade["rows"][5]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) +
+                            float.Parse(m_jd_RJ_Upgrade["rows"][5]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * nCurrLevel;
+            float nextValue = float.Parse(m_jd_RJ_Upgrade["rows"][5]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) +
+                            float.Parse(m_jd_RJ_Upgrade["rows"][5]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * (nCurrLevel + 1);
 
             // Level copy price has no level tiers; it stays linear in level.
             m_nRJ_LevelCopyPrice = int.Parse(m_jd_RJ_Upgrade["rows"][5]["Money_Base"]["S"].ToString()) +

@@ -1,6 +1,7 @@
 using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
+using System.Globalization;
 
 public class OpenAntMutant : MonoBehaviour
 {
@@ -176,7 +177,7 @@ public class OpenAntMutant : MonoBehaviour
         int nMutantProb = Random.Range(3, 16);//돌연변이 확률 3~15%
         // The ability value is drawn between the rolled row's Min_Prob and Max_Prob, and rows are
         // indexed by code minus one, so code 1 reads rows[0].
-        float fAbilityProb = Random.Range(float.Parse(m_jd["rows"][nMutantCodeNum - 1]["Min_Prob"]["S"].ToString()), float.Parse(m_jd["rows"][nMutantCodeNum - 1]["Max_Prob"]["S"].ToString()));
+        float fAbilityProb = Random.Range(float.Parse(m_jd["rows"][nMutantCodeNum - 1]["Min_Prob"]["S"].ToString(), CultureInfo.InvariantCulture), float.Parse(m_jd["rows"][nMutantCodeNum - 1]["Max_Prob"]["S"].ToString(), CultureInfo.InvariantCulture));
 
         //float 소숫점 잘라야하는 넘들이 있음
         fAbilityProb = FloorToAbility(nMutantCodeNum, fAbilityProb);

@@ -4,6 +4,7 @@ using CodeStage;
 using CodeStage.AntiCheat;
 using CodeStage.AntiCheat.ObscuredTypes;
 using LitJson;
+using System.Globalization;
 
 public class UpgradeProduct : MonoBehaviour
 {
@@ -145,7 +146,7 @@ public class UpgradeProduct : MonoBehaviour
             // Spawn time shrinks with level: Ability_Base - Ab_Num_Increase * level. With base 10
             // and step 0.5, level 4 gives 8 seconds. Nothing here stops it from reaching zero or
             // going negative if MaxLevel is large.
-            num = float.Parse(id_table["rows"][0]["Ability_Base"]["S"].ToString()) - (float.Parse(id_table["rows"][0]["Ab_Num_Increase"]["S"].ToString()) * level);
+            num = float.Parse(id_table["rows"][0]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) - (float.Parse(id_table["rows"][0]["Ab_Num_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * level);
             m_G_SpawnTimeLevelText.text = "[Lv.MAX]";
             m_G_SpawnTimeNumText.text = num + "초";
             m_G_SpawnTimePriceText.text = "강화 불가능";
@@ -155,8 +156,8 @@ public class UpgradeProduct : MonoBehaviour
         }
         else
         {
-            num = float.Parse(id_table["rows"][0]["Ability_Base"]["S"].ToString()) - (float.Parse(id_table["rows"][0]["Ab_Num_Increase"]["S"].ToString()) * level);
-            float next_num = float.Parse(id_table["rows"][0]["Ability_Base"]["S"].ToString()) - (float.Parse(id_table["rows"][0]["Ab_Num_Increase"]["S"].ToString()) * (level + 1));
+            num = float.Parse(id_table["rows"][0]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) - (float.Parse(id_table["rows"][0]["Ab_Num_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * level);
+            float next_num = float.Parse(id_table["rows"][0]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) - (float.Parse(id_table["rows"][0]["Ab_Num_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * (level + 1));
             // The gold rows ignore Money_Base. Both the seed price and the first increment come
             // from Money_Increase.
             int inc_price_tmp = int.Parse(id_table["rows"][0]["Money_Increase"]["S"].ToString());
@@ -274,7 +275,7 @@ public class UpgradeProduct : MonoBehaviour
             level = max_level;
             // Chance grows with level: Ability_Base + Ab_Per_Increase * level, shown with a "%"
             // suffix.
-            num = float.Parse(id_table["rows"][0]["Ability_Base"]["S"].ToString()) + (float.Parse(id_table["rows"][0]["Ab_Per_Increase"]["S"].ToString()) * level);
+            num = float.Parse(id_table["rows"][0]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + (float.Parse(id_table["rows"][0]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * level);
             m_RJ_02_StepSpawnLevelText.text = "[Lv.MAX]";
             m_RJ_02_StepSpawnNumText.text = num + "%";
             m_RJ_02_StepSpawnPriceText.text = "강화 불가능";
@@ -282,8 +283,8 @@ public class UpgradeProduct : MonoBehaviour
         }
         else
         {
-            num = float.Parse(id_table["rows"][0]["Ability_Base"]["S"].ToString()) + (float.Parse(id_table["rows"][0]["Ab_Per_Increase"]["S"].ToString()) * level);
-            float next_num = float.Parse(id_table["rows"][0]["Ability_Base"]["S"].ToString()) + (float.Parse(id_table["rows"][0]["Ab_Per_Increase"]["S"].ToString()) * (level + 1));
+            num = float.Parse(id_table["rows"][0]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + (float.Parse(id_table["rows"][0]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * level);
+            float next_num = float.Parse(id_table["rows"][0]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + (float.Parse(id_table["rows"][0]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * (level + 1));
             // Red and rainbow jelly prices grow linearly: Money_Base + Money_Increase * level.
             // With base 5 and increase 3, level 4 costs 17.
             m_nRJ_02_StepSpawnPrice = int.Parse(id_table["rows"][0]["Money_Base"]["S"].ToString()) + (int.Parse(id_table["rows"][0]["Money_Increase"]["S"].ToString()) * level);
@@ -311,7 +312,7 @@ public class UpgradeProduct : MonoBehaviour
             // This path never reads Condition.
             m_RJ_03_StepSpawnLockPanel.SetActive(false);
             level = max_level;
-            num = float.Parse(id_table["rows"][1]["Ability_Base"]["S"].ToString()) + (float.Parse(id_table["rows"][1]["Ab_Per_Increase"]["S"].ToString()) * level);
+            num = float.Parse(id_table["rows"][1]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + (float.Parse(id_table["rows"][1]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * level);
             m_RJ_03_StepSpawnLevelText.text = "[Lv.MAX]";
             m_RJ_03_StepSpawnNumText.text = num + "%";
             m_RJ_03_StepSpawnPriceText.text = "강화 불가능";
@@ -325,8 +326,8 @@ public class UpgradeProduct : MonoBehaviour
             int temp = int.Parse(id_table["rows"][1]["Condition"]["S"].ToString());
             if (temp <= CustomUtile.ES2_Load<int>("Prod_RJ_02_StepSpawn_Lv", 0)) m_RJ_03_StepSpawnLockPanel.SetActive(false);
             else m_RJ_03_StepSpawnLockPanel.SetActive(true);
-            num = float.Parse(id_table["rows"][1]["Ability_Base"]["S"].ToString()) + (float.Parse(id_table["rows"][1]["Ab_Per_Increase"]["S"].ToString()) * level);
-            float next_num = float.Parse(id_table["rows"][1]["Ability_Base"]["S"].ToString()) + (float.Parse(id_table["rows"][1]["Ab_Per_Increase"]["S"].ToString()) * (level + 1));
+            num = float.Parse(id_table["rows"][1]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + (float.Parse(id_table["rows"][1]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * level);
+            float next_num = float.Parse(id_table["rows"][1]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + (float.Parse(id_table["rows"][1]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * (level + 1));
             m_nRJ_03_StepSpawnPrice = int.Parse(id_table["rows"][1]["Money_Base"]["S"].ToString()) + (int.Parse(id_table["rows"][1]["Money_Increase"]["S"].ToString()) * level);
             m_RJ_03_StepSpawnLevelText.text = "[Lv." + level + "]";
             m_RJ_03_StepSpawnNumText.text = num + "%" + " -> <color=#ff1010>" + next_num + "%</color>";
@@ -348,7 +349,7 @@ public class UpgradeProduct : MonoBehaviour
         {
             m_RJ_04_StepSpawnLockPanel.SetActive(false);
             level = max_level;
-            num = float.Parse(id_table["rows"][2]["Ability_Base"]["S"].ToString()) + (float.Parse(id_table["rows"][2]["Ab_Per_Increase"]["S"].ToString()) * level);
+            num = float.Parse(id_table["rows"][2]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + (float.Parse(id_table["rows"][2]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * level);
             m_RJ_04_StepSpawnLevelText.text = "[Lv.MAX]";
             m_RJ_04_StepSpawnNumText.text = num + "%";
             m_RJ_04_StepSpawnPriceText.text = "강화 불가능";
@@ -359,8 +360,8 @@ public class UpgradeProduct : MonoBehaviour
             int temp = int.Parse(id_table["rows"][2]["Condition"]["S"].ToString());
             if (temp <= CustomUtile.ES2_Load<int>("Prod_RJ_03_StepSpawn_Lv", 0)) m_RJ_04_StepSpawnLockPanel.SetActive(false);
             else m_RJ_04_StepSpawnLockPanel.SetActive(true);
-            num = float.Parse(id_table["rows"][2]["Ability_Base"]["S"].ToString()) + (float.Parse(id_table["rows"][2]["Ab_Per_Increase"]["S"].ToString()) * level);
-            float next_num = float.Parse(id_table["rows"][2]["Ability_Base"]["S"].ToString()) + (float.Parse(id_table["rows"][2]["Ab_Per_Increase"]["S"].ToString()) * (level + 1));
+            num = float.Parse(id_table["rows"][2]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + (float.Parse(id_table["rows"][2]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * level);
+            float next_num = float.Parse(id_table["rows"][2]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + (float.Parse(id_table["rows"][2]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * (level + 1));
             m_nRJ_04_StepSpawnPrice = int.Parse(id_table["rows"][2]["Money_Base"]["S"].ToString()) + (int.Parse(id_table["rows"][2]["Money_Increase"]["S"].ToString()) * level);
             m_RJ_04_StepSpawnLevelText.text = "[Lv." + level + "]";
             m_RJ_04_StepSpawnNumText.text = num + "%" + " -> <color=#ff1010>" + next_num + "%</color>";
@@ -384,7 +385,7 @@ public class UpgradeProduct : MonoBehaviour
         {
             m_RJ_05_StepSpawnLockPanel.SetActive(false);
             level = max_level;
-            num = float.Parse(id_table["rows"][6]["Ability_Base"]["S"].ToString()) + (float.Parse(id_table["rows"][6]["Ab_Per_Increase"]["S"].ToString()) * level);
+            num = float.Parse(id_table["rows"][6]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + (float.Parse(id_table["rows"][6]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * level);
             m_RJ_05_StepSpawnLevelText.text = "[Lv.MAX]";
             m_RJ_05_StepSpawnNumText.text = num + "%";
             m_RJ_05_StepSpawnPriceText.text = "강화 불가능";
@@ -395,8 +396,8 @@ public class UpgradeProduct : MonoBehaviour
             int temp = int.Parse(id_table["rows"][6]["Condition"]["S"].ToString());
             if (temp <= CustomUtile.ES2_Load<int>("Prod_RJ_04_StepSpawn_Lv", 0)) m_RJ_05_StepSpawnLockPanel.SetActive(false);
             else m_RJ_05_StepSpawnLockPanel.SetActive(true);
-            num = float.Parse(id_table["rows"][6]["Ability_Base"]["S"].ToString()) + (float.Parse(id_table["rows"][6]["Ab_Per_Increase"]["S"].ToString()) * level);
-            float next_num = float.Parse(id_table["rows"][6]["Ability_Base"]["S"].ToString()) + (float.Parse(id_table["rows"][6]["Ab_Per_Increase"]["S"].ToString()) * (level + 1));
+            num = float.Parse(id_table["rows"][6]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + (float.Parse(id_table["rows"][6]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * level);
+            float next_num = float.Parse(id_table["rows"][6]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + (float.Parse(id_table["rows"][6]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * (level + 1));
             m_nRJ_05_StepSpawnPrice = int.Parse(id_table["rows"][6]["Money_Base"]["S"].ToString()) + (int.Parse(id_table["rows"][6]["Money_Increase"]["S"].ToString()) * level);
             m_RJ_05_StepSpawnLevelText.text = "[Lv." + level + "]";
             m_RJ_05_StepSpawnNumText.text = num + "%" + " -> <color=#ff1010>" + next_num + "%</color>";
@@ -418,7 +419,7 @@ public class UpgradeProduct : MonoBehaviour
         {
             m_RJ_06_StepSpawnLockPanel.SetActive(false);
             level = max_level;
-            num = float.Parse(id_table["rows"][7]["Ability_Base"]["S"].ToString()) + (float.Parse(id_table["rows"][7]["Ab_Per_Increase"]["S"].ToString()) * level);
+            num = float.Parse(id_table["rows"][7]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + (float.Parse(id_table["rows"][7]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * level);
             m_RJ_06_StepSpawnLevelText.text = "[Lv.MAX]";
             m_RJ_06_StepSpawnNumText.text = num + "%";
             m_RJ_06_StepSpawnPriceText.text = "강화 불가능";
@@ -429,8 +430,8 @@ public class UpgradeProduct : MonoBehaviour
             int temp = int.Parse(id_table["rows"][7]["Condition"]["S"].ToString());
             if (temp <= CustomUtile.ES2_Load<int>("Prod_RJ_05_StepSpawn_Lv", 0)) m_RJ_06_StepSpawnLockPanel.SetActive(false);
             else m_RJ_06_StepSpawnLockPanel.SetActive(true);
-            num = float.Parse(id_table["rows"][7]["Ability_Base"]["S"].ToString()) + (float.Parse(id_table["rows"][7]["Ab_Per_Increase"]["S"].ToString()) * level);
-            float next_num = float.Parse(id_table["rows"][7]["Ability_Base"]["S"].ToString()) + (float.Parse(id_table["rows"][7]["Ab_Per_Increase"]["S"].ToString()) * (level + 1));
+            num = float.Parse(id_table["rows"][7]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + (float.Parse(id_table["rows"][7]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * level);
+            float next_num = float.Parse(id_table["rows"][7]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + (float.Parse(id_table["rows"][7]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * (level + 1));
             m_nRJ_06_StepSpawnPrice = int.Parse(id_table["rows"][7]["Money_Base"]["S"].ToString()) + (int.Parse(id_table["rows"][7]["Money_Increase"]["S"].ToString()) * level);
             m_RJ_06_StepSpawnLevelText.text = "[Lv." + level + "]";
             m_RJ_06_StepSpawnNumText.text = num + "%" + " -> <color=#ff1010>" + next_num + "%</color>";
@@ -452,7 +453,7 @@ public class UpgradeProduct : MonoBehaviour
         {
             m_RJ_07_StepSpawnLockPanel.SetActive(false);
             level = max_level;
-            num = float.Parse(id_table["rows"][8]["Ability_Base"]["S"].ToString()) + (float.Parse(id_table["rows"][8]["Ab_Per_Increase"]["S"].ToString()) * level);
+            num = float.Parse(id_table["rows"][8]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + (float.Parse(id_table["rows"][8]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * level);
             m_RJ_07_StepSpawnLevelText.text = "[Lv.MAX]";
             m_RJ_07_StepSpawnNumText.text = num + "%";
             m_RJ_07_StepSpawnPriceText.text = "강화 불가능";
@@ -463,8 +464,8 @@ public class UpgradeProduct : MonoBehaviour
             int temp = int.Parse(id_table["rows"][8]["Condition"]["S"].ToString());
             if (temp <= CustomUtile.ES2_Load<int>("Prod_RJ_06_StepSpawn_Lv", 0)) m_RJ_07_StepSpawnLockPanel.SetActive(false);
             else m_RJ_07_StepSpawnLockPanel.SetActive(true);
-            num = float.Parse(id_table["rows"][8]["Ability_Base"]["S"].ToString()) + (float.Parse(id_table["rows"][8]["Ab_Per_Increase"]["S"].ToString()) * level);
-            float next_num = float.Parse(id_table["rows"][8]["Ability_Base"]["S"].ToString()) + (float.Parse(id_table["rows"][8]["Ab_Per_Increase"]["S"].ToString()) * (level + 1));
+            num = float.Parse(id_table["rows"][8]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + (float.Parse(id_table["rows"][8]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * level);
+            float next_num = float.Parse(id_table["rows"][8]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + (float.Parse(id_table["rows"][8]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * (level + 1));
             m_nRJ_07_StepSpawnPrice = int.Parse(id_table["rows"][8]["Money_Base"]["S"].ToString()) + (int.Parse(id_table["rows"][8]["Money_Increase"]["S"].ToString()) * level);
             m_RJ_07_StepSpawnLevelText.text = "[Lv." + level + "]";
             m_RJ_07_StepSpawnNumText.text = num + "%" + " -> <color=#ff1010>" + next_num + "%</color>";
@@ -485,7 +486,7 @@ public class UpgradeProduct : MonoBehaviour
         if (level >= max_level)
         {
             level = max_level;
-            num = float.Parse(id_table["rows"][3]["Ability_Base"]["S"].ToString()) + (float.Parse(id_table["rows"][3]["Ab_Per_Increase"]["S"].ToString()) * level);
+            num = float.Parse(id_table["rows"][3]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + (float.Parse(id_table["rows"][3]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * level);
             m_RJ_DoubleSpawnLevelText.text = "[Lv.MAX]";
             m_RJ_DoubleSpawnNumText.text = num + "%";
             m_RJ_DoubleSpawnPriceText.text = "강화 불가능";
@@ -493,8 +494,8 @@ public class UpgradeProduct : MonoBehaviour
         }
         else
         {
-            num = float.Parse(id_table["rows"][3]["Ability_Base"]["S"].ToString()) + (float.Parse(id_table["rows"][3]["Ab_Per_Increase"]["S"].ToString()) * level);
-            float next_num = float.Parse(id_table["rows"][3]["Ability_Base"]["S"].ToString()) + (float.Parse(id_table["rows"][3]["Ab_Per_Increase"]["S"].ToString()) * (level + 1));
+            num = float.Parse(id_table["rows"][3]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + (float.Parse(id_table["rows"][3]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * level);
+            float next_num = float.Parse(id_table["rows"][3]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + (float.Parse(id_table["rows"][3]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * (level + 1));
             m_nRJ_DoubleSpawnPrice = int.Parse(id_table["rows"][3]["Money_Base"]["S"].ToString()) + (int.Parse(id_table["rows"][3]["Money_Increase"]["S"].ToString()) * level);
             m_RJ_DoubleSpawnLevelText.text = "[Lv." + level + "]";
             m_RJ_DoubleSpawnNumText.text = num + "%" + " -> <color=#ff1010>" + next_num + "%</color>";
@@ -517,7 +518,7 @@ public class UpgradeProduct : MonoBehaviour
         if (level >= max_level)
         {
             level = max_level;
-            num = float.Parse(id_table["rows"][4]["Ability_Base"]["S"].ToString()) + (float.Parse(id_table["rows"][4]["Ab_Per_Increase"]["S"].ToString()) * level);
+            num = float.Parse(id_table["rows"][4]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + (float.Parse(id_table["rows"][4]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * level);
             m_RJ_CompNextAntLevelText.text = "[Lv.MAX]";
             m_RJ_CompNextAntNumText.text = num + "%";
             m_RJ_CompNextAntPriceText.text = "강화 불가능";
@@ -525,8 +526,8 @@ public class UpgradeProduct : MonoBehaviour
         }
         else
         {
-            num = float.Parse(id_table["rows"][4]["Ability_Base"]["S"].ToString()) + (float.Parse(id_table["rows"][4]["Ab_Per_Increase"]["S"].ToString()) * level);
-            float next_num = float.Parse(id_table["rows"][4]["Ability_Base"]["S"].ToString()) + (float.Parse(id_table["rows"][4]["Ab_Per_Increase"]["S"].ToString()) * (level + 1));
+            num = float.Parse(id_table["rows"][4]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + (float.Parse(id_table["rows"][4]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * level);
+            float next_num = float.Parse(id_table["rows"][4]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + (float.Parse(id_table["rows"][4]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * (level + 1));
             m_nRJ_CompNextAntPrice = int.Parse(id_table["rows"][4]["Money_Base"]["S"].ToString()) + (int.Parse(id_table["rows"][4]["Money_Increase"]["S"].ToString()) * level);
             m_RJ_CompNextAntLevelText.text = "[Lv." + level + "]";
             m_RJ_CompNextAntNumText.text = num + "%" + " -> <color=#ff1010>" + next_num + "%</color>";
@@ -549,7 +550,7 @@ public class UpgradeProduct : MonoBehaviour
         if (level >= max_level)
         {
             level = max_level;
-            num = float.Parse(id_table["rows"][5]["Ability_Base"]["S"].ToString()) + (float.Parse(id_table["rows"][5]["Ab_Per_Increase"]["S"].ToString()) * level);
+            num = float.Parse(id_table["rows"][5]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + (float.Parse(id_table["rows"][5]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * level);
             m_RJ_ResurrectionLevelText.text = "[Lv.MAX]";
             m_RJ_ResurrectionNumText.text = num + "%";
             m_RJ_ResurrectionPriceText.text = "강화 불가능";
@@ -557,8 +558,8 @@ public class UpgradeProduct : MonoBehaviour
         }
         else
         {
-            num = float.Parse(id_table["rows"][5]["Ability_Base"]["S"].ToString()) + (float.Parse(id_table["rows"][5]["Ab_Per_Increase"]["S"].ToString()) * level);
-            float next_num = float.Parse(id_table["rows"][5]["Ability_Base"]["S"].ToString()) + (float.Parse(id_table["rows"][5]["Ab_Per_Increase"]["S"].ToString()) * (level + 1));
+            num = float.Parse(id_table["rows"][5]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + (float.Parse(id_table["rows"][5]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * level);
+            float next_num = float.Parse(id_table["rows"][5]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + (float.Parse(id_table["rows"][5]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * (level + 1));
             m_nRJ_ResurrectionPrice = int.Parse(id_table["rows"][5]["Money_Base"]["S"].ToString()) + (int.Parse(id_table["rows"][5]["Money_Increase"]["S"].ToString()) * level);
             m_RJ_ResurrectionLevelText.text = "[Lv." + level + "]";
             m_RJ_ResurrectionNumText.text = num + "%" + " -> <color=#ff1010>" + next_num + "%</color>";
@@ -583,7 +584,7 @@ public class UpgradeProduct : MonoBehaviour
             level = max_level;
             // Rainbow jelly timers shrink with level, like the gold spawn time, using
             // Ab_Num_Increase.
-            num = float.Parse(id_table["rows"][0]["Ability_Base"]["S"].ToString()) - (float.Parse(id_table["rows"][0]["Ab_Num_Increase"]["S"].ToString()) * level);
+            num = float.Parse(id_table["rows"][0]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) - (float.Parse(id_table["rows"][0]["Ab_Num_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * level);
             m_RBJ_AutoComposeLevelText.text = "[Lv.MAX]";
             m_RBJ_AutoComposeNumText.text = num + "초";
             m_RBJ_AutoComposePriceText.text = "강화 불가능";
@@ -591,8 +592,8 @@ public class UpgradeProduct : MonoBehaviour
         }
         else
         {
-            num = float.Parse(id_table["rows"][0]["Ability_Base"]["S"].ToString()) - (float.Parse(id_table["rows"][0]["Ab_Num_Increase"]["S"].ToString()) * level);
-            float next_num = float.Parse(id_table["rows"][0]["Ability_Base"]["S"].ToString()) - (float.Parse(id_table["rows"][0]["Ab_Num_Increase"]["S"].ToString()) * (level + 1));
+            num = float.Parse(id_table["rows"][0]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) - (float.Parse(id_table["rows"][0]["Ab_Num_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * level);
+            float next_num = float.Parse(id_table["rows"][0]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) - (float.Parse(id_table["rows"][0]["Ab_Num_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * (level + 1));
             m_nRBJ_AutoComposePrice = int.Parse(id_table["rows"][0]["Money_Base"]["S"].ToString()) + (int.Parse(id_table["rows"][0]["Money_Increase"]["S"].ToString()) * level);
             m_RBJ_AutoComposeLevelText.text = "[Lv." + level + "]";
             m_RBJ_AutoComposeNumText.text = num + "초" + " -> <color=#ff1010>" + next_num + "초</color>";
@@ -614,7 +615,7 @@ public class UpgradeProduct : MonoBehaviour
         if (level >= max_level)
         {
             level = max_level;
-            num = float.Parse(id_table["rows"][1]["Ability_Base"]["S"].ToString()) - (float.Parse(id_table["rows"][1]["Ab_Num_Increase"]["S"].ToString()) * level);
+            num = float.Parse(id_table["rows"][1]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) - (float.Parse(id_table["rows"][1]["Ab_Num_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * level);
             m_RBJ_AutoSpawnLevelText.text = "[Lv.MAX]";
             m_RBJ_AutoSpawnNumText.text = num + "초";
             m_RBJ_AutoSpawnPriceText.text = "강화 불가능";
@@ -622,8 +623,8 @@ public class UpgradeProduct : MonoBehaviour
         }
         else
         {
-            num = float.Parse(id_table["rows"][1]["Ability_Base"]["S"].ToString()) - (float.Parse(id_table["rows"][1]["Ab_Num_Increase"]["S"].ToString()) * level);
-            float next_num = float.Parse(id_table["rows"][1]["Ability_Base"]["S"].ToString()) - (float.Parse(id_table["rows"][1]["Ab_Num_Increase"]["S"].ToString()) * (level + 1));
+            num = float.Parse(id_table["rows"][1]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) - (float.Parse(id_table["rows"][1]["Ab_Num_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * level);
+            float next_num = float.Parse(id_table["rows"][1]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) - (float.Parse(id_table["rows"][1]["Ab_Num_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * (level + 1));
             m_nRBJ_AutoSpawnPrice = int.Parse(id_table["rows"][1]["Money_Base"]["S"].ToString()) + (int.Parse(id_table["rows"][1]["Money_Increase"]["S"].ToString()) * level);
             m_RBJ_AutoSpawnLevelText.text = "[Lv." + level + "]";
             m_RBJ_AutoSpawnNumText.text = num + "초" + " -> <color=#ff1010>" + next_num + "초</color>";

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using LitJson;
+using System.Globalization;
 
 /// <summary>
 /// Panel for three red-jelly skills; rows 0, 1 and 2 of the "Skill_ForRJ_Upgrade" table feed
@@ -52,7 +53,7 @@ public class UpgradeSkill : MonoBehaviour
         if (_level >= _maxLevel)
         {
             _level = _maxLevel;
-            float _num = float.Parse(_jsonData["rows"][0]["Ability_Base"]["S"].ToString()) + float.Parse(_jsonData["rows"][0]["Ab_Num_Increase"]["S"].ToString()) * _level;
+            float _num = float.Parse(_jsonData["rows"][0]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + float.Parse(_jsonData["rows"][0]["Ab_Num_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * _level;
 
             m_RJ_DarkCloudLevelText.text = "[Lv.MAX]";
             m_RJ_DarkCloudNumText.text = "적 3마리에게 사육사 공격력만큼 피해\n번개 갯수 " + _num + "";
@@ -66,8 +67,8 @@ public class UpgradeSkill : MonoBehaviour
         else
         {
             // Effect is linear in level: with Base 1 and Increase 1, level 2 shows 3 -> 4.
-            float _num_now = float.Parse(_jsonData["rows"][0]["Ability_Base"]["S"].ToString()) + float.Parse(_jsonData["rows"][0]["Ab_Num_Increase"]["S"].ToString()) * _level;
-            float _num_next = float.Parse(_jsonData["rows"][0]["Ability_Base"]["S"].ToString()) + float.Parse(_jsonData["rows"][0]["Ab_Num_Increase"]["S"].ToString()) * (_level + 1);
+            float _num_now = float.Parse(_jsonData["rows"][0]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + float.Parse(_jsonData["rows"][0]["Ab_Num_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * _level;
+            float _num_next = float.Parse(_jsonData["rows"][0]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + float.Parse(_jsonData["rows"][0]["Ab_Num_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * (_level + 1);
 
             // Price is linear too: with Money_Base 100 and Money_Increase 50, level 2 costs 200.
             m_nRJ_DarkCloudPrice = int.Parse(_jsonData["rows"][0]["Money_Base"]["S"].ToString()) + int.Parse(_jsonData["rows"][0]["Money_Increase"]["S"].ToString()) * _level;
@@ -128,7 +129,7 @@ public class UpgradeSkill : MonoBehaviour
             if (_level >= _maxLevel)
             {
                 _level = _maxLevel;
-                _num_now = float.Parse(_jsonData["rows"][1]["Ability_Base"]["S"].ToString()) + float.Parse(_jsonData["rows"][1]["Ab_Per_Increase"]["S"].ToString()) * _level;
+                _num_now = float.Parse(_jsonData["rows"][1]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + float.Parse(_jsonData["rows"][1]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * _level;
 
                 m_RJ_RageLevelText.text = "[Lv.MAX]";
                 m_RJ_RageNumText.text = "30초 동안 모든 개미 공격력 증가\n" + _num_now + "%";
@@ -137,8 +138,8 @@ public class UpgradeSkill : MonoBehaviour
             }
             else
             {
-                _num_now = float.Parse(_jsonData["rows"][1]["Ability_Base"]["S"].ToString()) + float.Parse(_jsonData["rows"][1]["Ab_Per_Increase"]["S"].ToString()) * _level;
-                float _num_next = float.Parse(_jsonData["rows"][1]["Ability_Base"]["S"].ToString()) + float.Parse(_jsonData["rows"][1]["Ab_Per_Increase"]["S"].ToString()) * (_level + 1);
+                _num_now = float.Parse(_jsonData["rows"][1]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + float.Parse(_jsonData["rows"][1]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * _level;
+                float _num_next = float.Parse(_jsonData["rows"][1]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + float.Parse(_jsonData["rows"][1]["Ab_Per_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * (_level + 1);
 
                 m_nRJ_RagePrice = int.Parse(_jsonData["rows"][1]["Money_Base"]["S"].ToString()) + int.Parse(_jsonData["rows"][1]["Money_Increase"]["S"].ToString()) * _level;
 
@@ -203,7 +204,7 @@ public class UpgradeSkill : MonoBehaviour
             if (_level >= _maxLevel)
             {
                 _level = _maxLevel;
-                _num_now = float.Parse(_jsonData["rows"][2]["Ability_Base"]["S"].ToString()) + float.Parse(_jsonData["rows"][2]["Ab_Num_Increase"]["S"].ToString()) * _level;
+                _num_now = float.Parse(_jsonData["rows"][2]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + float.Parse(_jsonData["rows"][2]["Ab_Num_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * _level;
 
                 m_RJ_BullLevelText.text = "[Lv.MAX]";
                 m_RJ_BullNumText.text = "사육사 체력량 만큼 피해\n기절 " + _num_now + "초";
@@ -212,8 +213,8 @@ public class UpgradeSkill : MonoBehaviour
             }
             else
             {
-                _num_now = float.Parse(_jsonData["rows"][2]["Ability_Base"]["S"].ToString()) + float.Parse(_jsonData["rows"][2]["Ab_Num_Increase"]["S"].ToString()) * _level;
-                float _num_next = float.Parse(_jsonData["rows"][2]["Ability_Base"]["S"].ToString()) + float.Parse(_jsonData["rows"][2]["Ab_Num_Increase"]["S"].ToString()) * (_level + 1);
+                _num_now = float.Parse(_jsonData["rows"][2]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + float.Parse(_jsonData["rows"][2]["Ab_Num_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * _level;
+                float _num_next = float.Parse(_jsonData["rows"][2]["Ability_Base"]["S"].ToString(), CultureInfo.InvariantCulture) + float.Parse(_jsonData["rows"][2]["Ab_Num_Increase"]["S"].ToString(), CultureInfo.InvariantCulture) * (_level + 1);
 
                 m_nRJ_BullPrice = int.Parse(_jsonData["rows"][2]["Money_Base"]["S"].ToString()) + int.Parse(_jsonData["rows"][2]["Money_Increase"]["S"].ToString()) * _level;
 

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using LitJson;
 using CodeStage.AntiCheat.ObscuredTypes;
+using System.Globalization;
 
 /// <summary>
 /// Upgrade screen for the trainer. The gold table drives HP, attack, gold gain, critical chance and
@@ -334,7 +335,7 @@ public class UpgradeTrainer : MonoBehaviour {
         // saved.
         if (Level >= MaxLevel) {
             Level   = MaxLevel;
-            NowProb = float.Parse (m_jd_Trianer_G_Upgrade ["rows"] [3] ["Ability_Base"] [ "S"].ToString ()) + float.Parse (m_jd_Trianer_G_Upgrade ["rows"] [3] ["Ab_Per_Increase"] [ "S"].ToString ()) * Level;
+            NowProb = float.Parse (m_jd_Trianer_G_Upgrade ["rows"] [3] ["Ability_Base"] [ "S"].ToString (), CultureInfo.InvariantCulture) + float.Parse (m_jd_Trianer_G_Upgrade ["rows"] [3] ["Ab_Per_Increase"] [ "S"].ToString (), CultureInfo.InvariantCulture) * Level;
 
             m_G_CriProbLevelText.text  = "[Lv.MAX]";
             m_G_CriProbNumText.text    = NowProb + "%";
@@ -345,9 +346,9 @@ public class UpgradeTrainer : MonoBehaviour {
             m_G_CriProbUpgradeBtn.enabled   = false;
         }
         else {
-            NowProb = float.Parse (m_jd_Trianer_G_Upgrade ["rows"] [3] ["Ability_Base"] [ "S"].ToString ()) + float.Parse (m_jd_Trianer_G_Upgrade ["rows"] [3] ["Ab_Per_Increase"] [ "S"].ToString ()) * Level;
+            NowProb = float.Parse (m_jd_Trianer_G_Upgrade ["rows"] [3] ["Ability_Base"] [ "S"].ToString (), CultureInfo.InvariantCulture) + float.Parse (m_jd_Trianer_G_Upgrade ["rows"] [3] ["Ab_Per_Increase"] [ "S"].ToString (), CultureInfo.InvariantCulture) * Level;
 
-            float NextProb = float.Parse (m_jd_Trianer_G_Upgrade ["rows"] [3] ["Ability_Base"] [ "S"].ToString ()) + float.Parse (m_jd_Trianer_G_Upgrade ["rows"] [3] ["Ab_Per_Increase"] [ "S"].ToString ()) * (Level + 1);
+            float NextProb = float.Parse (m_jd_Trianer_G_Upgrade ["rows"] [3] ["Ability_Base"] [ "S"].ToString (), CultureInfo.InvariantCulture) + float.Parse (m_jd_Trianer_G_Upgrade ["rows"] [3] ["Ab_Per_Increase"] [ "S"].ToString (), CultureInfo.InvariantCulture) * (Level + 1);
 
             // Geometric price: Money_Base multiplied by Money_Increase once per level. For
             // example, base 100 with increase 2 gives 800 at level 3. It grows fast and is kept in
@@ -380,7 +381,7 @@ public class UpgradeTrainer : MonoBehaviour {
         float NowProb;
         if (Level >= MaxLevel) {
             Level   = MaxLevel;
-            NowProb = float.Parse (m_jd_Trianer_G_Upgrade ["rows"] [4] ["Ability_Base"] [ "S"].ToString ()) + float.Parse (m_jd_Trianer_G_Upgrade ["rows"] [4] ["Ab_Per_Increase"] [ "S"].ToString ()) * Level;
+            NowProb = float.Parse (m_jd_Trianer_G_Upgrade ["rows"] [4] ["Ability_Base"] [ "S"].ToString (), CultureInfo.InvariantCulture) + float.Parse (m_jd_Trianer_G_Upgrade ["rows"] [4] ["Ab_Per_Increase"] [ "S"].ToString (), CultureInfo.InvariantCulture) * Level;
 
             m_G_CriDmgLevelText.text  = "[Lv.MAX]";
             m_G_CriDmgNumText.text    = NowProb + "%";
@@ -389,9 +390,9 @@ public class UpgradeTrainer : MonoBehaviour {
             m_G_CriDmgUpgradeBtn.enabled   = false;
         }
         else {
-            NowProb = float.Parse (m_jd_Trianer_G_Upgrade ["rows"] [4] ["Ability_Base"] [ "S"].ToString ()) + float.Parse (m_jd_Trianer_G_Upgrade ["rows"] [4] ["Ab_Per_Increase"] [ "S"].ToString ()) * Level;
+            NowProb = float.Parse (m_jd_Trianer_G_Upgrade ["rows"] [4] ["Ability_Base"] [ "S"].ToString (), CultureInfo.InvariantCulture) + float.Parse (m_jd_Trianer_G_Upgrade ["rows"] [4] ["Ab_Per_Increase"] [ "S"].ToString (), CultureInfo.InvariantCulture) * Level;
 
-            float NextProb = float.Parse (m_jd_Trianer_G_Upgrade ["rows"] [4] ["Ability_Base"] [ "S"].ToString ()) + float.Parse (m_jd_Trianer_G_Upgrade ["rows"] [4] ["Ab_Per_Increase"] [ "S"].ToString ()) * (Level + 1);
+            float NextProb = float.Parse (m_jd_Trianer_G_Upgrade ["rows"] [4] ["Ability_Base"] [ "S"].ToString (), CultureInfo.InvariantCulture) + float.Parse (m_jd_Trianer_G_Upgrade ["rows"] [4] ["Ab_Per_Increase"] [ "S"].ToString (), CultureInfo.InvariantCulture) * (Level + 1);
 
             m_nG_CriDmgPrice  = int.Parse (m_jd_Trianer_G_Upgrade ["rows"][4] ["Money_Base" ] [ "S"].ToString ());
             for (int i = 0; i < Level; i++) {
@@ -419,7 +420,7 @@ public class UpgradeTrainer : MonoBehaviour {
         float NowPersent;
         if (Level >= MaxLevel) {
             Level   = MaxLevel;
-            NowPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [0] ["Ability_Base"] [ "S"].ToString ()) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [0] ["Ab_Per_Increase"] [ "S"].ToString ()) * Level;
+            NowPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [0] ["Ability_Base"] [ "S"].ToString (), CultureInfo.InvariantCulture) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [0] ["Ab_Per_Increase"] [ "S"].ToString (), CultureInfo.InvariantCulture) * Level;
 
             m_RJ_HpLevelText.text  = "[Lv.MAX]";
             m_RJ_HpNumText.text    = NowPersent + "%";
@@ -428,9 +429,9 @@ public class UpgradeTrainer : MonoBehaviour {
             m_RJ_HpUpgradeBtn.enabled   = false;
         }
         else {
-            NowPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [0] ["Ability_Base"] [ "S"].ToString ()) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [0] ["Ab_Per_Increase"] [ "S"].ToString ()) * Level;
+            NowPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [0] ["Ability_Base"] [ "S"].ToString (), CultureInfo.InvariantCulture) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [0] ["Ab_Per_Increase"] [ "S"].ToString (), CultureInfo.InvariantCulture) * Level;
 
-            float NextPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [0] ["Ability_Base"] [ "S"].ToString ()) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [0] ["Ab_Per_Increase"] [ "S"].ToString ()) * (Level + 1);
+            float NextPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [0] ["Ability_Base"] [ "S"].ToString (), CultureInfo.InvariantCulture) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [0] ["Ab_Per_Increase"] [ "S"].ToString (), CultureInfo.InvariantCulture) * (Level + 1);
 
             m_nRJ_HpPrice  = int.Parse (m_jd_Trainer_RJ_Upgrade ["rows"][0] ["Money_Base" ] [ "S"].ToString ()) + int.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [0] ["Money_Increase"] [ "S"].ToString ()) * Level;
 
@@ -466,7 +467,7 @@ public class UpgradeTrainer : MonoBehaviour {
         float NowPersent;
         if (Level >= MaxLevel) {
             Level   = MaxLevel;
-            NowPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [1] ["Ability_Base"] [ "S"].ToString ()) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [1] ["Ab_Per_Increase"] [ "S"].ToString ()) * Level;
+            NowPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [1] ["Ability_Base"] [ "S"].ToString (), CultureInfo.InvariantCulture) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [1] ["Ab_Per_Increase"] [ "S"].ToString (), CultureInfo.InvariantCulture) * Level;
 
             m_RJ_AtkLevelText.text  = "[Lv.MAX]";
             m_RJ_AtkNumText.text    = NowPersent + "%";
@@ -475,9 +476,9 @@ public class UpgradeTrainer : MonoBehaviour {
             m_RJ_AtkUpgradeBtn.enabled   = false;
         }
         else {
-            NowPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [1] ["Ability_Base"] [ "S"].ToString ()) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [1] ["Ab_Per_Increase"] [ "S"].ToString ()) * Level;
+            NowPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [1] ["Ability_Base"] [ "S"].ToString (), CultureInfo.InvariantCulture) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [1] ["Ab_Per_Increase"] [ "S"].ToString (), CultureInfo.InvariantCulture) * Level;
 
-            float NextPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [1] ["Ability_Base"] [ "S"].ToString ()) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [1] ["Ab_Per_Increase"] [ "S"].ToString ()) * (Level + 1);
+            float NextPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [1] ["Ability_Base"] [ "S"].ToString (), CultureInfo.InvariantCulture) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [1] ["Ab_Per_Increase"] [ "S"].ToString (), CultureInfo.InvariantCulture) * (Level + 1);
 
             m_nRJ_AtkPrice  = int.Parse (m_jd_Trainer_RJ_Upgrade ["rows"][1] ["Money_Base" ] [ "S"].ToString ()) + int.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [1] ["Money_Increase"] [ "S"].ToString ()) * Level;
 
@@ -509,7 +510,7 @@ public class UpgradeTrainer : MonoBehaviour {
         float NowPersent;
         if (Level >= MaxLevel) {
             Level   = MaxLevel;
-            NowPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [2] ["Ability_Base"] [ "S"].ToString ()) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [2] ["Ab_Per_Increase"] [ "S"].ToString ()) * Level;
+            NowPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [2] ["Ability_Base"] [ "S"].ToString (), CultureInfo.InvariantCulture) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [2] ["Ab_Per_Increase"] [ "S"].ToString (), CultureInfo.InvariantCulture) * Level;
 
             m_RJ_GoldGainLevelText.text  = "[Lv.MAX]";
             m_RJ_GoldGainNumText.text    = NowPersent + "%";
@@ -518,9 +519,9 @@ public class UpgradeTrainer : MonoBehaviour {
             m_RJ_GoldGainUpgradeBtn.enabled   = false;
         }
         else {
-            NowPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [2] ["Ability_Base"] [ "S"].ToString ()) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [2] ["Ab_Per_Increase"] [ "S"].ToString ()) * Level;
+            NowPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [2] ["Ability_Base"] [ "S"].ToString (), CultureInfo.InvariantCulture) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [2] ["Ab_Per_Increase"] [ "S"].ToString (), CultureInfo.InvariantCulture) * Level;
 
-            float NextPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [2] ["Ability_Base"] [ "S"].ToString ()) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [2] ["Ab_Per_Increase"] [ "S"].ToString ()) * (Level + 1);
+            float NextPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [2] ["Ability_Base"] [ "S"].ToString (), CultureInfo.InvariantCulture) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [2] ["Ab_Per_Increase"] [ "S"].ToString (), CultureInfo.InvariantCulture) * (Level + 1);
 
             m_nRJ_GoldGainPrice  = int.Parse (m_jd_Trainer_RJ_Upgrade ["rows"][2] ["Money_Base" ] [ "S"].ToString ()) + int.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [2] ["Money_Increase"] [ "S"].ToString ()) * Level;
 
@@ -548,7 +549,7 @@ public class UpgradeTrainer : MonoBehaviour {
         float NowPersent;
         if (Level >= MaxLevel) {
             Level   = MaxLevel;
-            NowPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [3] ["Ability_Base"] [ "S"].ToString ()) - float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [3] ["Ab_Num_Increase"] [ "S"].ToString ()) * Level;
+            NowPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [3] ["Ability_Base"] [ "S"].ToString (), CultureInfo.InvariantCulture) - float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [3] ["Ab_Num_Increase"] [ "S"].ToString (), CultureInfo.InvariantCulture) * Level;
 
             m_RJ_AtkSpeedLevelText.text  = "[Lv.MAX]";
             m_RJ_AtkSpeedNumText.text    = NowPersent + "초";
@@ -557,9 +558,9 @@ public class UpgradeTrainer : MonoBehaviour {
             m_RJ_AtkSpeedUpgradeBtn.enabled   = false;
         }
         else {
-            NowPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [3] ["Ability_Base"] [ "S"].ToString ()) - float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [3] ["Ab_Num_Increase"] [ "S"].ToString ()) * Level;
+            NowPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [3] ["Ability_Base"] [ "S"].ToString (), CultureInfo.InvariantCulture) - float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [3] ["Ab_Num_Increase"] [ "S"].ToString (), CultureInfo.InvariantCulture) * Level;
 
-            float NextPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [3] ["Ability_Base"] [ "S"].ToString ()) - float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [3] ["Ab_Num_Increase"] [ "S"].ToString ()) * (Level + 1);
+            float NextPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [3] ["Ability_Base"] [ "S"].ToString (), CultureInfo.InvariantCulture) - float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [3] ["Ab_Num_Increase"] [ "S"].ToString (), CultureInfo.InvariantCulture) * (Level + 1);
 
             m_nRJ_AtkSpeedPrice  = int.Parse (m_jd_Trainer_RJ_Upgrade ["rows"][3] ["Money_Base" ] [ "S"].ToString ()) + int.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [3] ["Money_Increase"] [ "S"].ToString ()) * Level;
 
@@ -582,7 +583,7 @@ public class UpgradeTrainer : MonoBehaviour {
         float NowPersent;
         if (Level >= MaxLevel) {
             Level   = MaxLevel;
-            NowPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [4] ["Ability_Base"] [ "S"].ToString ()) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [4] ["Ab_Per_Increase"] [ "S"].ToString ()) * Level;
+            NowPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [4] ["Ability_Base"] [ "S"].ToString (), CultureInfo.InvariantCulture) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [4] ["Ab_Per_Increase"] [ "S"].ToString (), CultureInfo.InvariantCulture) * Level;
 
             m_RJ_CriProbLevelText.text  = "[Lv.MAX]";
             m_RJ_CriProbNumText.text    = NowPersent + "%";
@@ -591,9 +592,9 @@ public class UpgradeTrainer : MonoBehaviour {
             m_RJ_CriProbUpgradeBtn.enabled   = false;
         }
         else {
-            NowPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [4] ["Ability_Base"] [ "S"].ToString ()) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [4] ["Ab_Per_Increase"] [ "S"].ToString ()) * Level;
+            NowPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [4] ["Ability_Base"] [ "S"].ToString (), CultureInfo.InvariantCulture) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [4] ["Ab_Per_Increase"] [ "S"].ToString (), CultureInfo.InvariantCulture) * Level;
 
-            float NextPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [4] ["Ability_Base"] [ "S"].ToString ()) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [4] ["Ab_Per_Increase"] [ "S"].ToString ()) * (Level + 1);
+            float NextPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [4] ["Ability_Base"] [ "S"].ToString (), CultureInfo.InvariantCulture) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [4] ["Ab_Per_Increase"] [ "S"].ToString (), CultureInfo.InvariantCulture) * (Level + 1);
 
             m_nRJ_CriProbPrice  = int.Parse (m_jd_Trainer_RJ_Upgrade ["rows"][4] ["Money_Base" ] [ "S"].ToString ()) + int.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [4] ["Money_Increase"] [ "S"].ToString ()) * Level;
 
@@ -617,7 +618,7 @@ public class UpgradeTrainer : MonoBehaviour {
         float NowPersent;
         if (Level >= MaxLevel) {
             Level   = MaxLevel;
-            NowPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [5] ["Ability_Base"] [ "S"].ToString ()) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [5] ["Ab_Per_Increase"] [ "S"].ToString ()) * Level;
+            NowPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [5] ["Ability_Base"] [ "S"].ToString (), CultureInfo.InvariantCulture) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [5] ["Ab_Per_Increase"] [ "S"].ToString (), CultureInfo.InvariantCulture) * Level;
 
             m_RJ_CriDmgLevelText.text  = "[Lv.MAX]";
             m_RJ_CriDmgNumText.text    = NowPersent + "%";
@@ -626,9 +627,9 @@ public class UpgradeTrainer : MonoBehaviour {
             m_RJ_CriDmgUpgradeBtn.enabled   = false;
         }
         else {
-            NowPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [5] ["Ability_Base"] [ "S"].ToString ()) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [5] ["Ab_Per_Increase"] [ "S"].ToString ()) * Level;
+            NowPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [5] ["Ability_Base"] [ "S"].ToString (), CultureInfo.InvariantCulture) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [5] ["Ab_Per_Increase"] [ "S"].ToString (), CultureInfo.InvariantCulture) * Level;
 
-            float NextPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [5] ["Ability_Base"] [ "S"].ToString ()) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [5] ["Ab_Per_Increase"] [ "S"].ToString ()) * (Level + 1);
+            float NextPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [5] ["Ability_Base"] [ "S"].ToString (), CultureInfo.InvariantCulture) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [5] ["Ab_Per_Increase"] [ "S"].ToString (), CultureInfo.InvariantCulture) * (Level + 1);
 
             m_nRJ_CriDmgPrice  = int.Parse (m_jd_Trainer_RJ_Upgrade ["rows"][5] ["Money_Base" ] [ "S"].ToString ()) + int.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [5] ["Money_Increase"] [ "S"].ToString ()) * Level;
 
@@ -659,7 +660,7 @@ public class UpgradeTrainer : MonoBehaviour {
         float NowPersent;
         if (Level >= MaxLevel) {
             Level   = MaxLevel;
-            NowPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [6] ["Ability_Base"] [ "S"].ToString ()) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [6] ["Ab_Per_Increase"] [ "S"].ToString ()) * Level;
+            NowPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [6] ["Ability_Base"] [ "S"].ToString (), CultureInfo.InvariantCulture) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [6] ["Ab_Per_Increase"] [ "S"].ToString (), CultureInfo.InvariantCulture) * Level;
 
             m_RJ_DmgReduceLevelText.text  = "[Lv.MAX]";
             m_RJ_DmgReduceNumText.text    = NowPersent + "%";
@@ -668,9 +669,9 @@ public class UpgradeTrainer : MonoBehaviour {
             m_RJ_DmgReduceUpgradeBtn.enabled   = false;
         }
         else {
-            NowPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [6] ["Ability_Base"] [ "S"].ToString ()) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [6] ["Ab_Per_Increase"] [ "S"].ToString ()) * Level;
+            NowPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [6] ["Ability_Base"] [ "S"].ToString (), CultureInfo.InvariantCulture) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [6] ["Ab_Per_Increase"] [ "S"].ToString (), CultureInfo.InvariantCulture) * Level;
 
-            float NextPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [6] ["Ability_Base"] [ "S"].ToString ()) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [6] ["Ab_Per_Increase"] [ "S"].ToString ()) * (Level + 1);
+            float NextPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [6] ["Ability_Base"] [ "S"].ToString (), CultureInfo.InvariantCulture) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [6] ["Ab_Per_Increase"] [ "S"].ToString (), CultureInfo.InvariantCulture) * (Level + 1);
 
             m_nRJ_DmgReducePrice  = int.Parse (m_jd_Trainer_RJ_Upgrade ["rows"][6] ["Money_Base" ] [ "S"].ToString ()) + int.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [6] ["Money_Increase"] [ "S"].ToString ()) * Level;
 
@@ -736,7 +737,7 @@ public class UpgradeTrainer : MonoBehaviour {
         float NowPersent;
         if (Level >= MaxLevel) {
             Level   = MaxLevel;
-            NowPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [8] ["Ability_Base"] [ "S"].ToString ()) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [8] ["Ab_Per_Increase"] [ "S"].ToString ()) * Level;
+            NowPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [8] ["Ability_Base"] [ "S"].ToString (), CultureInfo.InvariantCulture) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [8] ["Ab_Per_Increase"] [ "S"].ToString (), CultureInfo.InvariantCulture) * Level;
 
             m_RJ_PetAtkLevelText.text  = "[Lv.MAX]";
             m_RJ_PetAtkNumText.text    = "사육사 공격력 x" + NowPersent;
@@ -745,9 +746,9 @@ public class UpgradeTrainer : MonoBehaviour {
             m_RJ_PetAtkUpgradeBtn.enabled   = false;
         }
         else {
-            NowPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [8] ["Ability_Base"] [ "S"].ToString ()) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [8] ["Ab_Per_Increase"] [ "S"].ToString ()) * Level;
+            NowPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [8] ["Ability_Base"] [ "S"].ToString (), CultureInfo.InvariantCulture) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [8] ["Ab_Per_Increase"] [ "S"].ToString (), CultureInfo.InvariantCulture) * Level;
 
-            float NextPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [8] ["Ability_Base"] [ "S"].ToString ()) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [8] ["Ab_Per_Increase"] [ "S"].ToString ()) * (Level + 1);
+            float NextPersent = float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [8] ["Ability_Base"] [ "S"].ToString (), CultureInfo.InvariantCulture) + float.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [8] ["Ab_Per_Increase"] [ "S"].ToString (), CultureInfo.InvariantCulture) * (Level + 1);
 
             m_nRJ_PetAtkPrice  = int.Parse (m_jd_Trainer_RJ_Upgrade ["rows"][8] ["Money_Base" ] [ "S"].ToString ()) + int.Parse (m_jd_Trainer_RJ_Upgrade ["rows"] [8] ["Money_Increase"] [ "S"].ToString ()) * Level;
 
