@@ -384,13 +384,19 @@ public class BattleTests
 		EngineLoop.StepFor(1.5f);
 		Assert.Empty(AliveAnts(game));
 
-		// Back one checkpoint for a ticket.
+		// Back one checkpoint for a ticket; spent from full tickets, it comes back.
+		battle.m_fAntTunnelTicketRemainTime = 1;
+		EngineLoop.StepFor(1.5f);
+		Assert.Equal(5, (int)battle.m_nAntTunnelCurrTicketNum);
 		battle.OnClick_OpenPrevCheckPointPanel();
 		Assert.True(battle.m_antTunnelPrevCheckPointPanel.activeSelf);
 		battle.OnClick_PrevCheckPoint_Yes();
 		Assert.Equal(6, (int)battle.m_nAntTunnelCheckPointFloor);
 		Assert.Equal(6, (int)battle.m_nAntTunnelCurrFloor);
-		Assert.Equal(3, (int)battle.m_nAntTunnelCurrTicketNum);
+		Assert.Equal(4, (int)battle.m_nAntTunnelCurrTicketNum);
+		battle.m_fAntTunnelTicketRemainTime = 1;
+		EngineLoop.StepFor(1.5f);
+		Assert.Equal(5, (int)battle.m_nAntTunnelCurrTicketNum);
 
 		// A loss goes back to the checkpoint.
 		battle.OnClick_Start_AntTunnel();
@@ -449,6 +455,8 @@ public class BattleTests
 		Assert.InRange(gained.Skip(5).Take(5).Sum(), 1, 3);
 		Assert.Equal(0, gained.Take(5).Sum() + gained.Skip(10).Sum());
 		Assert.True(battle.m_DOWDungeonRewardPanel.activeSelf);
+		// The stage after it has its own background.
+		Assert.True(EngineLoop.StepUntil(() => !game.m_DOWBG.activeSelf, 5f));
 		Assert.Empty(EngineLoop.Errors);
 	}
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -421,6 +422,9 @@ public class GameShellTests
 	[Fact]
 	public void Tutorial_LeadsANewPlayerThroughSpawnMergeAndUpgrade_ThenSavesAndStartsTheGame()
 	{
+		// On a phone whose language writes decimals with a comma.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		Load(false, () =>
 		{
 			GameScene.Get<AttendanceController>().m_attendancePanel.SetActive(false);
@@ -444,6 +448,7 @@ public class GameShellTests
 			() => Made<OpenAntUpgrade>().First(u => u.m_nAntCodeNum == 1).OnClickUpgarde()
 		};
 		int[] lastMessage = { 3, 5, 7, 8, 10, 11, 12 };
+		float start = Time.time;
 		for (int step = 0; step < steps.Length; step++)
 		{
 			Until(() => tutorial.m_nMessageIdx == lastMessage[step]);
@@ -451,6 +456,8 @@ public class GameShellTests
 			// The batch's last row stays on screen during the step: the spawn step asks for the eggs.
 			if (step == 0)
 			{
+				// The first three messages stay 2.5 s each.
+				Assert.InRange(Time.time - start, 0f, 8f);
 				Assert.Equal("알을 눌러 개미를 태어나게 해보세요.", tutorial.m_messageText.text);
 			}
 			steps[step]();
@@ -465,6 +472,8 @@ public class GameShellTests
 		// The two merged ants are kept.
 		Assert.Equal("1,1,", CustomUtile.ES2_Load("SwipeContentCodeNum", ""));
 		NoErrors();
+		CultureInfo.DefaultThreadCurrentCulture = null;
+		CultureInfo.CurrentCulture = culture;
 	}
 
 	// Loads the scene for a new player with the social screen's prefabs watched; other players act through the SDK as themselves.
@@ -541,14 +550,21 @@ public class GameShellTests
 	public void Friends_RefuseDropsTheRequest_401LogsInAgain()
 	{
 		BackendServer.Player asker = BackendServer.NewNamedPlayer();
+		BackendServer.Player other = BackendServer.NewNamedPlayer();
 		SocialManager social = LoadSocial();
 		AsOther(asker, () => Assert.True(BackendServer.Backend.Social.Friend.RequestFrined(GameScene.Player.InDate).IsSuccess()));
+		AsOther(other, () => Assert.True(BackendServer.Backend.Social.Friend.RequestFrined(GameScene.Player.InDate).IsSuccess()));
 		BackEnd.Value.Token.accessToken = "expired";
 		social.RefreshRequstFriendList();
-		// The 401 logs in again; the next fetch lists the request.
+		// The 401 logs in again; the next fetch lists the requests.
 		Until(() => BackEnd.Value.Token.accessToken != "expired");
 		social.RefreshRequstFriendList();
+		Until(() => Made<RequestFriendListContent>().Count == 2);
+		// A request dropped elsewhere leaves the list at the next fetch.
+		Assert.True(BackendServer.Backend.Social.Friend.RejectFriend(other.InDate).IsSuccess());
+		social.RefreshRequstFriendList();
 		Until(() => Made<RequestFriendListContent>().Count == 1);
+		Assert.Equal(asker.Nickname, Made<RequestFriendListContent>()[0].m_nameText.text);
 		Made<RequestFriendListContent>()[0].OnClick_Refuse();
 		Until(() => Made<RequestFriendListContent>().Count == 0);
 		Assert.Equal(0, BackendServer.Backend.Social.Friend.GetRequestedFrinedList().GetReturnValuetoJSON()["rows"].Count);

@@ -152,6 +152,13 @@ public class LoginTests
 
 		login = Launch(out isDownloaded);
 		Assert.True(login.m_ServerLoadButton.activeSelf);
+		// A refused reply during the load shows the fail panel and the load button again.
+		string token = BackEnd.Value.Token.accessToken;
+		BackEnd.Value.Token.accessToken = "expired";
+		login.OnClick_LoadUsetData_Ok();
+		Until(() => login.m_ServerLoadFailPanel.activeSelf);
+		Assert.True(login.m_ServerLoadButton.activeSelf);
+		BackEnd.Value.Token.accessToken = token;
 		login.OnClick_LoadUsetData_Ok();
 		Until(() => login.m_gameStartBtn.activeSelf);
 

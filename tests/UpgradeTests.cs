@@ -297,6 +297,10 @@ public class UpgradeTests
 		upgrade.OnClick_RJ_BullUpgrade();
 		Assert.Equal(0, (int)Trainer.Instance.m_nRedJelly);
 		Assert.True(skills.m_isCow);
+		// Saved while ready, they load ready: the full 390 s is stored.
+		skills.Save();
+		Assert.Equal(390f, ES2.Load<float>("RageRemainTime"));
+		Assert.Equal(390f, ES2.Load<float>("CowRemainTime"));
 
 		// Each use takes the upgraded ability and starts the 390 s cooldown.
 		skills.OnClick_Skill_Lightning();
