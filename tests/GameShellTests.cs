@@ -54,7 +54,7 @@ public class GameShellTests
 		Assert.True(EngineLoop.StepUntil(condition, 10f), "the game stopped waiting" + string.Join("\n", EngineLoop.Errors.Select(e => e.ToString()).Take(3)));
 	}
 
-	// Errors of the game's own paths; the battle's enemies (another issue) are left out.
+	// Errors of the game's own paths.
 	private static void NoErrors()
 	{
 		Assert.Empty(EngineLoop.Errors);
