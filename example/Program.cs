@@ -23,7 +23,7 @@ public static class Program
 			return Launch(args[0]) && EngineLoop.Errors.Count == 0 ? 0 : 1;
 		}
 		string root = AppDomain.CurrentDomain.BaseDirectory;
-		while (!Directory.Exists(Path.Combine(root, "002_part", "charts")))
+		while (!Directory.Exists(Path.Combine(root, "charts")))
 		{
 			root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
 		}
@@ -33,7 +33,7 @@ public static class Program
 			Directory.Delete(dataPath, true);
 		}
 		Environment.SetEnvironmentVariable("UNITY_DATA_PATH", dataPath);
-		GameServer server = new GameServer("BACKEND_CLIENT_APP_ID", "BACKEND_SIGNATURE_KEY", Path.Combine(root, "002_part", "charts"),
+		GameServer server = new GameServer("BACKEND_CLIENT_APP_ID", "BACKEND_SIGNATURE_KEY", Path.Combine(root, "charts"),
 			Path.Combine(root, "stubs", "GameServer", "ServerData.json"));
 		Environment.SetEnvironmentVariable("BACKEND_BASE_URL", server.Start());
 		Console.WriteLine("[example] game server at " + server.BaseAddress + ", data folder " + dataPath);

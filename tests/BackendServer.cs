@@ -34,7 +34,7 @@ public static class BackendServer
 		get
 		{
 			DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-			while (!Directory.Exists(Path.Combine(dir.FullName, "002_part", "charts")))
+			while (!Directory.Exists(Path.Combine(dir.FullName, "charts")))
 			{
 				dir = dir.Parent;
 			}
@@ -54,7 +54,7 @@ public static class BackendServer
 			Directory.CreateDirectory(dataPath);
 			Environment.SetEnvironmentVariable("UNITY_DATA_PATH", dataPath);
 
-			s_server = new GameServer(ClientAppId, SignatureKey, Path.Combine(RepoRoot, "002_part", "charts"),
+			s_server = new GameServer(ClientAppId, SignatureKey, Path.Combine(RepoRoot, "charts"),
 				Path.Combine(RepoRoot, "stubs", "GameServer", "ServerData.json"));
 			Environment.SetEnvironmentVariable("BACKEND_BASE_URL", s_server.Start());
 			s_backend = Backend.Initialize(ClientAppId, SignatureKey, "BACKEND_HASH_KEY", false);
