@@ -81,7 +81,8 @@ public static class BackendServer
 	public static Player NewNamedPlayer()
 	{
 		Player player = new Player { Id = NewPlayer(), Nickname = "ant" + Guid.NewGuid().ToString("N").Substring(0, 10) };
-		Assert.True(Backend.BMember.CreateNickname(true, player.Nickname).IsSuccess());
+		BackendReturnObject bro = Backend.BMember.CreateNickname(true, player.Nickname);
+		Assert.True(bro.IsSuccess(), bro.ToString());
 		player.InDate = Backend.BMember.GetUserInfo().GetReturnValuetoJSON()["row"]["inDate"].ToString();
 		return player;
 	}

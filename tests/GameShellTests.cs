@@ -9,8 +9,10 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The game scene's shell: save and load, attendance, quests, ranking, notices, coupons, options, tutorial, friends, back key.</summary>
-public class GameShellTests
+public class GameShellTests : IDisposable
 {
+	private static readonly CultureInfo s_culture = CultureInfo.CurrentCulture;
+
 	// Rides on a prefab to list the objects the game instantiates from it.
 	private class Probe : MonoBehaviour
 	{
@@ -52,6 +54,12 @@ public class GameShellTests
 	private static void Until(Func<bool> condition)
 	{
 		Assert.True(EngineLoop.StepUntil(condition, 10f), "the game stopped waiting" + string.Join("\n", EngineLoop.Errors.Select(e => e.ToString()).Take(3)));
+	}
+
+	public void Dispose()
+	{
+		CultureInfo.DefaultThreadCurrentCulture = null;
+		CultureInfo.CurrentCulture = s_culture;
 	}
 
 	// Errors of the game's own paths.
@@ -422,8 +430,7 @@ public class GameShellTests
 	[Fact]
 	public void Tutorial_LeadsANewPlayerThroughSpawnMergeAndUpgrade_ThenSavesAndStartsTheGame()
 	{
-		// On a phone whose language writes decimals with a comma.
-		CultureInfo culture = CultureInfo.CurrentCulture;
+		// On a phone whose language writes decimals with a comma (Dispose puts the culture back).
 		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		Load(false, () =>
 		{
@@ -472,8 +479,6 @@ public class GameShellTests
 		// The two merged ants are kept.
 		Assert.Equal("1,1,", CustomUtile.ES2_Load("SwipeContentCodeNum", ""));
 		NoErrors();
-		CultureInfo.DefaultThreadCurrentCulture = null;
-		CultureInfo.CurrentCulture = culture;
 	}
 
 	// Loads the scene for a new player with the social screen's prefabs watched; other players act through the SDK as themselves.
