@@ -407,10 +407,10 @@ public class UpgradeTests
 		dictionary.OnClick_CloseDetailPanel();
 		Assert.False(dictionary.m_detailPanelScaleLerpUI.gameObject.activeSelf);
 
-		// A new biggest ant inherits the last one's experience: (60 + 6 + 9934) / 100 * level copy 1 = 100,
-		// which takes ant 3 (BaseExp 80, IncreaseExp 8) to level 1 with 20 left.
+		// A new biggest ant inherits the last one's experience: levels 0 and 1 cost 60 + 66, so
+		// (126 + 9900) / 100 * level copy 1 = 100, which takes ant 3 (BaseExp 80, IncreaseExp 8) to level 1 with 20 left.
 		ES2.Save(2, "Ant_001_Skill_Lv");
-		ES2.Save(9934, "Ant_001_SkillExp");
+		ES2.Save(9900, "Ant_001_SkillExp");
 		dictionary.m_dicDictionaryContent[1].Init(1);
 		dictionary.CalcNextAntExp(1, 3);
 		Assert.Equal(1, ES2.Load<int>("Ant_003_Skill_Lv"));

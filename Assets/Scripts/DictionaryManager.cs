@@ -106,12 +106,12 @@ public class DictionaryManager : MonoBehaviour
         int nPrevLvl = GetSkillLevel(nPrevAntCodeNum);
         int nPrevExp = 0;
 
-        // Total experience of the previous ant is BaseExp plus IncreaseExp*i for i in 0..level-1,
-        // plus current experience. Example: Base 50, Increase 10, level 3, exp 20 gives
-        // 50+0+10+20+20 = 100.
-        nPrevExp += int.Parse(m_jd_AntInfo["rows"][nPrevAntCodeNum]["BaseExp"]["S"].ToString());
+        // Total experience of the previous ant is the cost of each level reached, BaseExp +
+        // IncreaseExp*i for i in 0..level-1, plus current experience. Example: Base 50, Increase
+        // 10, level 3, exp 20 gives 50+60+70+20 = 200.
         for(int i = 0; i < nPrevLvl; i++)
         {
+            nPrevExp += int.Parse(m_jd_AntInfo["rows"][nPrevAntCodeNum]["BaseExp"]["S"].ToString());
             nPrevExp += int.Parse(Instance.m_jd_AntInfo["rows"][nPrevAntCodeNum]["IncreaseExp"]["S"].ToString()) * i;
         }
         nPrevExp += m_dicDictionaryContent[nPrevAntCodeNum].GetSkillExp();
